@@ -1,0 +1,10 @@
+namespace CommonHelper
+{
+    class SaveConfig
+    {
+
+        public SaveConfig()
+        {
+        }
+    }
+}

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace MineTec.TuitionManagePlugins.Helper
+{
+    public class BillNoHelper
+    {
+        #region 变量
+        /// <summary>
+        /// Keyed by templateid + "_" + billnoid. Each entry is an ordered chain of number ranges.
+        /// </summary>
+        private Dictionary<string, List<BillUnit>> _lstBillNo = new Dictionary<string, List<BillUnit>>();
+        #endregion
+        public void SetBill()
+        {
+
+        }
+        #region AddFun...
+        /// <summary>
+        /// Each string in lst must have the form "min-max". Ranges are linked in list order, so
+        /// numbers are handed out from the first range onward. Calling again for the same key
+        /// replaces the previous chain.
+        /// </summary>
+        public void SetAllBillNo(string templateid, string billnoid,List<string> lst)
+        {
+            if (lst == null || lst.Count < 1) return;
+            var count = lst.Count-1;
+            var slst = new List<BillUnit>();
+            foreach (var s in lst)
+            {
+                var ub = new BillUnit(s,billnoid);
+                slst.Add(ub);
+            }
+            for (var i =0;i<slst.Count;i++)
+            {
+              var item =  slst[i];
+              if (i<count)
+              {
+                  item.NextBillUnit = slst[i+1];
+              }
+            }
+            var tStr = templateid + "_" + billnoid;
+            if (!_lstBillNo.ContainsKey(tStr))
+            {
+                _lstBillNo.Add(templateid + "_" + billnoid, slst);
+            }else
+            {
+                _lstBillNo[tStr] = slst;
+            }
+        }
+
+        #endregion
+
+        #region GetFun...
+        public List<string> GetBillNo(string templateId, string billnoid, int count)
+        {
+            var savelst = new List<string>();
+            var headstr = templateId + "_" + billnoid;
+            if (_lstBillNo.ContainsKey(headstr))
+            {
+                // Always starts from the first range of the chain, not from the last Index used.
+                savelst = _lstBillNo[headstr].FirstOrDefault().GetBillNo(count);
+            }
+            return savelst;
+        }
+
+        public long GetMaxBillNo(string templateId, string billnoid)
+        {
+            var headstr = templateId + "_" + billnoid;
+            if (_lstBillNo.ContainsKey(headstr))
+            {
+                var lsaw = _lstBillNo[headstr];
+                var un = lsaw.FirstOrDefault(c => c.BillId == billnoid);
+                // Every unit in a chain shares the same billnoid, so this always finds the first
+                // unit.
+                return un.Index;
+            }
+            // -1 means no ranges are registered for the key.
+            return -1;
+        }
+        #endregion
+    }
+    #region class BillUnit
+    class BillUnit
+    {
+        private string _strunit;
+        private string _billId;
+        public string BillId
+        {
+            get { return _billId; }
+            set { _billId = value; }
+        }
+        int Num = 3;
+        public BillUnit(string sunit, string billid)
+        {
+            _billId = billid;
+            _strunit = sunit;
+            var a = sunit.Split('-').ToList();
+            long min, max;
+            // Parse failures leave 0. A string without '-' throws on a[1].
+            long.TryParse(a[0], out min);
+            long.TryParse(a[1], out max);
+            Min = min;
+            Max = max;
+            // The zero-pad width is the length of the min text, e.g. "0010-0099" pads to 4 digits.
+            Num = a[0].Count();
+            Index = min;
+        }
+        public string SourceUnit
+        {
+            get { return _strunit; }
+        }
+        public long Min { get; set; }
+        public long Max { get; set; }
+        public long Index { get; set; }
+        public BillUnit NextBillUnit { get; set; }
+        public bool HasInvlid
+        {
+            get
+            {
+                // Index < Max means numbers after Index remain in this range.
+                return Index < Max;
+            }
+        }
+
+        /// <summary>
+        /// Returns up to count numbers, continuing into later ranges when needed.
+        /// </summary>
+        public List<string> GetBillNo(int count)
+        {
+            var savelst = new List<string>();
+            var count2 = count;
+            this.GetBillNo2(this, count,ref savelst ,ref count2);
+            return savelst;
+        }
+
+        void GetBillNo2(BillUnit uobj, long count, ref List<string> savelst,ref int maxcount)
+        {
+            if(null == uobj) return;
+            // Max - Min is one less than the range size, e.g. 1-10 holds 10 numbers but last is 9.
+            var last = uobj.Max - uobj.Min;
+            var othercount = count - last;
+
+            // Iteration always starts at Min, not at Index. Index records the last number emitted.
+            for (var i = uobj.Min; i <= uobj.Max; i++)
+            {
+                var istr = CombinBillNo(i, Num);
+                savelst.Add(istr);
+                uobj.Index = i;
+                // maxcount is the total requested across all ranges, so stopping is based on the
+                // combined list.
+                if (savelst.Count >= maxcount)
+                {
+                    
+                    return;
+                }
+            }
+            if (othercount > 0)
+            {
+                if (null != uobj.NextBillUnit)
+                {
+                    GetBillNo2(uobj.NextBillUnit, othercount, ref  savelst, ref maxcount);
+                }else
+                {
+                    // Thrown when later ranges are needed and none remain. Numbers already added
+                    // stay in savelst but are lost with the exception.
+                    throw new Exception("票据本不够用了！");
+                }
+            }
+        }
+
+        static string CombinBillNo(long indx, int num)
+        {
+            var sbStr = "";
+            sbStr = indx.ToString().PadLeft(num, '0');
+            return sbStr;
+        }
+    }
+    #endregion
+}
