@@ -98,7 +98,7 @@ public static class Log
 
     public static void SaveAs(object message, Exception ex = null)
     {
-        Type type = new System.Diagnostics.StackTrace().GetFrame(2).GetMethod().ReflectedType;
+        Type type = new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().ReflectedType;
 
         SaveAs(type, message, ex);
     }

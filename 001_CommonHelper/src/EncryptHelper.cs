@@ -88,7 +88,7 @@ namespace CommonHelper
 
             for (int i = 0; i < bytes.Length; i++)
             {
-                stringBuilder.Append(bytes[i].ToString("x"));
+                stringBuilder.Append(bytes[i].ToString("x2"));
             }
 
             return stringBuilder.ToString().ToUpper();

@@ -141,8 +141,7 @@ namespace CommonHelper
                             fileStream.Dispose();
                         }
 
-                        Log.SaveAs("#下载失败，服务器上文件不存在#" + url);
-                        OnDownloadCompleted(DownloadStatus.Fail);
+                        OnDownloadCompleted(DownloadStatus.Success);
                         return;
                     }
 

@@ -453,8 +453,13 @@ namespace CommonHelper
         public static async Task<string> HttpGet(string URL, string MethodName, Hashtable Pars = null)
         {
             // Any failure returns an empty string. No timeout is set, so the HttpClient default of
-            // 100 seconds applies.
+            // 100 seconds applies. The parameters go in the query string.
             string requrl = URL + "/" + MethodName;
+            string reqParams = ParsToString(Pars);
+            if (reqParams.Length > 0)
+            {
+                requrl += "?" + reqParams;
+            }
             using (var client = new System.Net.Http.HttpClient())
             {
                 try

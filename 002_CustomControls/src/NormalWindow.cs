@@ -162,6 +162,13 @@ namespace CustomControls
             base.OnApplyTemplate();
         }
 
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            // 挂接窗口消息，使边缘可拖动改变大小
+            HwndSource.FromHwnd(new WindowInteropHelper(this).Handle).AddHook(WndProc);
+        }
+
         /// <summary>
         /// 初始化一个NormalWindow实例
         /// </summary>
