@@ -55,7 +55,7 @@ namespace V8PKTool.ServiceClient
         public Json_Login GetLoginInfo(string loginUName, string loginPassword)
         {
             var pars = new Hashtable();
-            pars["version"] = CommonConst.version;
+            pars["version"] = CommonConst.Version;
             pars["loginUserName"] = loginUName;
             pars["loginPassword"] = loginPassword;
             pars["access_token"] = "";
