@@ -3,7 +3,6 @@ using System.Windows;
 using CommonWindow;
 using System.Windows.Media.Effects;
 using System.Windows.Controls;
-using UIShell.OSGi;
 using MineTec.ShellPlugin.ViewModel;
 using GalaSoft.MvvmLight.Messaging;
 
@@ -31,6 +30,9 @@ namespace MineTec.ShellPlugin
                 mainWindows.Show();
                 this.Close();
             });
+            var viewModel = (LoginViewModel)DataContext;
+            txtPass.Password = viewModel.Password;
+            _ = viewModel.AutoLogin();
         }
 
         /// <summary>
@@ -38,8 +40,10 @@ namespace MineTec.ShellPlugin
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void btnLogin_Click(object sender, RoutedEventArgs e)
+        private async void btnLogin_Click(object sender, RoutedEventArgs e)
         {
+            var viewModel = (LoginViewModel)DataContext;
+            await viewModel.Login(viewModel.LoginName, txtPass.Password, viewModel.IsAutoLogin);
         }
 
 

@@ -15,8 +15,6 @@ using MineTec.Models;
 using MineTec.Models.Enum;
 using MineTec.Models.Model;
 using UIShell.OSGi;
-using UpdateDetection;
-using UpdateDetection.Model;
 
 namespace MineTec.ShellPlugin
 {

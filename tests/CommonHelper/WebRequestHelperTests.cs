@@ -6,6 +6,7 @@ using Xunit;
 
 namespace MineTec.Tests.CommonHelper
 {
+    [Collection("Session")]
     public class WebRequestHelperTests
     {
         [Fact]

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace MineTec.Tests.Host
 {
+    [Collection("Session")]
     public class BundleRuntimeTests
     {
         [Fact]

@@ -1,7 +1,6 @@
 using CommonHelper;
 using CommonWindow;
 using GalaSoft.MvvmLight.Messaging;
-using MineTec.Main.Model;
 using MineTec.Models;
 using MineTec.Models.Enum;
 using MineTec.ShellPlugin;
