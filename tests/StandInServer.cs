@@ -32,6 +32,8 @@ namespace MineTec.Tests
             server = new ChargeServer(port, "data.json");
             server.Start();
             CommonConst.Url = Url;
+            // 更新检测的类持有更新窗体（WPF 类型），在 Linux 上无法加载，登录前不检测更新
+            CommonConst.IsCheckUpdate = false;
         }
 
         public void Dispose()

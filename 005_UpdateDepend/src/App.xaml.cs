@@ -3,6 +3,7 @@ using System.Windows;
 using System.Diagnostics;
 using UpdateDepend.Models;
 using UpdateDepend.Common;
+using UpdateDetection.Common;
 using System.Threading;
 
 namespace UpdateDepend

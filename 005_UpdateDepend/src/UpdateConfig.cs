@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UpdateDepend.Common;
+using UpdateDetection.Common;
 
 namespace UpdateDepend
 {

@@ -117,10 +117,6 @@ namespace UpdateDetection
                 arg.IsRun = true;
                 arg.IsExit = false;
                 arg.ErrorMessage = message ?? string.Empty;
-                if (this.UpdateDetectionCompleted != null)
-                {
-                    this.UpdateDetectionCompleted(this, arg);
-                }
                 switch (status)
                 {
                     case UpdateStatus.NoRefresh:

@@ -11,6 +11,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using UpdateDetection;
+using UpdateDetection.Model;
 
 namespace MineTec.ShellPlugin.ViewModel
 {
@@ -25,6 +27,11 @@ namespace MineTec.ShellPlugin.ViewModel
         private const int AutoLoginDays = 10;
 
         private readonly ILoginServer loginServer;
+
+        /// <summary>
+        /// 本次是否已检测过更新
+        /// </summary>
+        private bool updateChecked;
 
         public LoginViewModel() : this(new LoginServer())
         {
@@ -136,6 +143,18 @@ namespace MineTec.ShellPlugin.ViewModel
         }
 
         /// <summary>
+        /// 登录前检测更新：有更新时显示更新窗体，由它启动更新程序；检测结果决定继续登录还是退出
+        /// </summary>
+        private Task<UpdateArgs> CheckUpdate()
+        {
+            var completed = new TaskCompletionSource<UpdateArgs>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var helper = new UpdateDetectionHelper();
+            helper.UpdateDetectionCompleted += (sender, args) => completed.TrySetResult(args);
+            helper.GetDependProVersionCode(new ServiceV8().GetServerUrlPrefix(ServiceUrl), true);
+            return completed.Task;
+        }
+
+        /// <summary>
         /// 上次勾选了自动登录且未超过十天时，用记住的用户自动登录
         /// </summary>
         public async Task<bool> AutoLogin()
@@ -164,6 +183,21 @@ namespace MineTec.ShellPlugin.ViewModel
                 return false;
             }
             CommonConst.Url = ServiceUrl;
+            if (CommonConst.IsCheckUpdate && !updateChecked)
+            {
+                Message = "正在检测更新...";
+                UpdateArgs update = await CheckUpdate();
+                if (update.IsExit)
+                {
+                    Environment.Exit(0);
+                }
+                if (!update.IsRun)
+                {
+                    Message = update.StatusMessage;
+                    return false;
+                }
+                updateChecked = true;
+            }
             Message = "正在登录...";
             Json_Login result = await loginServer.Login(name, password, isAuto);
             if (result == null || result.status != 1)

@@ -211,6 +211,11 @@ namespace UpdateDetection.View
             }
             else if (tabUpdateFalse.IsSelected)
             {
+                // 勾选“不再提醒”后，这个版本的可选更新不再提示
+                if (chkRemind.IsChecked == true)
+                {
+                    UpdateConfig.Instance.SaveRemineVersion(result.NewesProVersionCode);
+                }
                 helper.OnUpdateDetectionCompleted(UpdateStatus.CancelUpdateLogin,null);
             }
         }

@@ -27,7 +27,7 @@ namespace TuitionServer
 
         private readonly HttpListener listener = new HttpListener();
 
-        private readonly Dictionary<string, Func<Dictionary<string, string>, Session, JsonNode>> routes = new Dictionary<string, Func<Dictionary<string, string>, Session, JsonNode>>();
+        private readonly Dictionary<string, Func<Dictionary<string, string>, Session, object>> routes = new Dictionary<string, Func<Dictionary<string, string>, Session, object>>();
 
         private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 
@@ -46,6 +46,7 @@ namespace TuitionServer
             Url = "http://127.0.0.1:" + port;
             listener.Prefixes.Add(Url + "/");
             MapLogin();
+            MapUpdate();
         }
 
         public void Start()
@@ -71,14 +72,14 @@ namespace TuitionServer
         /// <summary>
         /// 登记一个接口；需要登录的接口在会话无效时不会被调用
         /// </summary>
-        private void Map(string path, Func<Dictionary<string, string>, Session, JsonNode> handler)
+        private void Map(string path, Func<Dictionary<string, string>, Session, object> handler)
         {
             routes[path] = handler;
         }
 
         private void Handle(HttpListenerContext context)
         {
-            JsonNode reply;
+            object reply;
             try
             {
                 string path = context.Request.Url.AbsolutePath;
@@ -105,8 +106,9 @@ namespace TuitionServer
             {
                 reply = Reply(0, "服务端异常：" + e.Message);
             }
-            byte[] data = Encoding.UTF8.GetBytes(reply.ToJsonString(JsonOptions));
-            context.Response.ContentType = "application/json;charset=UTF-8";
+            // 文件以字节返回，其余以 JSON 返回
+            byte[] data = reply as byte[] ?? Encoding.UTF8.GetBytes(((JsonNode)reply).ToJsonString(JsonOptions));
+            context.Response.ContentType = reply is byte[] ? "application/octet-stream" : "application/json;charset=UTF-8";
             context.Response.ContentLength64 = data.Length;
             context.Response.OutputStream.Write(data, 0, data.Length);
             context.Response.Close();
@@ -125,17 +127,17 @@ namespace TuitionServer
         }
 
         /// <summary>
-        /// 以 third/ 开头的接口（登录除外）都要求有效的会话
+        /// 以 third/ 开头的接口（登录与取服务端版本除外）都要求有效的会话
         /// </summary>
         private static bool IsSessionCall(string path)
         {
-            return path.StartsWith("third/") && path != "third/chargeAssistantLogin/login.htm";
+            return path.StartsWith("third/") && path != "third/chargeAssistantLogin/login.htm" && path != "third/version/getCurrentVersion.htm";
         }
 
         /// <summary>
         /// 会话无效时返回相应的回复
         /// </summary>
-        private JsonNode CheckSession(Dictionary<string, string> pars, out Session session)
+        private object CheckSession(Dictionary<string, string> pars, out Session session)
         {
             pars.TryGetValue("access_token", out string token);
             if (token == null || !sessions.TryGetValue(token, out session) || session.User == null)

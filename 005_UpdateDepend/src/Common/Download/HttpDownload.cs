@@ -291,9 +291,8 @@ namespace UpdateDepend.Common.Download
             {
                 if (IsCancelDownload)
                     return;
-                // isExit is set by any completion event, so reporting stops on failure as well.
-                if (isExit)
-                    return;
+                // Read before the size, so after the last chunk the final size is still reported.
+                bool exit = isExit;
                 curDownloadSize = downloadSize;//当前已经下载大小。
                 args.DownloadSize = curDownloadSize;
                 args.DownloadSizeStr = HttpHelper.GetByteSizeStr(curDownloadSize);
@@ -341,8 +340,9 @@ namespace UpdateDepend.Common.Download
                 {
                     DownloadProgress(this, args);
                 }
-                // The 100% report is always raised once before the loop stops.
-                if (remainSize <= 0)
+                // The 100% report is always raised once before the loop stops. isExit is set by
+                // any completion event, so reporting stops after a failure as well.
+                if (remainSize <= 0 || exit)
                     return;
                 System.Threading.Thread.Sleep(1000);
             }

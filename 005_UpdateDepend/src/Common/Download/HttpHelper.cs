@@ -73,8 +73,8 @@ namespace UpdateDepend.Common.Download
 
 
         /// <summary>
-        /// Spans over 3 days return fixed text. Otherwise the whole-day part is dropped, so 26
-        /// hours prints as 02:00:00.
+        /// Spans over 3 days return fixed text. Otherwise whole days count into the hours, so 26
+        /// hours prints as 26:00:00.
         /// </summary>
         public static string GetTimeStr(TimeSpan time)
         {
@@ -82,7 +82,7 @@ namespace UpdateDepend.Common.Download
             {
                 return "超过3天";
             }
-            return string.Format("{0:00}:{1:00}:{2:00}", time.Hours, time.Minutes, time.Seconds);
+            return string.Format("{0:00}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
         }
 
         /// <summary>

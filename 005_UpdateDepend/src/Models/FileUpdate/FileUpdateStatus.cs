@@ -1,4 +1,3 @@
-using UpdateDepend.Models.MVVM;
 namespace UpdateDepend.Models.FileUpdate
 {
     /// <summary>
