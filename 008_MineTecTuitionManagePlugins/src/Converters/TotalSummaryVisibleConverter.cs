@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using DevExpress.Xpf.Grid;
 
 namespace MineTec.TuitionManagePlugins.Converters
 {

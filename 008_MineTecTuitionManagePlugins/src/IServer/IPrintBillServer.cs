@@ -1,13 +1,8 @@
-using CommonHelper.Base;
 using CommonHelper.Json;
-using CommonHelper.WebConfig;
-using CommonHelper.WebRequest;
 using Newtonsoft.Json;
-using MineTec.SDK;
 using MineTec.TuitionManagePlugins.Models.JsonData;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
 using MineTec.TuitionManagePlugins.Models.Model;
-using MineTec.TuitionManagePlugins.Tools;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Json;
 using System.Threading.Tasks;

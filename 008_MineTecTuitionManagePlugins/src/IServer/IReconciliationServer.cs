@@ -1,11 +1,6 @@
-using CommonHelper.Base;
 using CommonHelper.Json;
-using CommonHelper.WebConfig;
-using CommonHelper.WebRequest;
 using Newtonsoft.Json;
-using MineTec.SDK;
 using MineTec.TuitionManagePlugins.Models.JsonData.Reconciliation;
-using MineTec.TuitionManagePlugins.Tools;
 using System.Threading.Tasks;
 
 namespace MineTec.TuitionManagePlugins.IServer

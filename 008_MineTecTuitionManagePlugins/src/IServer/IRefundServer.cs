@@ -1,12 +1,7 @@
-using CommonHelper.Base;
 using CommonHelper.Json;
-using CommonHelper.WebConfig;
-using CommonHelper.WebRequest;
 using Newtonsoft.Json;
-using MineTec.SDK;
 using MineTec.TuitionManagePlugins.Models.JsonData;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
-using MineTec.TuitionManagePlugins.Tools;
 using System.Threading.Tasks;
 
 namespace MineTec.TuitionManagePlugins.IServer

@@ -8,7 +8,6 @@ using MineTec.TuitionManagePlugins.Models.JsonData.UserCriterionChange;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using CommonHelper.Json;
-using CommonHelper.Test;
 
 namespace MineTec.TuitionManagePlugins.Server
 {

@@ -6,7 +6,6 @@ using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.IServer;
 using CommonHelper;
 using CommonHelper.Json;
-using Aspose.Cells;
 using MineTec.TuitionManagePlugins.Models.JsonData.Order;
 using Newtonsoft.Json.Linq;
 

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MineTec.Models.JsonData.Common;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
