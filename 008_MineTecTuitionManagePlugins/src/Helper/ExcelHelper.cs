@@ -11,6 +11,7 @@ using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.TemplateModel;
+using TemplateModel = MineTec.TuitionManagePlugins.Models.Model.TemplateModel;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -316,7 +317,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                 item.ItemId = Item.First().ItemId.ToString();
                 // The item id set just above is replaced by the comma-joined term ids of the
                 // group.
-                item.ItemId = string.Join(",", Item.Select(c => c.TermId).ToList());
+                item.TermId = string.Join(",", Item.Select(c => c.TermId).ToList());
                 item.TermName = string.Join(",", Item.Select(c => c.TermName).ToList());
                 item.ItemCode = Item.First().ItemCode.ToString();
                 lst.Add(item);
@@ -669,7 +670,8 @@ namespace MineTec.TuitionManagePlugins.Helper
                     // decimal.ToString keeps the scale of the value, so 12.50m gives "12.50" and
                     // 12m gives "12". The unit lookup below depends on which of these two forms
                     // arrives.
-                    string str = Digital.ToString();
+                    // 总是两位小数，"100.5" 按 100.50 拆分
+                    string str = Digital.ToString("0.00");
                     if (str.IndexOf(".") != -1)
                     {
                         // With a point removed the last two characters are taken as jiao and fen,
@@ -704,11 +706,18 @@ namespace MineTec.TuitionManagePlugins.Helper
                         // more the higher digit is written first and then overwritten by the lower
                         // digit with the same unit. Only the 万 digit is kept from above the
                         // thousands place, and digits from 亿 upward are dropped.
+                        // 万以上的位并入万位，如 123456.78 的万位为“12”
+                        if (i - 1 > 6)
+                        {
+                            model.StrMillionDigit += v;
+                            model.MillionDigit += num.ToString();
+                            continue;
+                        }
                         switch (str1)
                         {
                             case "万":
-                                model.StrMillionDigit = v;
-                                model.MillionDigit = num.ToString();
+                                model.StrMillionDigit += v;
+                                model.MillionDigit += num.ToString();
                                 break;
 
                             case "仟":
