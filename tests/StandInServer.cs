@@ -36,6 +36,15 @@ namespace MineTec.Tests
             CommonConst.IsCheckUpdate = false;
         }
 
+        /// <summary>
+        /// 像用户一样经登录窗体的视图模型登录，并选中学费插件
+        /// </summary>
+        public async System.Threading.Tasks.Task LogIn(string name = "admin", string password = "123456")
+        {
+            await new MineTec.ShellPlugin.ViewModel.LoginViewModel { ServiceUrl = Url }.Login(name, password, false);
+            CommonConst.UsePluginNumber = "P01";
+        }
+
         public void Dispose()
         {
             server.Stop();

@@ -47,6 +47,7 @@ namespace TuitionServer
             listener.Prefixes.Add(Url + "/");
             MapLogin();
             MapUpdate();
+            MapTuition();
         }
 
         public void Start()

@@ -1,0 +1,298 @@
+// Stand-in for the school's charging server: reference data, student search, the fees due for a
+// student and term, pay orders (created, paid in cash or by POS, or online with a pay-result poll),
+// the order query, unpaid orders and the running account. Amounts are yuan, dormitory standards
+// fen, as the client reads them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace TuitionServer
+{
+    public partial class ChargeServer
+    {
+        private const string Api = "third/ynAssistant/";
+
+        private JsonArray Arr(string key) => Data[key].AsArray();
+
+        private JsonObject Find(string key, string id) => Arr(key).Select(n => n.AsObject()).FirstOrDefault(n => (string)n["id"] == id);
+
+        private static string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+        private static string Money(decimal value) => value.ToString("0.00", CultureInfo.InvariantCulture);
+
+        private static decimal Dec(JsonNode node) => node == null ? 0 : decimal.Parse(node.ToString(), CultureInfo.InvariantCulture);
+
+        private static string Par(Dictionary<string, string> pars, string key) => pars.TryGetValue(key, out string value) ? value ?? string.Empty : string.Empty;
+
+        /// <summary>
+        /// 一页数据（页码从0开始）；没有 pageSize 时一页为全部
+        /// </summary>
+        private static JsonObject Page(IEnumerable<JsonNode> rows, Dictionary<string, string> pars)
+        {
+            var all = rows.ToList();
+            int.TryParse(Par(pars, "pageNumber"), out int number);
+            if (!int.TryParse(Par(pars, "pageSize"), out int size) || size <= 0) size = Math.Max(all.Count, 1);
+            int totalPages = (all.Count + size - 1) / size;
+            var content = new JsonArray(all.Skip(number * size).Take(size).Select(r => r.DeepClone()).ToArray());
+            return new JsonObject
+            {
+                ["content"] = content, ["size"] = size, ["number"] = number, ["totalPages"] = totalPages, ["totalElements"] = all.Count,
+                ["numberOfElements"] = content.Count, ["first"] = number == 0, ["last"] = number >= totalPages - 1,
+                ["firstPage"] = number == 0, ["lastPage"] = number >= totalPages - 1
+            };
+        }
+
+        /// <summary>
+        /// 已缴的收费标准项目金额（已支付订单的明细减去退费）
+        /// </summary>
+        private decimal Paid(string standardItemId)
+        {
+            return Arr("orders").Where(o => (int)o["status"] != 0).SelectMany(o => o["details"].AsArray())
+                .Where(d => (string)d["xfFeeSpecialtyItemId"] == standardItemId).Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
+        }
+
+        private void MapTuition()
+        {
+            // 参考数据
+            Map(Api + "xfThirdChargeCommonCtr/queryChargeTerm.htm", (pars, s) => Reply(1, "", Data["terms"].DeepClone()));
+            Map(Api + "xfThirdChargeCommonCtr/queryUsableTerm.htm", (pars, s) => Reply(1, "", Data["terms"].DeepClone()));
+            Map(Api + "xfThirdChargeCommonCtr/queryPayType.htm", (pars, s) => Reply(1, "", Data["payTypes"].DeepClone()));
+            Map(Api + "xfThirdChargeCommonCtr/getGradeDesc.htm", (pars, s) => Reply(1, "", Data["grades"].DeepClone()));
+            Map(Api + "xfThirdChargeCommonCtr/searchMajor.htm", (pars, s) => Reply(1, "", Data["majors"].DeepClone()));
+            Map(Api + "xfThirdChargeCommonCtr/queryOrgTree.htm", (pars, s) => Reply(1, "", Data["orgTree"].DeepClone()));
+            Map(Api + "xfThirdChargeCommonCtr/queryOrgDim.htm", (pars, s) => Reply(1, "", Data["orgTree"].DeepClone()));
+            Map(Api + "xfThirdChargeCommonCtr/queryAdminClassDim.htm", (pars, s) => Reply(1, "", new JsonArray(Arr("adminClasses")
+                .Where(c => (Par(pars, "orgNo") == "" || ((string)c["orgNo"]).StartsWith(Par(pars, "orgNo")))
+                         && (Par(pars, "gradeId") == "" || (string)c["gradeId"] == Par(pars, "gradeId"))
+                         && (Par(pars, "specialtyId") == "" || (string)c["specialtyId"] == Par(pars, "specialtyId")))
+                .Select(c => c.DeepClone()).ToArray())));
+            Map(Api + "orderBillManage/queryOrderTypeDictionaryByKey.htm", (pars, s) => Reply(1, "", Data["orderTypes"].DeepClone()));
+            Map(Api + "billManage/searchUser.htm", (pars, s) => Reply(1, "", Data["clerks"].DeepClone()));
+            Map(Api + "billManage/queryDictionaryByKey.htm", (pars, s) => Reply(1, "", Data["billTypes"].DeepClone()));
+            Map(Api + "billManage/queryListForTemples.htm", (pars, s) => Reply(1, "", Data["templates"].DeepClone()));
+            Map(Api + "billManage/queryItemList.htm", (pars, s) => Reply(1, "", Data["itemTemplates"].DeepClone()));
+
+            // 查询学生：1 身份证号 2 学号 3 报名号 4 准考证号，姓名可选
+            Map(Api + "xfStufeeRecord/queryChargeStudent.htm", (pars, s) =>
+            {
+                string field = new[] { "idCard", "userNum", "registrationNum", "examNum" }[int.Parse(Par(pars, "type")) - 1];
+                var found = Arr("students").Where(st => (Par(pars, "typeValue") == "" || (string)st[field] == Par(pars, "typeValue"))
+                                                     && (Par(pars, "name") == "" || ((string)st["name"]).Contains(Par(pars, "name"))));
+                return Reply(1, "", Page(found, pars));
+            });
+
+            // 学生到某学期为止应缴的收费项目（含已缴、欠缴），住宿费带可选的住宿标准
+            Map(Api + "xfStufeeRecord/queryChargeItems.htm", (pars, s) =>
+            {
+                JsonObject student = Find("students", Par(pars, "stuId"));
+                if (student == null) return Reply(0, "学生不存在");
+                JsonObject standard = Find("standards", (string)student["standardId"]);
+                var terms = Arr("terms").Select(t => t.AsObject()).ToList();
+                int end = terms.FindIndex(t => (string)t["id"] == Par(pars, "endTermId"));
+                var result = new JsonArray();
+                foreach (JsonObject term in terms.Take(end + 1))
+                {
+                    var fees = new JsonArray();
+                    foreach (JsonNode si in standard["items"].AsArray().Where(i => (string)i["termId"] == (string)term["id"]))
+                    {
+                        JsonObject item = Find("items", (string)si["itemId"]);
+                        decimal should = Dec(si["feeAmt"]) - Dec(si["exemptAmt"]);
+                        decimal paid = Paid((string)si["id"]);
+                        var dormitories = (int)item["itemType"] == 2
+                            ? new JsonArray(Data["dormitoryTypes"][(string)student["roomTypeId"]].AsArray()
+                                .Select(d => (JsonNode)new JsonObject { ["id"] = (string)d["id"], ["dormitoryName"] = (string)d["dormitoryName"], ["dormitoryFee"] = Dec(d["feeAmt"]) / 100 }).ToArray())
+                            : new JsonArray();
+                        fees.Add(new JsonObject
+                        {
+                            ["id"] = (string)si["id"], ["xfFeeSpecialtyItemId"] = (string)si["id"], ["xfFeeSpecialtyStandardId"] = (string)standard["id"],
+                            ["itemCode"] = (string)item["itemCode"], ["itemName"] = (string)item["itemCode"] + "-" + (string)item["itemName"], ["itemType"] = (int)item["itemType"],
+                            ["termId"] = (string)term["id"], ["specialtyName"] = (string)standard["specialtyName"], ["feeAmt"] = Dec(si["feeAmt"]),
+                            ["exemptAmt"] = Dec(si["exemptAmt"]), ["shouldAmt"] = should, ["payAmt"] = paid, ["oweAmt"] = should - paid,
+                            ["payDormitory"] = (int)item["itemType"] == 2, ["dormitoryVOList"] = dormitories
+                        });
+                    }
+                    result.Add(new JsonObject { ["termName"] = (string)term["name"], ["feeInfoList"] = fees });
+                }
+                return Reply(1, "", result);
+            });
+
+            // 住宿标准（分）
+            Map(Api + "xfStufeeRecord/queryDormitoryStandard.htm", (pars, s) =>
+                Data["dormitoryTypes"][Par(pars, "dormitoryTypeId")] is JsonArray list ? Reply(1, "", list.DeepClone()) : Reply(0, "住宿类型不存在"));
+
+            Map(Api + "xfStufeeRecord/getStudentDormitory.htm", (pars, s) =>
+                Find("students", Par(pars, "stuId")) is JsonObject student ? Reply(1, "", (string)student["roomType"]) : Reply(0, "学生不存在"));
+
+            // 生成订单（未支付）
+            Map(Api + "xfStufeeRecord/createPayOrder.htm", (pars, s) =>
+            {
+                JsonObject request = JsonNode.Parse(pars["jsonData"]).AsObject();
+                JsonObject student = Find("students", (string)request["payPlatformSysUserId"]);
+                if (student == null) return Reply(0, "缴费学生不存在");
+                var details = new JsonArray();
+                foreach (JsonNode d in request["orderDetailInfoVOList"].AsArray())
+                {
+                    JsonNode si = Arr("standards").SelectMany(st => st["items"].AsArray()).First(i => (string)i["id"] == (string)d["xfFeeSpecialtyItemId"]);
+                    JsonObject item = Find("items", (string)si["itemId"]);
+                    details.Add(new JsonObject
+                    {
+                        ["id"] = Guid.NewGuid().ToString("N"), ["xfFeeSpecialtyItemId"] = (string)si["id"], ["termId"] = (string)si["termId"],
+                        ["termName"] = (string)Find("terms", (string)si["termId"])["name"], ["itemId"] = (string)item["id"], ["itemCode"] = (string)item["itemCode"],
+                        ["itemName"] = (string)item["itemName"], ["itemType"] = (int)item["itemType"], ["itemTypeName"] = (string)item["itemTypeName"],
+                        ["specialtyName"] = (string)student["specialtyName"], ["payAmt"] = Dec(d["payAmt"]), ["shouldAmt"] = Dec(d["shouldAmt"]), ["refundAmt"] = 0
+                    });
+                }
+                var order = new JsonObject
+                {
+                    ["id"] = Guid.NewGuid().ToString("N"), ["orderNumber"] = DateTime.Now.ToString("yyyyMMddHHmmss") + (Arr("orders").Count + 1).ToString("0000"),
+                    ["stuId"] = (string)student["id"], ["stuName"] = (string)student["name"], ["stuNumber"] = (string)student["userNum"],
+                    ["idCard"] = (string)student["idCard"], ["adminClass"] = (string)student["adminClass"], ["cardNumber"] = (string)request["cardNumber"],
+                    ["remark"] = (string)request["remark"], ["createTime"] = Now(), ["createName"] = (string)s.User["loginName"], ["status"] = 0,
+                    ["total"] = details.Sum(d => Dec(d["payAmt"])), ["details"] = details
+                };
+                Arr("orders").Add(order);
+                return Reply(1, "订单已生成", OrderReply(order));
+            });
+
+            // 现金（1）或刷卡（2）支付
+            Map(Api + "xfStufeeRecord/payOrder.htm", (pars, s) =>
+            {
+                JsonObject order = Find("orders", Par(pars, "id"));
+                if (order == null || (int)order["status"] != 0) return Reply(0, "订单不存在或已支付");
+                if (Dec(JsonValue.Create(Par(pars, "payAmt"))) < Dec(order["total"])) return Reply(0, "支付金额不足");
+                Pay(order, int.Parse(Par(pars, "payType")), Par(pars, "payCardNumber"), s);
+                return Reply(1, "支付成功", OrderReply(order));
+            });
+
+            // 扫码支付：付款码有效时等待用户确认，下一次查询结果时完成
+            Map(Api + "xfStufeeRecord/thirdpartyPay.htm", (pars, s) =>
+            {
+                JsonObject order = Find("orders", Par(pars, "id"));
+                if (order == null || (int)order["status"] != 0) return Reply(0, "订单不存在或已支付");
+                if (Par(pars, "authCode").Length != 18 || !Par(pars, "authCode").All(char.IsDigit)) return Reply(0, "付款码无效");
+                order["waiting"] = Par(pars, "type");
+                order["thirdNo"] = Par(pars, "authCode");
+                return Reply(1, "等待用户付款", new JsonObject { ["isWaitPaying"] = "true", ["payMsg"] = "等待用户付款" });
+            });
+
+            Map(Api + "xfStufeeRecord/queryThirdPayResult.htm", (pars, s) =>
+            {
+                JsonObject order = Find("orders", Par(pars, "id"));
+                if (order == null) return Reply(0, "订单不存在");
+                if ((int)order["status"] == 0 && order["waiting"] != null)
+                {
+                    Pay(order, int.Parse((string)order["waiting"]), (string)order["thirdNo"], s);
+                    order.Remove("waiting");
+                    return Reply(2, "等待用户付款", new JsonObject { ["isWaitPaying"] = "true" });
+                }
+                return (int)order["status"] == 0 ? Reply(0, "未支付") : Reply(1, "支付成功", new JsonObject { ["isWaitPaying"] = "false", ["thirdNo"] = (string)order["thirdNo"] });
+            });
+
+            // 订单查询（已支付的订单）
+            Map(Api + "orderManage/queryList.htm", (pars, s) =>
+            {
+                var rows = Arr("orders").Where(o => (int)o["status"] != 0)
+                    .Where(o => Par(pars, "orderNumber") == "" || ((string)o["orderNumber"]).Contains(Par(pars, "orderNumber")))
+                    .Where(o => Par(pars, "theSearchValue") == "" || new[] { "stuName", "stuNumber", "idCard" }.Any(k => (string)o[k] == Par(pars, "theSearchValue")))
+                    .Where(o => Par(pars, "payType") == "" || (string)o["payWay"] == Par(pars, "payType"))
+                    .Select(o => (JsonNode)new JsonObject
+                    {
+                        ["id"] = (string)o["id"], ["orderNumber"] = (string)o["orderNumber"], ["orderName"] = "学费订单", ["payName"] = (string)o["stuName"],
+                        ["createName"] = (string)o["createName"], ["createTime"] = (string)o["createTime"], ["orderRental"] = Money(Dec(o["total"])),
+                        ["orderStatus"] = (int)o["status"] == 1 ? "已支付" : "已退费", ["payWay"] = (string)o["payWayName"], ["payTime"] = (string)o["payTime"],
+                        ["remark"] = (string)o["remark"], ["billNumber"] = (string)o["billNumber"], ["adminClass"] = (string)o["adminClass"],
+                        ["idCard"] = (string)o["idCard"], ["stuNumber"] = (string)o["stuNumber"], ["thirdSerialNumber"] = (string)o["thirdNo"],
+                        ["SingleRefund"] = (int)o["status"] == 1,
+                        ["orderMinuteInfoVOList"] = new JsonArray(o["details"].AsArray().Select(d => (JsonNode)new JsonObject
+                        {
+                            ["payTerm"] = (string)d["termName"], ["major"] = (string)d["specialtyName"], ["payItem"] = (string)d["itemName"],
+                            ["payMoney"] = Money(Dec(d["payAmt"])), ["itemCode"] = (string)d["itemCode"]
+                        }).ToArray())
+                    });
+                return Reply(1, "", Page(rows, pars));
+            });
+
+            // 未支付的订单与详情
+            Map(Api + "xfStufeeRecord/queryWithoutPayOrder.htm", (pars, s) => Reply(1, "", Page(Arr("orders").Where(o => (int)o["status"] == 0)
+                .Where(o => Par(pars, "orderNumber") == "" || ((string)o["orderNumber"]).Contains(Par(pars, "orderNumber")))
+                .Where(o => Par(pars, "queryValue") == "" || new[] { "stuName", "stuNumber", "idCard" }.Any(k => (string)o[k] == Par(pars, "queryValue")))
+                .Select(o => (JsonNode)new JsonObject
+                {
+                    ["id"] = (string)o["id"], ["orderNumber"] = (string)o["orderNumber"], ["orderName"] = "学费订单", ["payUserName"] = (string)o["stuName"],
+                    ["createTime"] = (string)o["createTime"], ["orderTotal"] = Money(Dec(o["total"])), ["payUserId"] = (string)o["stuId"]
+                }), pars)));
+            Map(Api + "xfStufeeRecord/getCollectFeesOrderRecord.htm", (pars, s) =>
+                Find("orders", Par(pars, "id")) is JsonObject order ? Reply(1, "", OrderDetail(order)) : Reply(0, "订单不存在"));
+
+            // 收费流水
+            Map(Api + "xfStufeeRecord/queryRunningAccounnt.htm", (pars, s) => Reply(1, "", Page(Arr("runningAccounts")
+                .Where(r => Par(pars, "feeType") == "" || (string)r["feeType"] == Par(pars, "feeType"))
+                .Where(r => Par(pars, "stuSelValue") == "" || (string)r["stuName"] == Par(pars, "stuSelValue") || (string)r["stuNumber"] == Par(pars, "stuSelValue"))
+                .Where(r => Par(pars, "beginOperationDate") == "" || string.CompareOrdinal((string)r["operationDate"], Par(pars, "beginOperationDate")) >= 0)
+                .Where(r => Par(pars, "endOperationDate") == "" || string.CompareOrdinal(((string)r["operationDate"]).Substring(0, 10), Par(pars, "endOperationDate")) <= 0)
+                .Reverse(), pars)));
+            Map(Api + "xfStufeeRecord/queryRunningAccountDetail.htm", (pars, s) =>
+            {
+                JsonObject account = Find("runningAccounts", Par(pars, "id"));
+                if (account == null) return Reply(0, "流水不存在");
+                JsonObject detail = OrderDetail(Find("orders", (string)account["orderId"]));
+                detail["feeType"] = (string)account["feeType"];
+                return Reply(1, "", detail);
+            });
+        }
+
+        private static JsonObject OrderReply(JsonObject order)
+        {
+            return new JsonObject
+            {
+                ["createTime"] = (string)order["createTime"], ["id"] = (string)order["id"], ["orderNumber"] = (string)order["orderNumber"],
+                ["cardNumber"] = (string)order["cardNumber"], ["shouldAmt"] = Money(Dec(order["total"]))
+            };
+        }
+
+        private static JsonObject OrderDetail(JsonObject order)
+        {
+            return new JsonObject
+            {
+                ["id"] = (string)order["id"], ["orderNumber"] = (string)order["orderNumber"], ["orderName"] = "学费订单", ["payUserName"] = (string)order["stuName"],
+                ["createTime"] = (string)order["createTime"], ["orderTotal"] = Money(Dec(order["total"])), ["payUserId"] = (string)order["stuId"],
+                ["orderStatus"] = (int)order["status"], ["orderStatusName"] = new[] { "未支付", "已支付", "已退费" }[(int)order["status"]],
+                ["payTime"] = (string)order["payTime"], ["payWay"] = (string)order["payWay"], ["payWayName"] = (string)order["payWayName"],
+                ["realFeeAmtTotal"] = Money(Dec(order["total"])), ["realPayAmt"] = Money(Dec(order["total"])), ["cardNumber"] = (string)order["cardNumber"],
+                ["remark"] = (string)order["remark"], ["userNumber"] = (string)order["stuNumber"], ["adminClassName"] = (string)order["adminClass"],
+                ["iDNumber"] = (string)order["idCard"],
+                ["detailVOList"] = new JsonArray(order["details"].AsArray().Select(d => (JsonNode)new JsonObject
+                {
+                    ["itemName"] = (string)d["itemName"], ["payTermName"] = (string)d["termName"], ["specialtyName"] = (string)d["specialtyName"],
+                    ["realFeeAmt"] = Money(Dec(d["payAmt"]))
+                }).ToArray())
+            };
+        }
+
+        /// <summary>
+        /// 订单已支付：记下支付方式并记一条缴费流水
+        /// </summary>
+        private void Pay(JsonObject order, int payType, string cardNumber, Session session)
+        {
+            order["status"] = 1;
+            order["payWay"] = payType.ToString("00");
+            order["payWayName"] = (string)Find("payTypes", payType.ToString("00"))["name"];
+            order["payTime"] = Now();
+            if (!string.IsNullOrEmpty(cardNumber)) order["payCardNumber"] = cardNumber;
+            AddRunningAccount(order, "1", Dec(order["total"]), session);
+        }
+
+        private void AddRunningAccount(JsonObject order, string feeType, decimal amount, Session session)
+        {
+            Arr("runningAccounts").Add(new JsonObject
+            {
+                ["id"] = Guid.NewGuid().ToString("N"), ["orderId"] = (string)order["id"], ["orderNumber"] = (string)order["orderNumber"],
+                ["stuName"] = (string)order["stuName"], ["stuNumber"] = (string)order["stuNumber"], ["adminClassName"] = (string)order["adminClass"],
+                ["feeType"] = feeType, ["feeTypeName"] = feeType == "1" ? "缴费" : "退费", ["amount"] = Money(amount), ["payWayName"] = (string)order["payWayName"],
+                ["paperNumber"] = (string)order["billNumber"], ["operationUserName"] = (string)session.User["loginName"], ["operationDate"] = Now()
+            });
+        }
+    }
+}
