@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MineTec.TuitionManagePlugins.Models.JsonData.Order;
+using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
+using MineTec.TuitionManagePlugins.Models.Model;
+using MineTec.TuitionManagePlugins.Models.Model.Params;
+using MineTec.TuitionManagePlugins.Server;
+using Xunit;
+
+namespace MineTec.Tests.Tuition
+{
+    [Collection("Session")]
+    public class OrderTests
+    {
+        /// <summary>
+        /// 像收费界面一样为学生本学期所欠的全部费用生成订单
+        /// </summary>
+        private static async Task<Json_PayOrder> CreateOrder(TuitionService tuition, string userNum)
+        {
+            StudentInfo student = (await tuition.SearchChargeStudentInfo(2, userNum, "", 1)).Content.Single();
+            var fees = (await tuition.SearchChargeItems2(student.Id, student.SpecialtyId, student.GradeId, student.EnrollType, "T2026-1")).Result.Single().FeeInfoList;
+            var order = new Json_CreatePayOrder
+            {
+                StudentInfo = student,
+                Remark = "",
+                Time = "2026-09-01",
+                PayAmt = fees.Sum(f => f.OweAmt),
+                OrderDetailInfoVOList = fees.Select(f => new OrderDetailInfo
+                {
+                    TermId = f.TermId, PayAmt = f.OweAmt, ShouldAmt = f.ShouldAmt, XfFeeSpecialtyItemId = f.XfFeeSpecialtyItemId, xfFeeSpecialtyStandId = f.XfFeeSpecialtyStandardId
+                }).ToList()
+            };
+            return await tuition.SubmitPayOrder(order);
+        }
+
+        [Fact]
+        public async Task PaidOrder_AppearsInOrderAndRunningAccountQueries()
+        {
+            using var server = new StandInServer();
+            await server.LogIn();
+            var tuition = new TuitionService();
+
+            Json_PayOrder created = await CreateOrder(tuition, "20260001");
+            Assert.Equal(1, created.Status);
+            Assert.Equal(3800m, decimal.Parse(created.Result.ShouldAmt));
+            Assert.Equal(0, (await tuition.SubmitPay(1, 3000m, 0m, "", created.Result.Id)).Status);
+            Assert.Equal(1, (await tuition.SubmitPay(1, 4000m, 200m, "", created.Result.Id)).Status);
+
+            Json_QueryList orders = await new OrderService().Manage_QueryList(new Json_QueryListRequest { theSearchValue = "20260001" }, 20, 0);
+            var row = orders.Result.Content.Single();
+            Assert.Equal(created.Result.OrderNumber, row.OrderNumber);
+            Assert.Equal(3, row.OrderMinuteInfoVOList.Count);
+            var accounts = await tuition.GetQueryRunningAccounnt(1, 20, "P01", new QueryRunningAccountParamInfo { FeeType = "1", StuSelValue = "20260001" });
+            var detail = await tuition.GetQueryRunningAccountDetail(accounts.Result.Content.Single().Id);
+            Assert.Equal("1", detail.FeeType);
+            Assert.Equal(created.Result.OrderNumber, detail.OrderNumber);
+            Assert.Equal("3000.00", detail.DetailVoList.First().RealFeeAmt);
+            Assert.Equal(0m, (await tuition.SearchChargeItems2("S001", "", "", "", "T2026-1")).Result.Single().FeeInfoList.Sum(f => f.OweAmt));
+        }
+
+        [Fact]
+        public async Task PosAndOnlinePayments_CompleteTheOrder()
+        {
+            using var server = new StandInServer();
+            await server.LogIn();
+            var tuition = new TuitionService();
+
+            Json_PayOrder pos = await CreateOrder(tuition, "20260002");
+            Assert.Equal(1, (await tuition.SubmitPay(2, 3150m, 0m, "6222020200112233", pos.Result.Id)).Status);
+
+            Json_PayOrder online = await CreateOrder(tuition, "20260003");
+            Assert.Equal(0, (await tuition.RequestThirdpartyPay(4, "12", online.Result.Id)).status);
+            Json_PayResult started = await tuition.RequestThirdpartyPay(4, "134567890123456789", online.Result.Id);
+            Assert.Equal("true", started.result.isWaitPaying);
+            Assert.Equal(2, (await tuition.GetQueryThirdPayResult(4, online.Result.Id)).status);
+            Assert.Equal(1, (await tuition.GetQueryThirdPayResult(4, online.Result.Id)).status);
+
+            var rows = (await new OrderService().Manage_QueryList(new Json_QueryListRequest(), 20, 0)).Result.Content;
+            Assert.Equal(new[] { "POS刷卡", "微信" }, rows.Select(r => r.PayWay).OrderBy(w => w));
+        }
+
+        [Fact]
+        public async Task UnpaidOrders_AreListedWithTheirDetail()
+        {
+            using var server = new StandInServer();
+            await server.LogIn();
+            var tuition = new TuitionService();
+            Json_PayOrder created = await CreateOrder(tuition, "20260002");
+
+            var unpaid = await new OrderService().GetNotPayOrderInfo("", "", "", "", "", 20, 0);
+            var row = unpaid.Content.Single();
+            NotPayOrderDetailInfo detail = await new OrderService().GetNotPayOrderDetailInfo(row.Id);
+
+            Assert.Equal(created.Result.OrderNumber, row.OrderNumber);
+            Assert.Equal("3150.00", row.OrderTotal);
+            Assert.Equal(0, detail.OrderStatus);
+            Assert.Equal(3, detail.DetailVoList.Count);
+        }
+    }
+}
