@@ -16,7 +16,7 @@ namespace MineTec.Tests.Tuition
         /// <summary>
         /// 像收费界面一样为学生本学期所欠的全部费用生成订单
         /// </summary>
-        private static async Task<Json_PayOrder> CreateOrder(TuitionService tuition, string userNum)
+        internal static async Task<Json_PayOrder> CreateOrder(TuitionService tuition, string userNum)
         {
             StudentInfo student = (await tuition.SearchChargeStudentInfo(2, userNum, "", 1)).Content.Single();
             var fees = (await tuition.SearchChargeItems2(student.Id, student.SpecialtyId, student.GradeId, student.EnrollType, "T2026-1")).Result.Single().FeeInfoList;

@@ -48,6 +48,7 @@ namespace TuitionServer
             MapLogin();
             MapUpdate();
             MapTuition();
+            MapRefund();
         }
 
         public void Start()

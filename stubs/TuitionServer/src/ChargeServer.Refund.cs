@@ -1,0 +1,132 @@
+// Stand-in for the school's charging server: refunds. A student's paid items under a fee
+// standard can be refunded item by item (at most what was paid), a whole order can be refunded,
+// and the third-party refunds of a period are exported, the progress advancing with each poll.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace TuitionServer
+{
+    public partial class ChargeServer
+    {
+        /// <summary>
+        /// 第三方退费导出的进度（0 至 100），-1 为没有导出
+        /// </summary>
+        private int thirdRefundProgress = -1;
+
+        private void MapRefund()
+        {
+            // 可退费的学生：1 姓名 2 学号 3 证件号 4 报名号
+            Map(Api + "xfStufeeRecord/queryRefundXStudentByCondition.htm", (pars, s) =>
+            {
+                string field = new[] { "name", "userNum", "idCard", "registrationNum" }[int.Parse(Par(pars, "stuSelType")) - 1];
+                var rows = Arr("students")
+                    .Where(st => Par(pars, "stuSelValue") == "" || (string)st[field] == Par(pars, "stuSelValue"))
+                    .Where(st => Par(pars, "adminClassId") == "" || (string)st["adminClassId"] == Par(pars, "adminClassId"))
+                    .Select(st => (JsonNode)new JsonObject
+                    {
+                        ["id"] = (string)st["id"], ["name"] = (string)st["name"], ["stuNumber"] = (string)st["userNum"], ["regNumber"] = (string)st["registrationNum"],
+                        ["credentialNumber"] = (string)st["idCard"], ["credentialType"] = "01"
+                    });
+                return Reply(1, "", Page(rows, pars));
+            });
+
+            // 学生在学期内缴费所用的收费标准
+            Map(Api + "xfStufeeRecord/getXFFeeSpecialtyByTermAndStuId.htm", (pars, s) =>
+            {
+                JsonObject student = Find("students", Par(pars, "stuId"));
+                if (student == null) return Reply(0, "学生不存在");
+                return Reply(1, "", new JsonArray(Arr("standards").Where(st => (string)st["id"] == (string)student["standardId"] || Paid(st, Par(pars, "termId")) > 0)
+                    .Select(st => (JsonNode)new JsonObject { ["typeId"] = (string)st["id"], ["typeName"] = (string)st["specialtyName"], ["currentStandard"] = (string)st["id"] == (string)student["standardId"] }).ToArray()));
+            });
+
+            // 某标准下可退的项目：已缴的为可退金额
+            Map(Api + "xfStufeeRecord/queryRefundXFStufeeItemInfo.htm", (pars, s) =>
+            {
+                JsonObject standard = Find("standards", Par(pars, "xfFeeSpecialtyStandardId"));
+                if (standard == null) return Reply(0, "收费标准不存在");
+                return Reply(1, "", new JsonArray(standard["items"].AsArray().Where(i => (string)i["termId"] == Par(pars, "termId")).Select(i => (JsonNode)new JsonObject
+                {
+                    ["id"] = (string)i["id"], ["itemName"] = (string)Find("items", (string)i["itemId"])["itemName"], ["feeAmt"] = Money(Dec(i["feeAmt"])),
+                    ["exemptAmt"] = Money(Dec(i["exemptAmt"])), ["shouldAmt"] = Money(Dec(i["feeAmt"]) - Dec(i["exemptAmt"])),
+                    ["payAmt"] = Money(PaidBy(Par(pars, "stuId"), (string)i["id"])), ["currentPayAmt"] = "0", ["xfFeeSpecialtyStandardId"] = (string)standard["id"]
+                }).ToArray()));
+            });
+
+            // 按项目退费：每项不超过已缴，从该生已支付订单的明细中扣减，记退费流水
+            Map(Api + "xfStufeeRecord/saveRefundXFStufeeRecord.htm", (pars, s) =>
+            {
+                JsonObject request = JsonNode.Parse(pars["jsonData"]).AsObject();
+                string stuId = (string)request["xfCollectStufeeRecordVO"]["stuId"];
+                var lines = request["voList"].AsArray();
+                if (lines.Any(l => Dec(l["currentPayAmt"]) > PaidBy(stuId, (string)l["itemId"]))) return Reply(0, "退费金额大于已缴金额");
+                foreach (JsonNode line in lines)
+                {
+                    decimal left = Dec(line["currentPayAmt"]);
+                    foreach (JsonObject order in Arr("orders").Where(o => (int)o["status"] == 1 && (string)o["stuId"] == stuId).Select(o => o.AsObject()))
+                    {
+                        foreach (JsonObject detail in order["details"].AsArray().Where(d => (string)d["xfFeeSpecialtyItemId"] == (string)line["itemId"]).Select(d => d.AsObject()))
+                        {
+                            decimal take = Math.Min(left, Dec(detail["payAmt"]) - Dec(detail["refundAmt"]));
+                            if (take <= 0) continue;
+                            detail["refundAmt"] = Dec(detail["refundAmt"]) + take;
+                            left -= take;
+                            AddRunningAccount(order, "2", take, s);
+                        }
+                    }
+                }
+                return Reply(1, "退费成功");
+            });
+
+            // 学生的缴费与退费记录
+            Map(Api + "xfStufeeRecord/queryStuXFStufeeRecordInfo.htm", (pars, s) => Reply(1, "", new JsonArray(Arr("runningAccounts")
+                .Where(r => (string)Find("orders", (string)r["orderId"])["stuId"] == Par(pars, "stuId"))
+                .Select(r => (JsonNode)new JsonObject
+                {
+                    ["id"] = (string)r["id"], ["feeDate"] = (string)r["operationDate"], ["feeTypeName"] = (string)r["feeTypeName"], ["itemName"] = (string)r["orderNumber"],
+                    ["feeAmt"] = (string)r["amount"], ["operationUserName"] = (string)r["operationUserName"]
+                }).ToArray())));
+
+            // 整单退费
+            Map(Api + "xfStufeeRecord/refund.htm", (pars, s) =>
+            {
+                JsonObject order = Find("orders", Par(pars, "id"));
+                if (order == null || (int)order["status"] != 1) return Reply(0, "订单未支付或已退费");
+                decimal amount = order["details"].AsArray().Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
+                foreach (JsonObject detail in order["details"].AsArray().Select(d => d.AsObject())) detail["refundAmt"] = Dec(detail["payAmt"]);
+                order["status"] = 2;
+                order["refundReason"] = Par(pars, "reason");
+                AddRunningAccount(order, "2", amount, s);
+                return Reply(1, "退费成功");
+            });
+
+            // 第三方退费导出：开始后每次查询进度前进
+            Map(Api + "xfStufeeRecord/getThirdRefundInfo.htm", (pars, s) =>
+            {
+                thirdRefundProgress = 0;
+                return Reply(1, "开始导出");
+            });
+            Map(Api + "xfStufeeRecord/getThirdRefundInfoSpeed.htm", (pars, s) =>
+            {
+                if (thirdRefundProgress < 0) return Reply(0, "没有导出");
+                thirdRefundProgress = Math.Min(100, thirdRefundProgress + 25);
+                return Reply(1, "", thirdRefundProgress);
+            });
+        }
+
+        /// <summary>
+        /// 学生某收费标准项目的已缴金额
+        /// </summary>
+        private decimal PaidBy(string stuId, string standardItemId)
+        {
+            return Arr("orders").Where(o => (int)o["status"] != 0 && (string)o["stuId"] == stuId).SelectMany(o => o["details"].AsArray())
+                .Where(d => (string)d["xfFeeSpecialtyItemId"] == standardItemId).Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
+        }
+
+        private decimal Paid(JsonNode standard, string termId)
+        {
+            return standard["items"].AsArray().Where(i => (string)i["termId"] == termId).Sum(i => Paid((string)i["id"]));
+        }
+    }
+}
