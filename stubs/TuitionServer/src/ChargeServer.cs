@@ -49,6 +49,7 @@ namespace TuitionServer
             MapUpdate();
             MapTuition();
             MapRefund();
+            MapBill();
         }
 
         public void Start()
