@@ -282,6 +282,16 @@ namespace TuitionServer
             order["payTime"] = Now();
             if (!string.IsNullOrEmpty(cardNumber)) order["payCardNumber"] = cardNumber;
             AddRunningAccount(order, "1", Dec(order["total"]), session);
+            // 扫码支付在第三方留下对账记录
+            if (OnlineWays.Contains((string)order["payWay"]))
+            {
+                Arr("thirdRecords").Add(new JsonObject
+                {
+                    ["id"] = Guid.NewGuid().ToString("N"), ["thirdOrderNo"] = (payType == 3 ? "ALI" : "WX") + (string)order["orderNumber"], ["serialNumber"] = cardNumber,
+                    ["thirdOrderAmount"] = Money(Dec(order["total"])), ["thirdRecedeAmount"] = "0.00", ["thirdPayAccount"] = payType == 3 ? "ali-school" : "wx-school",
+                    ["thirdPayTime"] = Now(), ["payWay"] = (string)order["payWay"], ["orderNumber"] = (string)order["orderNumber"]
+                });
+            }
         }
 
         private void AddRunningAccount(JsonObject order, string feeType, decimal amount, Session session)

@@ -50,6 +50,8 @@ namespace TuitionServer
             MapTuition();
             MapRefund();
             MapBill();
+            MapReconciliation();
+            MapCriterion();
         }
 
         public void Start()

@@ -1,0 +1,81 @@
+// Stand-in for the school's charging server: fee-standard changes. A student whose data names
+// another standard (after a change of major) can be moved to it; the items of both standards are
+// shown, and saving moves the student.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace TuitionServer
+{
+    public partial class ChargeServer
+    {
+        private JsonArray StandardItems(JsonObject standard, string stuId)
+        {
+            return new JsonArray(standard["items"].AsArray().Select(i =>
+            {
+                JsonObject item = Find("items", (string)i["itemId"]);
+                decimal paid = PaidBy(stuId, (string)i["id"]);
+                return (JsonNode)new JsonObject
+                {
+                    ["id"] = (string)i["id"], ["itemCode"] = (string)item["itemCode"], ["itemName"] = (string)item["itemName"], ["feeAmt"] = Money(Dec(i["feeAmt"])),
+                    ["exemptAmt"] = Money(Dec(i["exemptAmt"])), ["exemptSureAmt"] = Money(Dec(i["exemptAmt"])), ["realityAmt"] = Money(Dec(i["feeAmt"]) - Dec(i["exemptAmt"])),
+                    ["realityCollectAmt"] = Money(paid), ["sysTermName"] = (string)Find("terms", (string)i["termId"])["name"], ["dormitoryAmt"] = "0.00"
+                };
+            }).ToArray());
+        }
+
+        private void MapCriterion()
+        {
+            // 学生与其应变更到的标准；没有要变更的标准时说明原因
+            Map(Api + "thirdStuFreeSpecialty/queryPage.htm", (pars, s) => Reply(1, "", Page(Arr("students").Select(st => st.AsObject())
+                .Where(st => Par(pars, "stuSelValue") == "" || (string)st["name"] == Par(pars, "stuSelValue") || (string)st["userNum"] == Par(pars, "stuSelValue"))
+                .Where(st => Par(pars, "specialtyId") == "" || (string)st["specialtyId"] == Par(pars, "specialtyId"))
+                .Where(st => Par(pars, "adminClassId") == "" || (string)st["adminClassId"] == Par(pars, "adminClassId"))
+                .Select(st =>
+                {
+                    JsonObject current = Find("standards", (string)st["standardId"]);
+                    JsonObject target = Find("standards", (string)st["changeStandardId"]);
+                    return (JsonNode)new JsonObject
+                    {
+                        ["stuBaseInfoId"] = (string)st["id"], ["name"] = (string)st["name"], ["stuNumber"] = (string)st["userNum"], ["adminClassName"] = (string)st["adminClass"],
+                        ["xfFeeSpecialtyStandardId"] = (string)current["id"], ["changeFeeSpecialtyStandardId"] = (string)target?["id"] ?? string.Empty,
+                        ["isUseName"] = (string)current["specialtyName"], ["changeSpecialtyName"] = (string)target?["specialtyName"] ?? string.Empty,
+                        ["canChange"] = (target != null).ToString().ToLower(), ["content"] = target == null ? (string)st["name"] + "的专业与收费标准一致，无需变更" : string.Empty,
+                        ["stuFeeSpecialtyItemVOList"] = StandardItems(current, (string)st["id"])
+                    };
+                }), pars)));
+
+            // 变更到的标准下的项目
+            Map(Api + "thirdStuFreeSpecialty/queryChangeXFStuFeeItemInfo.htm", (pars, s) =>
+            {
+                JsonObject standard = Find("standards", Par(pars, "xfFeeSpecialtyStandardId"));
+                if (standard == null) return Reply(0, "收费标准不存在");
+                return Reply(1, "", new JsonArray(standard["items"].AsArray().Select(i =>
+                {
+                    JsonObject item = Find("items", (string)i["itemId"]);
+                    return (JsonNode)new JsonObject
+                    {
+                        ["id"] = (string)i["id"], ["itemCode"] = (string)item["itemCode"], ["itemName"] = (string)item["itemName"], ["termName"] = (string)Find("terms", (string)i["termId"])["name"],
+                        ["feeAmt"] = Money(Dec(i["feeAmt"])), ["exemptAmt"] = Money(Dec(i["exemptAmt"])), ["itemType"] = ((int)item["itemType"]).ToString(),
+                        ["feeDormitoryVOList"] = (int)item["itemType"] == 2 ? new JsonArray(Data["dormitoryTypes"].AsObject().SelectMany(t => t.Value.AsArray()).Select(d => (JsonNode)new JsonObject
+                        {
+                            ["id"] = (string)d["id"], ["name"] = (string)d["dormitoryName"], ["dormitoryFee"] = Money(Dec(d["feeAmt"]) / 100)
+                        }).ToArray()) : new JsonArray()
+                    };
+                }).ToArray()));
+            });
+
+            // 保存变更：学生改用新的标准
+            Map(Api + "thirdStuFreeSpecialty/saveXFStuFeeSpecialtyChange.htm", (pars, s) =>
+            {
+                JsonObject change = JsonNode.Parse(pars["jsonStr"]).AsObject();
+                JsonObject student = Find("students", (string)change["stuId"]);
+                if (student == null || (string)student["standardId"] != (string)change["beginFeeSpecialtyStandardId"] || Find("standards", (string)change["endFeeSpecialtyStandardId"]) == null)
+                    return Reply(0, "学生或收费标准不符");
+                student["standardId"] = (string)change["endFeeSpecialtyStandardId"];
+                student["changeStandardId"] = string.Empty;
+                return Reply(1, "保存成功");
+            });
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CommonHelper.Json;
+using MineTec.TuitionManagePlugins.Models.JsonData.Reconciliation;
+using MineTec.TuitionManagePlugins.Models.JsonData.UserCriterionChange;
+using MineTec.TuitionManagePlugins.Models.Model;
+using MineTec.TuitionManagePlugins.Models.Model.Params;
+using MineTec.TuitionManagePlugins.Server;
+using Xunit;
+
+namespace MineTec.Tests.Tuition
+{
+    [Collection("Session")]
+    public class ReconciliationAndCriterionTests
+    {
+        [Fact]
+        public async Task Reconciliation_MatchesConfirmsListsAndCancels()
+        {
+            using var server = new StandInServer();
+            await server.LogIn();
+            var tuition = new TuitionService();
+            var order = await OrderTests.CreateOrder(tuition, "20260003");
+            await tuition.RequestThirdpartyPay(4, "134567890123456789", order.Result.Id);
+            await tuition.GetQueryThirdPayResult(4, order.Result.Id);
+            var service = new ReconciliationServer();
+            var filter = new Json_QueryDetailForAutoRequest { payWay = "04", payStartTime = "", payEndTime = "", differTime = "", orderNumber = "", type = "", payAccount = "", CreateUser = "" };
+
+            var summary = (await service.QuerySummary(filter)).Result;
+            Assert.Equal(1, summary.OrderTotalDeal);
+            Assert.Equal(2, summary.ThirdTotalDeal);
+            var auto = (await service.QueryDetailForAuto(filter)).Result;
+            var smooth = auto.SmoothVOs.Single();
+            Assert.Equal(order.Result.OrderNumber, smooth.OrderNo);
+            Assert.Equal("WX20260901000099", auto.MissOrder.Single().ThirdOrderNo);
+            Assert.Equal(2, (await service.QueryDetailForManual(filter)).Result.Single().ThridReconciliationVOList.Count);
+            filter.payAccount = "wx-school";
+            Assert.Equal(2, (await service.QueryThirdByAccount(filter)).Result.Count);
+
+            string confirm = new[] { new Dictionary<string, string> { ["id"] = smooth.OrderNo, ["tID"] = smooth.ThridID } }.ToJson();
+            Assert.Equal(1, (await service.BatchConfirmForManual(confirm)).Status);
+            Assert.Equal(0, (await service.BatchConfirmForManual(confirm)).Status);
+            Assert.Empty((await service.QueryDetailForAuto(filter)).Result.SmoothVOs);
+            Assert.Equal(order.Result.OrderNumber, (await service.QueryReconciliatied(filter, 0)).Result.Content.Single().OrderNo);
+            Assert.Equal(1, (await service.CancalReconciliati(order.Result.Id)).Status);
+            Assert.Empty((await service.QueryReconciliatied(filter, 0)).Result.Content);
+        }
+
+        [Fact]
+        public async Task FeeStandardChange_IsSearchedVerifiedAndSaved()
+        {
+            using var server = new StandInServer();
+            await server.LogIn();
+            var service = new CriterionChangeServer();
+
+            var page = await service.SearchStudentCriterionChange(new StudentCriterionSearchCondition { SearchTrem = "T2026-1", SearchStuType = 2, TypeValue = "20260001" }, new PageInfo { Number = 0, Size = 20 });
+            StudentCriterionInfo student = page.Result.Content.Single();
+            Assert.Equal("true", student.CanChange);
+            Assert.Equal("STD-M02", student.ChangeFeeSpecialtyStandardId);
+            var target = await service.SearchStudentCriterionVerifyByID(student.StuBaseInfoId, student.ChangeFeeSpecialtyStandardId);
+            Assert.Equal(3, target.Result.Count);
+            Assert.NotEmpty(target.Result.Single(i => i.ItemType == "2").FeeDormitoryVOList);
+
+            var change = new OpenSaveXFStuFeeSpecialtyChange
+            {
+                stuId = student.StuBaseInfoId, beginFeeSpecialtyStandardId = student.XfFeeSpecialtyStandardId, endFeeSpecialtyStandardId = student.ChangeFeeSpecialtyStandardId,
+                beginChangeItemList = student.StuFeeSpecialtyItemVOList, endChangeItemList = new List<StudentCriterionSpecialty>()
+            };
+            Assert.True(await service.SaveXFStuFeeSpecialtyChange(change));
+            Assert.False(await service.SaveXFStuFeeSpecialtyChange(change));
+            var fees = await new TuitionService().SearchChargeItems2(student.StuBaseInfoId, "", "", "", "T2026-1");
+            Assert.Equal(2600m, fees.Result.Single().FeeInfoList.First().FeeAmt);
+        }
+    }
+}
