@@ -60,8 +60,10 @@ namespace TuitionServer
                 });
             });
 
-            // 下载更新包
-            Map("file/download.htm", (pars, session) => BuildFile(pars["fastDFSId"]));
+            // 下载文件：票据模板取自程序目录，更新包由数据中的文件项生成
+            Map("file/download.htm", (pars, session) => Data["templateFiles"]?[pars["fastDFSId"]] is JsonNode name
+                ? File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, (string)name))
+                : BuildFile(pars["fastDFSId"]));
         }
 
         /// <summary>
