@@ -145,7 +145,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             // Iteration always starts at Min, not at Index. Index records the last number emitted.
             for (var i = uobj.Min; i <= uobj.Max; i++)
             {
-                var istr = CombinBillNo(i, Num);
+                var istr = CombinBillNo(i, uobj.Num);
                 savelst.Add(istr);
                 uobj.Index = i;
                 // maxcount is the total requested across all ranges, so stopping is based on the

@@ -107,7 +107,7 @@ namespace MineTec.TuitionManagePlugins.Helper {
         /// <summary>
         /// Expands "start-end" entries into single numbers padded to the width of start. For
         /// example, "0098-0101" gives 0098, 0099, 0100, 0101. Every entry needs a '-', or tostrs[1]
-        /// throws. Non-numeric parts throw in Convert.ToInt32, and a start greater than end adds
+        /// throws. Non-numeric parts throw in Convert.ToInt64, and a start greater than end adds
         /// nothing. Duplicates across entries are kept.
         /// </summary>
         public static List<string> ConvertBillNumbersByList(List<string> lts) {
@@ -123,8 +123,8 @@ namespace MineTec.TuitionManagePlugins.Helper {
                     ltstr.Add(start);
                 }
                 else {
-                    int s1 = Convert.ToInt32(start);
-                    int s2 = Convert.ToInt32(end);
+                    long s1 = Convert.ToInt64(start);
+                    long s2 = Convert.ToInt64(end);
                     // Builds a format such as "{0:0000}" when start has 4 characters.
                     string str1 = "{0:";
                     for (int i = 0; i < iNzero; i++) {
@@ -133,7 +133,7 @@ namespace MineTec.TuitionManagePlugins.Helper {
                     str1 += "}";
 
                     //输出s1到s2的号码,自动补零  
-                    for (int n = s1; n <= s2; n++) {
+                    for (long n = s1; n <= s2; n++) {
                         ltstr.Add(string.Format(str1, n));
                     }
                 }

@@ -264,11 +264,11 @@ namespace MineTec.TuitionManagePlugins.Models.Enum
         /// <summary>
         /// 同等于打印进行中
         /// </summary>
-        printing = 7,
+        printing = 8,
         /// <summary>
-        /// 离线
+        /// 离线（打印机报告的 7）
         /// </summary>
-        offline = 8
+        offline = 7
     }
 
     /// <summary>
