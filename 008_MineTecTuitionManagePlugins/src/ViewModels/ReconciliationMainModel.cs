@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Ioc;
 using MineTec.LogPlugin;
-using MineTec.TuitionManagePlugins.Infrastruncture;
 using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models;
 

@@ -8,7 +8,6 @@ using GalaSoft.MvvmLight;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
-using MineTec.TuitionManagePlugins.HttpManage;
 using GalaSoft.MvvmLight.Messaging;
 using CommonHelper.Json;
 using MineTec.TuitionManagePlugins.IServer;

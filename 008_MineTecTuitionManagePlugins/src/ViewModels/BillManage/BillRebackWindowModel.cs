@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using MineTec.TuitionManagePlugins.Helper;
-using MineTec.TuitionManagePlugins.HttpManage;
 using MineTec.TuitionManagePlugins.Models;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;

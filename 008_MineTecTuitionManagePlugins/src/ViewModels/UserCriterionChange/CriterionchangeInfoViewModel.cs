@@ -1,7 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using MineTec.TuitionManagePlugins.Helper;
 using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.JsonData.UserCriterionChange;
@@ -15,7 +15,6 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
-using CommonModelBase = MineTec.TuitionManagePlugins.Models.Model.CommonModelBase;
 
 namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
 {

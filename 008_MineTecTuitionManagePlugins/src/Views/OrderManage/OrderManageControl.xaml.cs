@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using DevExpress.Data;
-using DevExpress.Data.Filtering;
-using DevExpress.Data.Helpers;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Automation;
 using MineTec.TuitionManagePlugins.Helper;
 
 namespace MineTec.TuitionManagePlugins.Views.OrderManage

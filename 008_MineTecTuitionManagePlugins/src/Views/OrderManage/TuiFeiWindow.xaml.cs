@@ -2,7 +2,6 @@ using CustomControls;
 using System.Windows.Controls;
 using System.Windows;
 using MineTec.TuitionManagePlugins.ViewModels.OrderModel;
-using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.OrderManage;
 using MineTec.Models.Model;
 using GalaSoft.MvvmLight.Messaging;
 using MineTec.Models.Enum;

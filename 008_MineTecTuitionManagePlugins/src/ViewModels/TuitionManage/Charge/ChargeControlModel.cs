@@ -1,14 +1,11 @@
 using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
-using MineTec.TuitionManagePlugins.Services.TuitionService;
 using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPay;
 using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.GenerateOrder;
 using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill;
 using System;
 using System.Windows.Input;
-using MineTec.TuitionManagePlugins.ViewModels.Common;
-using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.OrderManage;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;

@@ -1,9 +1,6 @@
 using CommonHelper;
 using CustomControls;
 using GalaSoft.MvvmLight.Messaging;
-using MineTec.TuitionManagePlugins.Messages;
-using MineTec.TuitionManagePlugins.Messages.Tags;
-using MineTec.TuitionManagePlugins.ViewModels.BillManageModel;
 using System.Windows;
 
 namespace MineTec.TuitionManagePlugins.Views.BillManage.Order

@@ -1,5 +1,4 @@
 using System;
-using MineTec.TuitionManagePlugins.ViewModels.Common;
 using GalaSoft.MvvmLight;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
 using MineTec.TuitionManagePlugins.IServer;

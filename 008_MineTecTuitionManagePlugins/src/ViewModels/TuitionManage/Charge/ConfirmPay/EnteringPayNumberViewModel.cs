@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight;
 using MineTec.TuitionManagePlugins.IServer;
-using MineTec.TuitionManagePlugins.Models.Model.Config;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using System;
 using System.Threading.Tasks;
@@ -9,7 +8,6 @@ using GalaSoft.MvvmLight.Command;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
-using MineTec.TuitionManagePlugins.Helpers;
 using MineTec.TuitionManagePlugins.Models.Enum;
 
 namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPay

@@ -6,7 +6,6 @@ using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
-using MineTec.TuitionManagePlugins.Models.XML;
 using MineTec.TuitionManagePlugins.ViewModels.CommonModel;
 using System;
 using System.Collections.ObjectModel;

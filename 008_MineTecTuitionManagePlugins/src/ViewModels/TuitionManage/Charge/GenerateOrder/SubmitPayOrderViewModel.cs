@@ -1,10 +1,8 @@
 using MineTec.TuitionManagePlugins.Helper;
 using MineTec.TuitionManagePlugins.IServer;
-using MineTec.TuitionManagePlugins.IServices;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
-using MineTec.TuitionManagePlugins.Services;
 using System;
 using System.Windows;
 using System.Windows.Controls;

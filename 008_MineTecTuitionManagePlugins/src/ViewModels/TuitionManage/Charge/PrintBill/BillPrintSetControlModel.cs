@@ -1,6 +1,4 @@
-using MineTec.TuitionManagePlugins.IServices;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
-using MineTec.TuitionManagePlugins.Services;
 using System.Windows;
 using System.Windows.Controls;
 namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill

@@ -1,8 +1,6 @@
 using MineTec.TuitionManagePlugins.Helper;
 using MineTec.TuitionManagePlugins.IServer;
-using MineTec.TuitionManagePlugins.IServices;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
-using MineTec.TuitionManagePlugins.Services;
 namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
 {
     /// <summary>

@@ -1,14 +1,10 @@
-using CommonHelper.TextImage;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using MineTec.TuitionManagePlugins.Helper;
 using MineTec.TuitionManagePlugins.IServer;
-using MineTec.TuitionManagePlugins.Messages;
-using MineTec.TuitionManagePlugins.Messages.Tags;
 using MineTec.TuitionManagePlugins.Models.JsonData;
-using MineTec.TuitionManagePlugins.Models.JSONModel;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using System.Windows;

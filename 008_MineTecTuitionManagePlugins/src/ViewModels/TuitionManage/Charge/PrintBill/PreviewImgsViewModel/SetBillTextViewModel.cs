@@ -10,15 +10,13 @@ using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
 using System.Windows.Controls;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using System.Collections.ObjectModel;
-using MineTec.TuitionManagePlugins.Views.TuitionManage.Common;
-using MineTec.TuitionManagePlugins.Messages.TuitionManage.Common;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill.PreviewImgsViewModel
 {
-    public class SetBillTextViewModel : Common.CommonModelBase
+    public class SetBillTextViewModel : CommonModelBase
     {
         private ObservableCollection<BillNumberInfo> allBillNumbers;
         public ObservableCollection<BillNumberInfo> AllBillNumbers
