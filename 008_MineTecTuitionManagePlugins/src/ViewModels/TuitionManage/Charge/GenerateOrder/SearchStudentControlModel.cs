@@ -19,6 +19,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.GenerateO
 
     public delegate void SelectStudentHandel(bool isSelect);
 
+    public delegate void SearchChargeHandel(bool isSearch);
+
 
     /// <summary>
     /// Drives the student search. A single match is selected at once, several matches open a paged
