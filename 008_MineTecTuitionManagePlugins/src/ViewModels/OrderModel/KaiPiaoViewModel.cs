@@ -12,6 +12,7 @@ using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.ViewModels.BillManage.Order;
 using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill;
+using PreviewImgsViewModel = MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill.PreviewImgsViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,0 +1,88 @@
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
+using MineTec.TuitionManagePlugins.Helper;
+using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
+using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill.PreviewImgsViewModel;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
+{
+    /// <summary>
+    /// 批量打印票据：预览各张票据，在选定的打印机上依次打印（套打或补打）
+    /// </summary>
+    public class BatchPrintViewModel : PreviewImagesViewModel
+    {
+        private readonly List<PayItemContent> contents = new List<PayItemContent>();
+
+        /// <param name="isCover">套打（true）或补打（false）</param>
+        /// <param name="isBatch">是否多张票据一起打印</param>
+        public BatchPrintViewModel(bool isCover, bool isBatch)
+        {
+            IsCover = isCover;
+            IsBatch = isBatch;
+            Printers = new ObservableCollection<string>(PrinterHelper.GetPrinterList());
+            SelectedPrinter = Printers.FirstOrDefault();
+            PrintCommand = new RelayCommand(Print);
+        }
+
+        public bool IsCover { get; private set; }
+
+        public bool IsBatch { get; private set; }
+
+        public ObservableCollection<string> Printers { get; private set; }
+
+        private string selectedPrinter;
+        public string SelectedPrinter
+        {
+            get { return selectedPrinter; }
+            set { Set(ref selectedPrinter, value); }
+        }
+
+        private bool isCloseView = true;
+        /// <summary>
+        /// 打印中为 false，窗体不能关闭
+        /// </summary>
+        public bool IsCloseView
+        {
+            get { return isCloseView; }
+            set { Set(ref isCloseView, value); }
+        }
+
+        public ICommand PrintCommand { get; private set; }
+
+        /// <summary>
+        /// 加入一张票据：预览图片与其开票数据
+        /// </summary>
+        public void AddPhoto(string name, string path, int index, PayItemContent content)
+        {
+            AddPhoto(name, path, index);
+            contents.Add(content);
+        }
+
+        private async void Print()
+        {
+            if (string.IsNullOrEmpty(SelectedPrinter))
+            {
+                ShowMessage("请选择打印机。");
+                return;
+            }
+            IsCloseView = false;
+            IsShowloadControl = true;
+            LoadText = "正在打印...";
+            string printer = SelectedPrinter;
+            bool printed = await Task.Run(() => contents.All(c => c.BillingItemVOList.All(bill =>
+                ExcelHelper.GetPrintExcelByBillModel(c, bill, CommonConst.UserName, CommonConst.UserName, printer, !IsCover))));
+            IsShowloadControl = false;
+            IsCloseView = true;
+            ShowMessage(printed ? "打印完成。" : "打印失败，请检查打印机。");
+            if (printed)
+            {
+                Messenger.Default.Send(true, "BatchPrintViewClose");
+            }
+        }
+    }
+}
