@@ -182,6 +182,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 // removed from SimpleIoc so the next request builds a fresh instance, and finally
                 // its own resources are released.
                 Messenger.Default.Send<bool>(true, MessengerTokenEnum.ReusltReportMainControl);
+                // 主控件关闭：ViewModelLocator 取消它对各对话框消息的订阅
+                Messenger.Default.Send<bool>(true, MessengerTokenEnum.CloseAccountWindow);
                 // Unregistering removes the cached instance from the default SimpleIoc container.
                 SimpleIoc.Default.Unregister<DrarerenTuitionMainControlModel>();
                 Cleanup();
