@@ -55,7 +55,7 @@ namespace MineTec.Tests.Tuition
             var detail = await tuition.GetQueryRunningAccountDetail(accounts.Result.Content.Single().Id);
             Assert.Equal("1", detail.FeeType);
             Assert.Equal(created.Result.OrderNumber, detail.OrderNumber);
-            Assert.Equal("3000.00", detail.DetailVoList.First().RealFeeAmt);
+            Assert.Equal(3000m, detail.DetailVoList.First().RealFeeAmt);
             Assert.Equal(0m, (await tuition.SearchChargeItems2("S001", "", "", "", "T2026-1")).Result.Single().FeeInfoList.Sum(f => f.OweAmt));
         }
 

@@ -27,7 +27,8 @@ namespace TuitionServer
                     .Select(st => (JsonNode)new JsonObject
                     {
                         ["id"] = (string)st["id"], ["name"] = (string)st["name"], ["stuNumber"] = (string)st["userNum"], ["regNumber"] = (string)st["registrationNum"],
-                        ["credentialNumber"] = (string)st["idCard"], ["credentialType"] = "01"
+                        ["credentialNumber"] = (string)st["idCard"], ["credentialType"] = "01", ["gradeName"] = (string)st["gradeName"],
+                        ["adminClass"] = (string)st["adminClass"], ["stuType"] = (string)st["stuType"]
                     });
                 return Reply(1, "", Page(rows, pars));
             });

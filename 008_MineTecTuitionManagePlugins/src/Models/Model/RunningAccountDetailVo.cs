@@ -29,6 +29,6 @@ namespace MineTec.TuitionManagePlugins.Models.Model
         /// 实收金额
         /// </summary>
         [JsonProperty("realFeeAmt")]
-        public string RealFeeAmt { get; set; }
+        public decimal RealFeeAmt { get; set; }
     }
 }

@@ -59,5 +59,20 @@ namespace MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage
 
         [JsonProperty("credentialType")]
         public string CredentialType { get; set; }
+
+        [JsonProperty("gradeName")]
+        public string GradeName { get; set; }
+
+        [JsonProperty("adminClass")]
+        public string AdminClass { get; set; }
+
+        [JsonProperty("stuType")]
+        public string StuType { get; set; }
+
+        /// <summary>
+        /// 界面上选中的学生
+        /// </summary>
+        [JsonIgnore]
+        public bool IsSelected { get; set; }
     }
 }
