@@ -174,8 +174,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             // Does nothing until RefreshModels has stored a successful query result.
             if (null == _jsonQueryData) return;
 
-            ChargePersions.Clear();
-            _handlePersions.Clear();
             SetBillVModel = new PreviewImgsViewModel.SetBillTextViewModel(DataSource);
 
             // The send is synchronous, so IsValid below already reflects what was chosen in the
@@ -460,8 +458,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                             if (sub.BillList == null)
                             {
                                 sub.BillList = new List<BillList>();
-                                md.Bills = sub.BillList.ToList();
                             }
+                            md.Bills = sub.BillList.ToList();
 
                             md.BillName = string.Join("\n", tmp);
                             md.OrderIds = new List<string>() { item.OrderId };
@@ -865,8 +863,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 {
                     int i;
                     int.TryParse(_l, out i);
-                    maxNo = Math.Max(maxNo, i);
-                    maxstr = _l;
+                    if (i > maxNo) { maxNo = i; maxstr = _l; }
                 }
                 if (maxNo > 0)
                 {

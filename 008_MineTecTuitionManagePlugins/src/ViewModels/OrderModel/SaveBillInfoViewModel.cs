@@ -135,8 +135,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 foreach (var billinfo in billInfos)
                 {
                     int.TryParse(billinfo, out theNumber);
-                    maxNumber = Math.Max(maxNumber, theNumber);
-                    maxBillInfo = billinfo;
+                    if (theNumber > maxNumber) { maxNumber = theNumber; maxBillInfo = billinfo; }
 
                 }
                 if (maxNumber > 0)

@@ -52,7 +52,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         public int ProgressValue
         {
             get { return _progressValue; }
-            set { _progressValue = value; }
+            set { Set(ref _progressValue, value); }
         }
 
         public ICommand QueryCommand
@@ -105,8 +105,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 // The range is widened to whole days, for example 2024/03/01 to 2024/03/05 becomes
                 // "2024-03-01 00:00:00" to "2024-03-05 23:59:59".
                 var result = await _service.Manage_GetThirdRefundInfo(qstarttime + " 00:00:00", qendtime + " 23:59:59", this._selPayTypeid);
-                // Progress is set to 1 before polling so the view shows the export has started;
-                // the setter raises no change notification.
+                // Progress is set to 1 before polling so the view shows the export has started.
                 this.ProgressValue = 1;
                 _timer = new System.Threading.Timer(new System.Threading.TimerCallback(TimerCallBack));
                 // Fires at once and then every 300 ms on a thread-pool thread until the callback

@@ -377,9 +377,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel.NotPay
         protected override void Navigate(int number)
         {
             base.Navigate(number);
-            // The page number is passed through as the zero-based page index, with the stored
-            // criteria.
-            Search(number);
+            // The pager's page number counts from 1; the service, like the first search, counts
+            // from 0. The stored criteria are reused.
+            Search(number - 1);
         }
 
         public void OrderPaySuccess(OpenPayResultInfo resultInfo)

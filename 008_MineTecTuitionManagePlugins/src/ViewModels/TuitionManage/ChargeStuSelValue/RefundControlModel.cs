@@ -363,9 +363,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
                 }
 
                 CommonHelper.Json.Json_ResposeResultBase obj = await _service.SaveRefundXFStufeeRecord(item);
-                // A failed save is a null reply or a negative Status. The queries below treat a
-                // Status below 1 as failure.
-                if (null == obj || obj.Status < 0)
+                // A null reply or a Status below 1 (a refused refund is 0) is a failure, as in the
+                // queries below.
+                if (null == obj || obj.Status < 1)
                     ShowMessage(_student.Name + "，退费失败。");
                 else
                 {
@@ -495,7 +495,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             {
                 DataSource = new ObservableCollection<StudentRefundInfo>(data.Result.Content);
             }
-            Number = 1;
         }
 
         /// <summary>
