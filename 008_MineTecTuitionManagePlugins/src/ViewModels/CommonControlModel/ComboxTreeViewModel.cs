@@ -141,14 +141,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
         {
             try
             {
-                // Only an empty OrgTreeDims triggers a fetch, yet the fetch fills OrgTrees; with
-                // isAllDomain false the tree can stay with just the "all" entry.
+                // Only an empty OrgTreeDims triggers a fetch of the organisation dimensions.
                 if (CommonDataHelper.OrgTreeDims == null || CommonDataHelper.OrgTreeDims.Count <= 0)
                 {
                     Json_QueryOrgTree result2 = await mTuitionService.QueryOrgDims();
                     if (result2 != null && result2.Result != null)
                     {
-                        CommonDataHelper.OrgTrees = result2.Result.ToList();
+                        CommonDataHelper.OrgTreeDims = result2.Result.ToList();
                     }
                     else
                         Log.SaveAs(GetType(), "【数据异常】获取组织机构异常", null);

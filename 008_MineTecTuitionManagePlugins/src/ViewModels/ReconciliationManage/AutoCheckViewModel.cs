@@ -410,7 +410,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
                     PayTime = itemk.PayTime,
                     RecedeAmount = itemk.RecedeAmount,
                     SerialNumber = itemk.SerialNumber,
-                    RecedeSame = itemk.RecedeAmount,
+                    RecedeSame = itemk.RecedeSame,
                     ThirdOrderAmount = itemk.ThirdOrderAmount,
                     ThirdOrderNo = itemk.ThirdOrderNo,
                     ThirdPayAccount = itemk.ThirdPayAccount,

@@ -187,8 +187,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
                     item_2.Add(new StudentCriterionSpecialty()
                     {
                         ExemptAmt = item.ViewExemptSureAmt.ToString(),
-                        RealityAmt = item.ChargeMoney,
-                        dormitoryAmt = item.RealityAmt,
+                        RealityAmt = item.RealityAmt,
+                        dormitoryAmt = item.ChargeMoney,
                         Id = item.id
                     });
                 }

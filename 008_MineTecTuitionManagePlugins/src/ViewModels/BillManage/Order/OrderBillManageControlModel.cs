@@ -348,7 +348,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             CommonDataHelper.BillTemplates.ForEach(item => _billTemplateItems.Add(item));
             SelectBillTemplate = _billTemplateItems.FirstOrDefault();
             _orderTypeItems.Clear();
-            _orderTypeItems.Add(new OrderTypeInfo() { Id = string.Empty, DictName = "全部" });
+            _orderTypeItems.Add(new OrderTypeInfo() { DictCode = string.Empty, DictName = "全部" });
             // The order types come from the service. Every other list in this method is built from
             // local data.
             List<OrderTypeInfo> orderTypeInfos = await _orderService.GetOrderType();
