@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange;
@@ -25,10 +26,11 @@ namespace MineTec.TuitionManagePlugins.Views.UserCriterionchange
         }
 
         /// <summary>
-        /// After a sort, the view model's Indexs is cleared. Nothing happens when DataContext is
-        /// not a CriterionchangeViewModel.
+        /// When the grid sorts (DataGrid Sorting event), the view model's Indexs is cleared so the
+        /// row numbers are given again in the new order. Nothing happens when DataContext is not a
+        /// CriterionchangeViewModel.
         /// </summary>
-        private void grid_EndSorting(object sender, RoutedEventArgs e)
+        private void grid_EndSorting(object sender, EventArgs e)
         {
             var viewModel = DataContext as CriterionchangeViewModel;
             if (viewModel != null)
