@@ -12,11 +12,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
     /// </summary>
     public class BillCancelViewModel : CommonModelBase
     {
+        private readonly OpenBillCancelViewParam param;
+
         public BillCancelViewModel(OpenBillCancelViewParam param)
         {
+            this.param = param;
             OrderBillInfo = param.OrderBillInfo;
             ImageUrl = param.Url;
-            IsCancel = param.IsCancel;
             CancelBillCommand = new RelayCommand(CancelBill);
             CloseCommand = new RelayCommand(CloseWindow);
         }
@@ -27,11 +29,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
         /// 票据图片
         /// </summary>
         public string ImageUrl { get; private set; }
-
-        /// <summary>
-        /// 可以作废（否则只查看）
-        /// </summary>
-        public bool IsCancel { get; private set; }
 
         private string reason;
         /// <summary>
@@ -56,6 +53,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             }
             if (await SimpleIoc.Default.GetInstance<IOrderService>().BillCancel(OrderBillInfo.BillId, Reason))
             {
+                // 打开窗体的一方据此刷新票据列表
+                param.IsCancel = true;
                 ShowMessage("票据已作废。");
                 CloseWindow();
             }
