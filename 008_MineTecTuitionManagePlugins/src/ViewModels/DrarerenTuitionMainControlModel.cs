@@ -11,6 +11,7 @@ using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.JsonData;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
 using MineTec.TuitionManagePlugins.Models.Model;
+using MineTec.TuitionManagePlugins.Models.XML;
 using MineTec.TuitionManagePlugins.Server;
 using MineTec.TuitionManagePlugins.ViewModels.CommonControlModel;
 using MineTec.TuitionManagePlugins.ViewModels.CommonModel;

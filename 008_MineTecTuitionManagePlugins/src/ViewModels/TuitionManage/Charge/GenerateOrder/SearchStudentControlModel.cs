@@ -5,6 +5,7 @@ using GalaSoft.MvvmLight.Messaging;
 using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.Model;
+using MineTec.TuitionManagePlugins.Models.XML;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.ViewModels.CommonModel;
 using System;

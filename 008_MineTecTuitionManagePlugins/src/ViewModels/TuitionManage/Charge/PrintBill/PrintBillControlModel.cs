@@ -10,6 +10,7 @@ using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
 using MineTec.TuitionManagePlugins.Models.Model;
+using MineTec.TuitionManagePlugins.Models.XML;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.Models.Model.TemplateModel;
 using MineTec.TuitionManagePlugins.ViewModels.CommonModel;
