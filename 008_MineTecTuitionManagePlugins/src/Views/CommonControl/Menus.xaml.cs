@@ -36,8 +36,8 @@ namespace MineTec.TuitionManagePlugins.Views.CommonControl
         }
 
         /// <summary>
-        /// Close handler for a tab. Cleanup runs only when the tab's DataContext derives from
-        /// CommonModelBase; any other tab is removed without it.
+        /// Close handler for a tab. Cleanup runs when the tab's content has a view model derived
+        /// from CommonModelBase; any other tab is removed without it.
         /// </summary>
         private void ItemCloseCommnad(object obj)
         {
@@ -45,9 +45,9 @@ namespace MineTec.TuitionManagePlugins.Views.CommonControl
 
             if (item != null)
             {        
-                if (item.DataContext is ViewModels.CommonModelBase)
+                if ((item.Content as FrameworkElement)?.DataContext is ViewModels.CommonModelBase model)
                 {
-                    (item.DataContext as ViewModels.CommonModelBase).Cleanup();
+                    model.Cleanup();
                 }
 
                 this.tabControl.Items.Remove(item);

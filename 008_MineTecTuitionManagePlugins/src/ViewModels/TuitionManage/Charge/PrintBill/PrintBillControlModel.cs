@@ -294,7 +294,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             SaveAndPrintCommand = new RelayCommand(PrintBillCommand); 
             ComboxSelectedChangedCommand = new RelayCommand<object>(ComboxSelectedChanged); 
             SelectedViewChangeCommand = new RelayCommand<object>(PrintPageNavigate); 
+            // 票据模板与打印机设置窗体由 ViewModelLocator 打开
+            OpenTemplateSetCommand = new RelayCommand(() => Messenger.Default.Send(string.Empty, MessageTokenType.OpenTemplateSetWindow));
         }
+
+        /// <summary>
+        /// 打开票据模板与打印机设置
+        /// </summary>
+        public ICommand OpenTemplateSetCommand { get; set; }
 
         /// <summary>
         /// 打印票据
