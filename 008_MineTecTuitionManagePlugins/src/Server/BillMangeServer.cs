@@ -19,26 +19,8 @@ namespace MineTec.TuitionManagePlugins.Server
     /// 票据的服务：开票与打印信息，票据本的移交、退回与作废，票据类型、模板、收费项目与模板的关联、
     /// 经办人。每个方法发送基础参数与自己的参数，异常记入日志并返回空，不抛给视图模型
     /// </summary>
-    public class BillMangeServer : ServiceV8, IPrintBillServer
+    public class BillMangeServer : AssistantServiceBase, IPrintBillServer
     {
-        /// <summary>
-        /// 发送请求并把回复转成 T，失败时记日志并返回默认值
-        /// </summary>
-        private async Task<T> Post<T>(string method, Hashtable ht, string title)
-        {
-            string res = string.Empty;
-            try
-            {
-                res = await WebRequestHelper.HttpPost(GetServerUrlPrefix(null), "third/ynAssistant/" + method + ".htm?", ht).ConfigureAwait(false);
-                return res.ToObject<T>();
-            }
-            catch (Exception ex)
-            {
-                Log.SaveAs(GetType(), $"【{title}】异常!信息：{ex.Message}，返回报文：{res}");
-                return default(T);
-            }
-        }
-
         private Hashtable WithJson(object data)
         {
             Hashtable ht = GetSubmitBaseParams();

@@ -17,26 +17,8 @@ namespace MineTec.TuitionManagePlugins.Server
     /// 学费收取的服务：查询学生、学期、收费项目与住宿标准，生成订单与支付，收费流水，组织机构与行政班。
     /// 每个方法发送基础参数与自己的参数，异常记入日志并返回空，不抛给视图模型
     /// </summary>
-    public class TuitionService : ServiceV8, ITuitionService
+    public class TuitionService : AssistantServiceBase, ITuitionService
     {
-        /// <summary>
-        /// 发送请求并把回复转成 T，失败时记日志并返回默认值
-        /// </summary>
-        private async Task<T> Post<T>(string method, Hashtable ht, string title)
-        {
-            string res = string.Empty;
-            try
-            {
-                res = await WebRequestHelper.HttpPost(GetServerUrlPrefix(null), "third/ynAssistant/" + method + ".htm?", ht).ConfigureAwait(false);
-                return res.ToObject<T>();
-            }
-            catch (Exception ex)
-            {
-                Log.SaveAs(GetType(), $"【{title}】异常!信息：{ex.Message}，返回报文：{res}");
-                return default(T);
-            }
-        }
-
         /// <summary>
         /// 状态为 1 时取出结果，否则记日志并返回默认值
         /// </summary>
