@@ -191,8 +191,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 _currentIndex = 0;
             // Number is taken from the local index, not from pageInfo.
             Number = _currentIndex;
-            First = pageInfo.First;
-            Last = pageInfo.Last;
             NumberOfElements = pageInfo.NumberOfElements;
             TotalElements = pageInfo.TotalElements;
             TotalPages = pageInfo.TotalPages;

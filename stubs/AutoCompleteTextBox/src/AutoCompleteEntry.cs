@@ -16,10 +16,5 @@ namespace AutoCompleteTextBox.Model
         public string DisplayName { get; }
 
         public string Id { get; }
-
-        public override string ToString()
-        {
-            return DisplayName;
-        }
     }
 }

@@ -18,9 +18,6 @@ namespace DevExpress.Xpf.Core
 {
     public class TabControlSelectionChangedEventArgs : RoutedEventArgs
     {
-        public object NewSelectedItem { get; set; }
-
-        public object OldSelectedItem { get; set; }
     }
 
     public delegate void TabControlSelectionChangedEventHandler(object sender, TabControlSelectionChangedEventArgs e);
@@ -35,11 +32,7 @@ namespace DevExpress.Xpf.Core
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            SelectionChanged?.Invoke(this, new TabControlSelectionChangedEventArgs
-            {
-                NewSelectedItem = e.AddedItems.Count > 0 ? e.AddedItems[0] : null,
-                OldSelectedItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null
-            });
+            SelectionChanged?.Invoke(this, new TabControlSelectionChangedEventArgs());
         }
     }
 

@@ -9,8 +9,7 @@ namespace DevExpress.Xpf.Core
     /// </summary>
     public enum FloatingMode
     {
-        Window,
-        Adorner
+        Window
     }
 }
 

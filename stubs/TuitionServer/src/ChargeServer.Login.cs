@@ -15,7 +15,7 @@ namespace TuitionServer
             {
                 string token = Guid.NewGuid().ToString("N");
                 sessions[token] = new Session { LastUse = DateTime.Now };
-                return new JsonObject { ["access_token"] = token, ["token_type"] = "bearer" };
+                return new JsonObject { ["access_token"] = token };
             });
 
             // 登录：用户名密码正确时返回学校、用户与可用插件；同一用户之前的会话被挤下线

@@ -38,7 +38,7 @@ namespace TuitionServer
             {
                 JsonObject student = Find("students", Par(pars, "stuId"));
                 if (student == null) return Reply(0, "学生不存在");
-                return Reply(1, "", new JsonArray(Arr("standards").Where(st => (string)st["id"] == (string)student["standardId"] || Paid(st, Par(pars, "termId")) > 0)
+                return Reply(1, "", new JsonArray(Arr("standards").Where(st => (string)st["id"] == (string)student["standardId"] || Paid(st, (string)student["id"], Par(pars, "termId")) > 0)
                     .Select(st => (JsonNode)new JsonObject { ["typeId"] = (string)st["id"], ["typeName"] = (string)st["specialtyName"], ["currentStandard"] = (string)st["id"] == (string)student["standardId"] }).ToArray()));
             });
 
@@ -125,9 +125,9 @@ namespace TuitionServer
                 .Where(d => (string)d["xfFeeSpecialtyItemId"] == standardItemId).Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
         }
 
-        private decimal Paid(JsonNode standard, string termId)
+        private decimal Paid(JsonNode standard, string stuId, string termId)
         {
-            return standard["items"].AsArray().Where(i => (string)i["termId"] == termId).Sum(i => Paid((string)i["id"]));
+            return standard["items"].AsArray().Where(i => (string)i["termId"] == termId).Sum(i => PaidBy(stuId, (string)i["id"]));
         }
     }
 }

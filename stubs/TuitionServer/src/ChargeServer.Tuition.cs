@@ -44,15 +44,6 @@ namespace TuitionServer
             };
         }
 
-        /// <summary>
-        /// 已缴的收费标准项目金额（已支付订单的明细减去退费）
-        /// </summary>
-        private decimal Paid(string standardItemId)
-        {
-            return Arr("orders").Where(o => (int)o["status"] != 0).SelectMany(o => o["details"].AsArray())
-                .Where(d => (string)d["xfFeeSpecialtyItemId"] == standardItemId).Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
-        }
-
         private void MapTuition()
         {
             // 参考数据
@@ -99,7 +90,7 @@ namespace TuitionServer
                     {
                         JsonObject item = Find("items", (string)si["itemId"]);
                         decimal should = Dec(si["feeAmt"]) - Dec(si["exemptAmt"]);
-                        decimal paid = Paid((string)si["id"]);
+                        decimal paid = PaidBy((string)student["id"], (string)si["id"]);
                         var dormitories = (int)item["itemType"] == 2
                             ? new JsonArray(Data["dormitoryTypes"][(string)student["roomTypeId"]].AsArray()
                                 .Select(d => (JsonNode)new JsonObject { ["id"] = (string)d["id"], ["dormitoryName"] = (string)d["dormitoryName"], ["dormitoryFee"] = Dec(d["feeAmt"]) / 100 }).ToArray())
