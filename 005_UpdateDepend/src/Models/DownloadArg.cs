@@ -11,9 +11,7 @@ namespace UpdateDepend.Models
         public string StartName { get; set; }
         public string DownloadUrl { get; set; }
         public long FileSize { get; set; }
-        public string ProductCode { get; set; }
         public string ProVersionCode { get; set; }
-        public string DependProductCode { get; set; }
         public string DependProVersionCode { get; set; }
     }
 }

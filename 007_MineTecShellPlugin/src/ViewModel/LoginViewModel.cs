@@ -33,13 +33,9 @@ namespace MineTec.ShellPlugin.ViewModel
         /// </summary>
         private bool updateChecked;
 
-        public LoginViewModel() : this(new LoginServer())
+        public LoginViewModel()
         {
-        }
-
-        public LoginViewModel(ILoginServer loginServer)
-        {
-            this.loginServer = loginServer;
+            loginServer = new LoginServer();
             ServiceInfos = loginServer.SearchServiceHistory();
             serviceUrl = loginServer.SearchLastService();
             UserInfos = loginServer.SearchHistory();
@@ -200,9 +196,9 @@ namespace MineTec.ShellPlugin.ViewModel
             }
             Message = "正在登录...";
             Json_Login result = await loginServer.Login(name, password, isAuto);
-            if (result == null || result.status != 1)
+            if (result.status != 1)
             {
-                Message = result == null ? "登录失败" : result.message;
+                Message = result.message;
                 return false;
             }
             CommonConst.UserId = result.result.userId;

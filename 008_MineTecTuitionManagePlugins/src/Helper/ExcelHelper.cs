@@ -315,8 +315,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                 item.MajorName = Item.First().MajorName;
                 item.ItemName = Item.First().ItemName.ToString();
                 item.ItemId = Item.First().ItemId.ToString();
-                // The item id set just above is replaced by the comma-joined term ids of the
-                // group.
+                // The term ids of the group are joined into TermId.
                 item.TermId = string.Join(",", Item.Select(c => c.TermId).ToList());
                 item.TermName = string.Join(",", Item.Select(c => c.TermName).ToList());
                 item.ItemCode = Item.First().ItemCode.ToString();
@@ -667,16 +666,12 @@ namespace MineTec.TuitionManagePlugins.Helper
                     string[] strUnit = { "分", "角", "圆", "拾", "佰", "仟", "万", "拾", "佰", "仟", "亿", "拾", "佰", "仟", "兆", "拾", "佰", "仟" };
                     string[] strNumber = { "零", "壹", "贰", "叁", "肆", "伍", "陆", "柒", "捌", "玖" };
                     bool flag = false;
-                    // decimal.ToString keeps the scale of the value, so 12.50m gives "12.50" and
-                    // 12m gives "12". The unit lookup below depends on which of these two forms
-                    // arrives.
                     // 总是两位小数，"100.5" 按 100.50 拆分
                     string str = Digital.ToString("0.00");
                     if (str.IndexOf(".") != -1)
                     {
                         // With a point removed the last two characters are taken as jiao and fen,
-                        // so unit index i-1 maps the last digit to fen. This holds only when the
-                        // value has exactly two decimals; 12.5m would shift every digit one place.
+                        // so unit index i-1 maps the last digit to fen.
                         str = str.Remove(str.IndexOf("."), 1);
                         flag = true;
                     }
@@ -702,10 +697,6 @@ namespace MineTec.TuitionManagePlugins.Helper
                             // 拾, 圆.
                             str1 = strUnit[i + 1];
                         }
-                        // The 拾, 佰 and 仟 units occur again above 万, so for amounts of 100000 or
-                        // more the higher digit is written first and then overwritten by the lower
-                        // digit with the same unit. Only the 万 digit is kept from above the
-                        // thousands place, and digits from 亿 upward are dropped.
                         // 万以上的位并入万位，如 123456.78 的万位为“12”
                         if (i - 1 > 6)
                         {

@@ -61,7 +61,6 @@ namespace UpdateDetection.Common
             {
                 lines[at] = key + "=" + value;
             }
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             File.WriteAllLines(path, lines);
         }
     }

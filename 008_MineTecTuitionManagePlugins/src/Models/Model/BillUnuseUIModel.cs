@@ -15,8 +15,14 @@ namespace MineTec.TuitionManagePlugins.Models.Model
         /// 票据编号
         /// </summary>
         public string BillNo { get; set; }
+        /// <summary>
+        /// 票据模板
+        /// </summary>
         public string BillTemplateID { get; set; }
         public string BillTemplateName { get; set; }
+        /// <summary>
+        /// 票据类型
+        /// </summary>
         public string BillType { get; set; }
         public string BillTypeName { get; set; }
         /// <summary>

@@ -85,7 +85,7 @@ namespace MineTec.TuitionManagePlugins.Models.Model
                 // Unlike the properties above, this one notifies on every set, even when the value
                 // is unchanged.
                 isOpenRep = value;
-                RaisePropertyChanged(() => IsInitLoad);
+                RaisePropertyChanged(() => IsOpenRep);
             }
         }
 

@@ -72,11 +72,17 @@ namespace MineTec.TuitionManagePlugins.Models.XML
             Save();
         }
 
+        /// <summary>
+        /// 上次查询收费项目所用的类型
+        /// </summary>
         public static string GetSearchFeesType()
         {
             return Instance.SearchFeesType ?? string.Empty;
         }
 
+        /// <summary>
+        /// 保存查询收费项目所用的类型
+        /// </summary>
         public static void SaveSearchFeesType(string typeName)
         {
             Instance.SearchFeesType = typeName;
@@ -93,6 +99,9 @@ namespace MineTec.TuitionManagePlugins.Models.XML
             return Instance.SelectedBillText.ToObject<List<BillTextConfigModel>>() ?? new List<BillTextConfigModel>();
         }
 
+        /// <summary>
+        /// 保存各模板选用的票据本（JSON）
+        /// </summary>
         public static void SaveSelectedBillText(string json)
         {
             Instance.SelectedBillText = json;
@@ -107,6 +116,9 @@ namespace MineTec.TuitionManagePlugins.Models.XML
             return new List<SetupPrinterModel>(Instance.SetupPrinters ?? new List<SetupPrinterModel>());
         }
 
+        /// <summary>
+        /// 保存各模板使用的打印机
+        /// </summary>
         public static void SaveSetupPrinter(List<SetupPrinterModel> printers)
         {
             Instance.SetupPrinters = printers;

@@ -8,6 +8,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
     /// </summary>
     public class AutoCheckUIModel : ViewModelBase
     {
+        /// <summary>
+        /// 订单Id
+        /// </summary>
         public string Id { get; set; }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
+using MineTec.TuitionManagePlugins.Helper;
 using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.Enum;
 using MineTec.TuitionManagePlugins.Models.JsonData;
@@ -19,12 +20,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
     /// </summary>
     public class CheckedShowViewModel : PageModelBase
     {
-        public ObservableCollection<Json_NameBase> PayTypes { get; } = new ObservableCollection<Json_NameBase>
-        {
-            new Json_NameBase { Id = "", Name = "全部" }, new Json_NameBase { Id = "03", Name = "支付宝" }, new Json_NameBase { Id = "04", Name = "微信" }
-        };
+        /// <summary>
+        /// 支付方式：全部与服务器的支付方式
+        /// </summary>
+        public ObservableCollection<Json_NameBase> PayTypes { get; } = new ObservableCollection<Json_NameBase>(
+            new[] { new Json_NameBase { Id = "", Name = "全部" } }.Concat(CommonDataHelper.PayTypes));
 
         private Json_NameBase selectedPayType;
+        /// <summary>
+        /// 选择的支付方式
+        /// </summary>
         public Json_NameBase SelectedPayType
         {
             get { return selectedPayType; }
@@ -32,6 +37,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
         }
 
         private string startTime = DateTime.Today.AddMonths(-1).ToString("yyyy-MM-dd");
+        /// <summary>
+        /// 付款开始日期
+        /// </summary>
         public string StartTime
         {
             get { return startTime; }
@@ -39,6 +47,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
         }
 
         private string endTime = DateTime.Today.ToString("yyyy-MM-dd");
+        /// <summary>
+        /// 付款结束日期
+        /// </summary>
         public string EndTime
         {
             get { return endTime; }
@@ -46,16 +57,28 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
         }
 
         private ObservableCollection<CheckedShowUIModel> dataSource = new ObservableCollection<CheckedShowUIModel>();
+        /// <summary>
+        /// 已对账的订单
+        /// </summary>
         public ObservableCollection<CheckedShowUIModel> DataSource
         {
             get { return dataSource; }
             set { Set(ref dataSource, value); }
         }
 
+        /// <summary>
+        /// 查询
+        /// </summary>
         public ICommand SearchCommand { get; private set; }
 
+        /// <summary>
+        /// 查看订单
+        /// </summary>
         public ICommand ShowOrderCommand { get; private set; }
 
+        /// <summary>
+        /// 取消对账
+        /// </summary>
         public ICommand CancelCheckCommand { get; private set; }
 
         protected override void RegisterEvent()
@@ -75,6 +98,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             _ = Search(number);
         }
 
+        /// <summary>
+        /// 查询第 number 页的已对账订单
+        /// </summary>
         public async Task Search(int number)
         {
             var request = new Json_QueryDetailForAutoRequest
@@ -94,7 +120,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
 
         private async void CancelCheck(CheckedShowUIModel model)
         {
-            if (model == null || !ShowTipMessage("确定取消该订单的对账吗？")) return;
+            if (!ShowTipMessage("确定取消该订单的对账吗？")) return;
             var result = await SimpleIoc.Default.GetInstance<IReconciliationServer>().CancalReconciliati(model.Data.Id);
             if (result == null || result.Status < 1)
             {

@@ -9,6 +9,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
     /// </summary>
     public class HandCheckUIModel : ViewModelBase
     {
+        /// <summary>
+        /// 订单Id
+        /// </summary>
         public string Id { get; set; }
 
         /// <summary>

@@ -15,12 +15,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
     public class SelectPosInfoViewModel : CommonModelBase
     {
         private ObservableCollection<HandThridReconciliationVO> dataSource = new ObservableCollection<HandThridReconciliationVO>();
+        /// <summary>
+        /// 可选的第三方记录
+        /// </summary>
         public ObservableCollection<HandThridReconciliationVO> DataSource
         {
             get { return dataSource; }
             set { Set(ref dataSource, value); }
         }
 
+        /// <summary>
+        /// 确定
+        /// </summary>
         public ICommand ConfirmCommand { get; private set; }
 
         protected override void RegisterEvent()
@@ -34,7 +40,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
         /// </summary>
         public void SetAllData(List<HandThridReconciliationVO> data)
         {
-            DataSource = new ObservableCollection<HandThridReconciliationVO>(data ?? new List<HandThridReconciliationVO>());
+            DataSource = new ObservableCollection<HandThridReconciliationVO>(data);
         }
 
         /// <summary>

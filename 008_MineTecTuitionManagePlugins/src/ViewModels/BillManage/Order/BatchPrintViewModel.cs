@@ -23,19 +23,25 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
         public BatchPrintViewModel(bool isCover, bool isBatch)
         {
             IsCover = isCover;
-            IsBatch = isBatch;
             Printers = new ObservableCollection<string>(PrinterHelper.GetPrinterList());
             SelectedPrinter = Printers.FirstOrDefault();
             PrintCommand = new RelayCommand(Print);
         }
 
+        /// <summary>
+        /// 套打（true）或补打（false）
+        /// </summary>
         public bool IsCover { get; private set; }
 
-        public bool IsBatch { get; private set; }
-
+        /// <summary>
+        /// 本机的打印机
+        /// </summary>
         public ObservableCollection<string> Printers { get; private set; }
 
         private string selectedPrinter;
+        /// <summary>
+        /// 选定的打印机
+        /// </summary>
         public string SelectedPrinter
         {
             get { return selectedPrinter; }
@@ -52,6 +58,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             set { Set(ref isCloseView, value); }
         }
 
+        /// <summary>
+        /// 打印
+        /// </summary>
         public ICommand PrintCommand { get; private set; }
 
         /// <summary>
@@ -75,7 +84,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             LoadText = "正在打印...";
             string printer = SelectedPrinter;
             bool printed = await Task.Run(() => contents.All(c => c.BillingItemVOList.All(bill =>
-                ExcelHelper.GetPrintExcelByBillModel(c, bill, CommonConst.UserName, CommonConst.UserName, printer, !IsCover))));
+                ExcelHelper.GetPrintExcelByBillModel(c, bill, c.ChargeName, c.HandleName, printer, !IsCover))));
             IsShowloadControl = false;
             IsCloseView = true;
             ShowMessage(printed ? "打印完成。" : "打印失败，请检查打印机。");

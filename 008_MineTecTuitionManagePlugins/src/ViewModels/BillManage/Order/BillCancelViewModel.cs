@@ -23,6 +23,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             CloseCommand = new RelayCommand(CloseWindow);
         }
 
+        /// <summary>
+        /// 要作废的票据
+        /// </summary>
         public OrderBillInfo OrderBillInfo { get; private set; }
 
         /// <summary>
@@ -40,8 +43,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             set { Set(ref reason, value); }
         }
 
+        /// <summary>
+        /// 作废
+        /// </summary>
         public ICommand CancelBillCommand { get; private set; }
 
+        /// <summary>
+        /// 关闭
+        /// </summary>
         public ICommand CloseCommand { get; private set; }
 
         private async void CancelBill()

@@ -11,15 +11,10 @@ namespace MineTec.TuitionManagePlugins.Views.TuitionManage.Charge.GenerateOrder
     /// </summary>
     public partial class SubmitPayOrderView : CustomControls.NormalWindow
     {
-        /// <summary>
-        /// 待确认的缴费订单，界面内容来自 DataContext（SubmitPayOrderViewModel）
-        /// </summary>
-        public Json_CreatePayOrder Order { get; private set; }
-
+        /// <param name="order">待确认的缴费订单；界面内容来自 DataContext（SubmitPayOrderViewModel）</param>
         public SubmitPayOrderView(Json_CreatePayOrder order)
         {
             InitializeComponent();
-            Order = order;
             this.Loaded += SubmitPayOrderView_Loaded;
             this.Closed += SubmitPayOrderView_Closed;
         }

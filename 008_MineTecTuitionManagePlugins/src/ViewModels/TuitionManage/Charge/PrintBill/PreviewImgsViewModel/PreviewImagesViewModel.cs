@@ -17,7 +17,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         /// </summary>
         public void AddPhoto(string name, string path, int index)
         {
-            Images.Add(new PreviewImageItem { Name = string.IsNullOrEmpty(name) ? "第" + index + "张" : name, Path = path, Index = index });
+            Images.Add(new PreviewImageItem { Name = string.IsNullOrEmpty(name) ? "第" + index + "张" : name, Path = path });
         }
     }
 
@@ -26,10 +26,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
     /// </summary>
     public class PreviewImageItem
     {
+        /// <summary>
+        /// 名称
+        /// </summary>
         public string Name { get; set; }
 
+        /// <summary>
+        /// 图片文件
+        /// </summary>
         public string Path { get; set; }
-
-        public int Index { get; set; }
     }
 }
