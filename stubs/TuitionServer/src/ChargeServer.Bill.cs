@@ -86,11 +86,11 @@ namespace TuitionServer
                 return Reply(1, "", Page(rows, pars));
             });
 
-            // 各模板下可用的票据本与号码段
+            // 各模板下本人领用的票据本与可用的号码段
             Map(Api + "billManage/queryBillInfo.htm", (pars, s) => Reply(1, "", new JsonArray(Arr("templates").Select(t => (JsonNode)new JsonObject
             {
                 ["id"] = (string)t["id"], ["name"] = (string)t["templateName"],
-                ["billNumberInfoVOList"] = new JsonArray(Arr("billBooks").Where(b => (string)b["billTemplateID"] == (string)t["id"] && Unused(b).Count > 0).Select(b => (JsonNode)new JsonObject
+                ["billNumberInfoVOList"] = new JsonArray(Arr("billBooks").Where(b => (string)b["billTemplateID"] == (string)t["id"] && (string)b["holderId"] == (string)s.User["userId"] && Unused(b).Count > 0).Select(b => (JsonNode)new JsonObject
                 {
                     ["number"] = Ranges(b, Unused(b)), ["prefix"] = (string)b["prefix"], ["notUseNumber"] = Unused(b).Count.ToString(), ["noteId"] = (string)b["id"], ["noteName"] = (string)b["billNo"]
                 }).ToArray())

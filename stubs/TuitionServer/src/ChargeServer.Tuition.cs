@@ -190,7 +190,7 @@ namespace TuitionServer
                     .Where(o => Par(pars, "payType") == "" || (string)o["payWay"] == Par(pars, "payType"))
                     .Select(o => (JsonNode)new JsonObject
                     {
-                        ["id"] = (string)o["id"], ["orderNumber"] = (string)o["orderNumber"], ["orderName"] = "学费订单", ["payName"] = (string)o["stuName"],
+                        ["id"] = (string)o["id"], ["orderNumber"] = (string)o["orderNumber"], ["orderName"] = OrderName(), ["payName"] = (string)o["stuName"],
                         ["createName"] = (string)o["createName"], ["createTime"] = (string)o["createTime"], ["orderRental"] = Money(Dec(o["total"])),
                         ["orderStatus"] = (int)o["status"] == 1 ? "已支付" : "已退费", ["payWay"] = (string)o["payWayName"], ["payTime"] = (string)o["payTime"],
                         ["remark"] = (string)o["remark"], ["billNumber"] = (string)o["billNumber"], ["adminClass"] = (string)o["adminClass"],
@@ -209,17 +209,14 @@ namespace TuitionServer
             Map(Api + "xfStufeeRecord/queryWithoutPayOrder.htm", (pars, s) => Reply(1, "", Page(Arr("orders").Where(o => (int)o["status"] == 0)
                 .Where(o => Par(pars, "orderNumber") == "" || ((string)o["orderNumber"]).Contains(Par(pars, "orderNumber")))
                 .Where(o => Par(pars, "queryValue") == "" || new[] { "stuName", "stuNumber", "idCard" }.Any(k => (string)o[k] == Par(pars, "queryValue")))
-                .Select(o => (JsonNode)new JsonObject
-                {
-                    ["id"] = (string)o["id"], ["orderNumber"] = (string)o["orderNumber"], ["orderName"] = "学费订单", ["payUserName"] = (string)o["stuName"],
-                    ["createTime"] = (string)o["createTime"], ["orderTotal"] = Money(Dec(o["total"])), ["payUserId"] = (string)o["stuId"]
-                }), pars)));
+                .Select(o => (JsonNode)OrderDetail(o.AsObject())), pars)));
             Map(Api + "xfStufeeRecord/getCollectFeesOrderRecord.htm", (pars, s) =>
                 Find("orders", Par(pars, "id")) is JsonObject order ? Reply(1, "", OrderDetail(order)) : Reply(0, "订单不存在"));
 
             // 收费流水
             Map(Api + "xfStufeeRecord/queryRunningAccounnt.htm", (pars, s) => Reply(1, "", Page(Arr("runningAccounts")
                 .Where(r => Par(pars, "feeType") == "" || (string)r["feeType"] == Par(pars, "feeType"))
+                .Where(r => Par(pars, "payWay") == "" || (string)r["payWay"] == Par(pars, "payWay"))
                 .Where(r => Par(pars, "stuSelValue") == "" || (string)r["stuName"] == Par(pars, "stuSelValue") || (string)r["stuNumber"] == Par(pars, "stuSelValue"))
                 .Where(r => Par(pars, "beginOperationDate") == "" || string.CompareOrdinal((string)r["operationDate"], Par(pars, "beginOperationDate")) >= 0)
                 .Where(r => Par(pars, "endOperationDate") == "" || string.CompareOrdinal(((string)r["operationDate"]).Substring(0, 10), Par(pars, "endOperationDate")) <= 0)
@@ -234,6 +231,14 @@ namespace TuitionServer
             });
         }
 
+        /// <summary>
+        /// 订单类型（学费订单）的名称
+        /// </summary>
+        private string OrderName()
+        {
+            return (string)Arr("orderTypes").First(t => (string)t["dictCode"] == "1")["dictName"];
+        }
+
         private static JsonObject OrderReply(JsonObject order)
         {
             return new JsonObject
@@ -243,11 +248,11 @@ namespace TuitionServer
             };
         }
 
-        private static JsonObject OrderDetail(JsonObject order)
+        private JsonObject OrderDetail(JsonObject order)
         {
             return new JsonObject
             {
-                ["id"] = (string)order["id"], ["orderNumber"] = (string)order["orderNumber"], ["orderName"] = "学费订单", ["payUserName"] = (string)order["stuName"],
+                ["id"] = (string)order["id"], ["orderNumber"] = (string)order["orderNumber"], ["orderName"] = OrderName(), ["payUserName"] = (string)order["stuName"],
                 ["createTime"] = (string)order["createTime"], ["orderTotal"] = Money(Dec(order["total"])), ["payUserId"] = (string)order["stuId"],
                 ["orderStatus"] = (int)order["status"], ["orderStatusName"] = new[] { "未支付", "已支付", "已退费" }[(int)order["status"]],
                 ["payTime"] = (string)order["payTime"], ["payWay"] = (string)order["payWay"], ["payWayName"] = (string)order["payWayName"],
@@ -291,7 +296,7 @@ namespace TuitionServer
             {
                 ["id"] = Guid.NewGuid().ToString("N"), ["orderId"] = (string)order["id"], ["orderNumber"] = (string)order["orderNumber"],
                 ["stuName"] = (string)order["stuName"], ["stuNumber"] = (string)order["stuNumber"], ["adminClassName"] = (string)order["adminClass"],
-                ["feeType"] = feeType, ["feeTypeName"] = feeType == "1" ? "缴费" : "退费", ["amount"] = Money(amount), ["payWayName"] = (string)order["payWayName"],
+                ["feeType"] = feeType, ["feeTypeName"] = feeType == "1" ? "缴费" : "退费", ["amount"] = Money(amount), ["payWay"] = (string)order["payWay"], ["payWayName"] = (string)order["payWayName"],
                 ["paperNumber"] = (string)order["billNumber"], ["operationUserName"] = (string)session.User["loginName"], ["operationDate"] = Now()
             });
         }
