@@ -127,11 +127,22 @@ namespace MineTec.TuitionManagePlugins.Server
             ht["pageNumber"] = pageNumber - 1;
             ht["pageSize"] = pageSize;
             ht["plusNo"] = plusNo;
-            foreach (var property in typeof(QueryRunningAccountParamInfo).GetProperties())
-            {
-                string name = char.ToLower(property.Name[0]) + property.Name.Substring(1);
-                ht[name] = property.GetValue(param)?.ToString() ?? string.Empty;
-            }
+            ht["termId"] = param.TermId ?? string.Empty;
+            ht["stuSelType"] = param.StuSelType ?? string.Empty;
+            ht["stuSelValue"] = param.StuSelValue ?? string.Empty;
+            ht["gradeId"] = param.GradeId ?? string.Empty;
+            ht["specialtyId"] = param.SpecialtyId ?? string.Empty;
+            ht["adminClassId"] = param.AdminClassId ?? string.Empty;
+            ht["feeType"] = param.FeeType ?? string.Empty;
+            ht["isPrint"] = param.IsPrint.ToString();
+            ht["beginOperationDate"] = param.BeginOperationDate ?? string.Empty;
+            ht["endOperationDate"] = param.EndOperationDate ?? string.Empty;
+            ht["paperNumber"] = param.PaperNumber ?? string.Empty;
+            ht["operationUserName"] = param.OperationUserName ?? string.Empty;
+            ht["systemId"] = param.SystemId ?? string.Empty;
+            ht["loginUserId"] = param.LoginUserId ?? string.Empty;
+            ht["payWay"] = param.PayWay ?? string.Empty;
+            ht["orgId"] = param.OrgId ?? string.Empty;
             return Post<Json_QueryRunningAccounnt>("xfStufeeRecord/queryRunningAccounnt", ht, "查询收费流水");
         }
 
