@@ -217,11 +217,11 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// 标题行与各数据行：显示的列，按列绑定的路径取值
+        /// 标题行与各数据行：显示的、绑定了字段的列，按列绑定的路径取值
         /// </summary>
         private System.Collections.Generic.IEnumerable<string[]> Rows(ExportOptionsBase options)
         {
-            var columns = Grid.Columns.Where(c => c.Visibility == Visibility.Visible).ToList();
+            var columns = Grid.Columns.Where(c => c.Visibility == Visibility.Visible && !string.IsNullOrEmpty(Path(c))).ToList();
             yield return columns.Select(c => c.Header?.ToString() ?? string.Empty).ToArray();
             var items = Grid.Items.Cast<object>().Where(i => i != CollectionView.NewItemPlaceholder).ToList();
             for (int i = 0; i < items.Count; i++)
@@ -231,12 +231,12 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
+        private static string Path(DataGridColumn column) => ((column as DataGridBoundColumn)?.Binding as Binding)?.Path?.Path;
+
         private static string Value(object item, DataGridColumn column)
         {
             object value = item;
-            string path = ((column as DataGridBoundColumn)?.Binding as Binding)?.Path?.Path;
-            if (string.IsNullOrEmpty(path)) return string.Empty;
-            foreach (string name in path.Split('.'))
+            foreach (string name in Path(column).Split('.'))
             {
                 value = value?.GetType().GetProperty(name)?.GetValue(value);
             }
