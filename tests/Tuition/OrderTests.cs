@@ -1,11 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Ioc;
+using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.JsonData.Order;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.Server;
+using MineTec.TuitionManagePlugins.ViewModels.CommonModel;
 using Xunit;
 
 namespace MineTec.Tests.Tuition
@@ -14,22 +18,40 @@ namespace MineTec.Tests.Tuition
     public class OrderTests
     {
         /// <summary>
+        /// 像收费界面（DisplayChargeControlModel）一样把学生到某学期的收费项目做成各行，并选中学生的住宿
+        /// </summary>
+        internal static async Task<List<ChargeFeelInfoModel>> FeeRows(TuitionService tuition, StudentInfo student, string termId)
+        {
+            if (!SimpleIoc.Default.IsRegistered<ITuitionService>()) SimpleIoc.Default.Register<ITuitionService, TuitionService>();
+            var rows = new List<ChargeFeelInfoModel>();
+            foreach (var term in (await tuition.SearchChargeItems2(student.Id, student.SpecialtyId, student.GradeId, student.EnrollType, termId)).Result)
+            {
+                foreach (var fee in term.FeeInfoList)
+                {
+                    var row = new ChargeFeelInfoModel(fee, term.TermName, fee.ExemptAmt, "test");
+                    row.SetCurDormitory(student.RoomTypeId, termId, student.Id);
+                    rows.Add(row);
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>
         /// 像收费界面一样为学生本学期所欠的全部费用生成订单
         /// </summary>
-        internal static async Task<Json_PayOrder> CreateOrder(TuitionService tuition, string userNum)
+        internal static async Task<Json_PayOrder> CreateOrder(TuitionService tuition, string userNum, Action<List<ChargeFeelInfoModel>> choose = null)
         {
             StudentInfo student = (await tuition.SearchChargeStudentInfo(2, userNum, "", 1)).Content.Single();
-            var fees = (await tuition.SearchChargeItems2(student.Id, student.SpecialtyId, student.GradeId, student.EnrollType, "T2026-1")).Result.Single().FeeInfoList;
+            var rows = await FeeRows(tuition, student, "T2026-1");
+            choose?.Invoke(rows);
+            rows.ForEach(r => r.ChargeAll());
             var order = new Json_CreatePayOrder
             {
                 StudentInfo = student,
                 Remark = "",
                 Time = "2026-09-01",
-                PayAmt = fees.Sum(f => f.OweAmt),
-                OrderDetailInfoVOList = fees.Select(f => new OrderDetailInfo
-                {
-                    TermId = f.TermId, PayAmt = f.OweAmt, ShouldAmt = f.ShouldAmt, XfFeeSpecialtyItemId = f.XfFeeSpecialtyItemId, xfFeeSpecialtyStandId = f.XfFeeSpecialtyStandardId
-                }).ToList()
+                PayAmt = rows.Sum(r => r.ChargeAmount),
+                OrderDetailInfoVOList = rows.Select(r => r.GetOrderDetailInfo()).Where(d => d != null).ToList()
             };
             return await tuition.SubmitPayOrder(order);
         }
@@ -77,7 +99,7 @@ namespace MineTec.Tests.Tuition
             Assert.Equal(1, (await tuition.GetQueryThirdPayResult(4, online.Result.Id)).status);
 
             var rows = (await new OrderService().Manage_QueryList(new Json_QueryListRequest(), 20, 0)).Result.Content;
-            Assert.Equal(new[] { "POS刷卡", "微信" }, rows.Select(r => r.PayWay).OrderBy(w => w));
+            Assert.Equal(new[] { "POS机刷卡", "微信" }, rows.Select(r => r.PayWay).OrderBy(w => w));
         }
 
         [Fact]

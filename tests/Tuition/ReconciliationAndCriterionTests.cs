@@ -24,7 +24,7 @@ namespace MineTec.Tests.Tuition
             await tuition.RequestThirdpartyPay(4, "134567890123456789", order.Result.Id);
             await tuition.GetQueryThirdPayResult(4, order.Result.Id);
             var service = new ReconciliationServer();
-            var filter = new Json_QueryDetailForAutoRequest { payWay = "04", payStartTime = "", payEndTime = "", differTime = "", orderNumber = "", type = "", payAccount = "", CreateUser = "" };
+            var filter = new Json_QueryDetailForAutoRequest { payWay = "08", payStartTime = "", payEndTime = "", differTime = "", orderNumber = "", type = "", payAccount = "", CreateUser = "" };
 
             var summary = (await service.QuerySummary(filter)).Result;
             Assert.Equal(1, summary.OrderTotalDeal);

@@ -21,7 +21,7 @@ namespace MineTec.Tests.Tuition
 
             Assert.Equal("2026-2027学年第一学期", (await tuition.SearchChargeRermInfo()).Single(t => t.IsCurryTerm).Name);
             Assert.Equal("T2026-1", (await tuition.SearchCommonTeams()).Single(t => t.IsLifeTerm).Id);
-            Assert.Equal(6, (await new RefundServer().QueryPayType()).Result.Count);
+            Assert.Equal(8, (await new RefundServer().QueryPayType()).Result.Count);
             Assert.Equal(2, (await new RefundServer().QueryAdminClass()).Result.Count);
             Assert.Equal("会计2026-1班", (await tuition.QueryAdminClassDims("001002", "", "")).Result.Single().Name);
             Assert.Equal("2026级", (await new CriterionChangeServer().SearchClass()).result.Single().Name);
@@ -58,17 +58,45 @@ namespace MineTec.Tests.Tuition
             var tuition = new TuitionService();
             StudentInfo student = (await tuition.SearchChargeStudentInfo(2, "20260001", "张", 1)).Content.Single();
 
-            Json_ChargeItems items = await tuition.SearchChargeItems2(student.Id, student.SpecialtyId, student.GradeId, student.EnrollType, "T2026-2");
+            var rows = await OrderTests.FeeRows(tuition, student, "T2026-2");
 
-            Assert.Equal(new[] { "2026-2027学年第一学期", "2026-2027学年第二学期" }, items.Result.Select(t => t.TermName));
-            var tuitionFee = items.Result[1].FeeInfoList.Single();
-            Assert.Equal(2500m, tuitionFee.ShouldAmt);
-            Assert.Equal(2500m, tuitionFee.OweAmt);
-            var dormitory = items.Result[0].FeeInfoList.Single(f => f.ItemType == 2);
-            Assert.Equal(new[] { 600d, 1200d }, dormitory.DormitoryVoInfo.Select(d => d.DormitoryFee));
-            var standards = tuition.SearchFeelStandardInfo(student.RoomTypeId).ToList();
-            Assert.Equal(new[] { 60000, 120000 }, standards.Select(s => s.FeeAmt));
+            Assert.Equal(new[] { "2026-2027学年第一学期", "2026-2027学年第一学期", "2026-2027学年第一学期", "2026-2027学年第二学期" }, rows.Select(r => r.TermName));
+            Assert.Equal(2500m, rows[3].OweAmt);
+            var dormitory = rows.Single(r => r.IsHotelFee);
+            Assert.Equal(new[] { "R4", "R6", null }, dormitory.DormitoryItems.Select(d => d.DormitoryVoInfo.Id));
+            Assert.Equal("R4", dormitory.SelectDormitory.DormitoryVoInfo.Id);
+            Assert.Equal(600m, dormitory.FeeAmt);
+            // 改选6人间：可选每学期与每学年的标准，默认每学期，费用随之改变
+            dormitory.SelectDormitory = dormitory.DormitoryItems[1];
+            dormitory.DormitoryChangedCommand.Execute(null);
+            dormitory.FeelStandardChangedCommand.Execute(null);
+            Assert.Equal(new[] { 400m, 800m }, dormitory.FeelStandardItems.Select(f => f.FeelAmt));
+            Assert.Equal(400m, dormitory.OweAmt);
             Assert.Empty(tuition.SearchFeelStandardInfo("unknown"));
+        }
+
+        [Fact]
+        public async Task PaidDormitory_KeepsTheRoomTypeChosen()
+        {
+            using var server = new StandInServer();
+            await server.LogIn();
+            var tuition = new TuitionService();
+            var order = await OrderTests.CreateOrder(tuition, "20260001", rows =>
+            {
+                var dormitory = rows.Single(r => r.IsHotelFee);
+                dormitory.SelectDormitory = dormitory.DormitoryItems[1];
+                dormitory.DormitoryChangedCommand.Execute(null);
+                dormitory.FeelStandardChangedCommand.Execute(null);
+            });
+            Assert.Equal(3600m, decimal.Parse(order.Result.ShouldAmt));
+            await tuition.SubmitPay(1, 3600m, 0m, "", order.Result.Id);
+
+            StudentInfo student = (await tuition.SearchChargeStudentInfo(2, "20260001", "", 1)).Content.Single();
+            var paid = (await OrderTests.FeeRows(tuition, student, "T2026-1")).Single(r => r.IsHotelFee);
+
+            Assert.Equal("R6", paid.SelectDormitory.DormitoryVoInfo.Id);
+            Assert.Equal(400m, paid.FeeAmt);
+            Assert.Equal(0m, paid.OweAmt);
         }
     }
 }

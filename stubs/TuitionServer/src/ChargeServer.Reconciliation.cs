@@ -11,7 +11,7 @@ namespace TuitionServer
 {
     public partial class ChargeServer
     {
-        private static readonly string[] OnlineWays = { "03", "04" };
+        private static readonly string[] OnlineWays = { "07", "08" };
 
         private bool IsReconciled(string orderId) => Arr("reconciled").Any(r => (string)r["orderId"] == orderId);
 

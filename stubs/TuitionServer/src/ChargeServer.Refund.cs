@@ -121,8 +121,16 @@ namespace TuitionServer
         /// </summary>
         private decimal PaidBy(string stuId, string standardItemId)
         {
+            return PaidDetails(stuId, standardItemId).Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
+        }
+
+        /// <summary>
+        /// 学生已支付订单中某收费标准项目的明细
+        /// </summary>
+        private IEnumerable<JsonNode> PaidDetails(string stuId, string standardItemId)
+        {
             return Arr("orders").Where(o => (int)o["status"] != 0 && (string)o["stuId"] == stuId).SelectMany(o => o["details"].AsArray())
-                .Where(d => (string)d["xfFeeSpecialtyItemId"] == standardItemId).Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
+                .Where(d => (string)d["xfFeeSpecialtyItemId"] == standardItemId);
         }
 
         private decimal Paid(JsonNode standard, string stuId, string termId)

@@ -1,5 +1,6 @@
 // Stand-in for the school's charging server: reference data, student search, the fees due for a
-// student and term, pay orders (created, paid in cash or by POS, or online with a pay-result poll),
+// student and term (the dormitory fee by room type and standard), pay orders (created, paid in cash
+// or by POS, or online with a pay-result poll, recorded as 07 支付宝 or 08 微信),
 // the order query, unpaid orders and the running account. Amounts are yuan, dormitory standards
 // fen, as the client reads them.
 using System;
@@ -89,19 +90,25 @@ namespace TuitionServer
                     foreach (JsonNode si in standard["items"].AsArray().Where(i => (string)i["termId"] == (string)term["id"]))
                     {
                         JsonObject item = Find("items", (string)si["itemId"]);
-                        decimal should = Dec(si["feeAmt"]) - Dec(si["exemptAmt"]);
+                        bool isDormitory = (int)item["itemType"] == 2;
+                        // 已缴的住宿费按当时所选的住宿类型与标准
+                        JsonNode paidRoom = isDormitory ? PaidDetails((string)student["id"], (string)si["id"]).LastOrDefault(d => !string.IsNullOrEmpty((string)d["bedRoomType"])) : null;
+                        decimal fee = paidRoom == null ? Dec(si["feeAmt"]) : Dec(paidRoom["bedRoomStandard"]);
+                        decimal should = fee - Dec(si["exemptAmt"]);
                         decimal paid = PaidBy((string)student["id"], (string)si["id"]);
-                        var dormitories = (int)item["itemType"] == 2
-                            ? new JsonArray(Data["dormitoryTypes"][(string)student["roomTypeId"]].AsArray()
-                                .Select(d => (JsonNode)new JsonObject { ["id"] = (string)d["id"], ["dormitoryName"] = (string)d["dormitoryName"], ["dormitoryFee"] = Dec(d["feeAmt"]) / 100 }).ToArray())
+                        // 住宿类型可选，另有不住宿（没有Id）
+                        var dormitories = isDormitory
+                            ? new JsonArray(Data["dormitoryTypes"].AsObject().Select(t => (JsonNode)new JsonObject { ["id"] = t.Key, ["dormitoryName"] = (string)t.Value[0]["dormitoryName"] })
+                                .Append(new JsonObject { ["id"] = null, ["dormitoryName"] = "不住宿" }).ToArray())
                             : new JsonArray();
                         fees.Add(new JsonObject
                         {
                             ["id"] = (string)si["id"], ["xfFeeSpecialtyItemId"] = (string)si["id"], ["xfFeeSpecialtyStandardId"] = (string)standard["id"],
                             ["itemCode"] = (string)item["itemCode"], ["itemName"] = (string)item["itemCode"] + "-" + (string)item["itemName"], ["itemType"] = (int)item["itemType"],
-                            ["termId"] = (string)term["id"], ["specialtyName"] = (string)standard["specialtyName"], ["feeAmt"] = Dec(si["feeAmt"]),
+                            ["termId"] = (string)term["id"], ["specialtyName"] = (string)standard["specialtyName"], ["feeAmt"] = fee,
                             ["exemptAmt"] = Dec(si["exemptAmt"]), ["shouldAmt"] = should, ["payAmt"] = paid, ["oweAmt"] = should - paid,
-                            ["payDormitory"] = (int)item["itemType"] == 2, ["dormitoryVOList"] = dormitories
+                            ["payDormitory"] = paidRoom != null, ["peferenceId"] = (string)paidRoom?["bedRoomType"], ["dormitoryVOList"] = dormitories,
+                            ["termInfoVO"] = term["termInfoVO"]?.DeepClone()
                         });
                     }
                     result.Add(new JsonObject { ["termName"] = (string)term["name"], ["feeInfoList"] = fees });
@@ -132,7 +139,8 @@ namespace TuitionServer
                         ["id"] = Guid.NewGuid().ToString("N"), ["xfFeeSpecialtyItemId"] = (string)si["id"], ["termId"] = (string)si["termId"],
                         ["termName"] = (string)Find("terms", (string)si["termId"])["name"], ["itemId"] = (string)item["id"], ["itemCode"] = (string)item["itemCode"],
                         ["itemName"] = (string)item["itemName"], ["itemType"] = (int)item["itemType"], ["itemTypeName"] = (string)item["itemTypeName"],
-                        ["specialtyName"] = (string)student["specialtyName"], ["payAmt"] = Dec(d["payAmt"]), ["shouldAmt"] = Dec(d["shouldAmt"]), ["refundAmt"] = 0
+                        ["specialtyName"] = (string)student["specialtyName"], ["payAmt"] = Dec(d["payAmt"]), ["shouldAmt"] = Dec(d["shouldAmt"]), ["refundAmt"] = 0,
+                        ["bedRoomType"] = (string)d["bedRoomType"], ["bedRoomStandard"] = Dec(d["bedRoomStandard"])
                     });
                 }
                 var order = new JsonObject
@@ -153,7 +161,7 @@ namespace TuitionServer
                 JsonObject order = Find("orders", Par(pars, "id"));
                 if (order == null || (int)order["status"] != 0) return Reply(0, "订单不存在或已支付");
                 if (Dec(JsonValue.Create(Par(pars, "payAmt"))) < Dec(order["total"])) return Reply(0, "支付金额不足");
-                Pay(order, int.Parse(Par(pars, "payType")), Par(pars, "payCardNumber"), s);
+                Pay(order, int.Parse(Par(pars, "payType")).ToString("00"), Par(pars, "payCardNumber"), s);
                 return Reply(1, "支付成功", OrderReply(order));
             });
 
@@ -163,7 +171,7 @@ namespace TuitionServer
                 JsonObject order = Find("orders", Par(pars, "id"));
                 if (order == null || (int)order["status"] != 0) return Reply(0, "订单不存在或已支付");
                 if (Par(pars, "authCode").Length != 18 || !Par(pars, "authCode").All(char.IsDigit)) return Reply(0, "付款码无效");
-                order["waiting"] = Par(pars, "type");
+                order["waiting"] = ScanWay(Par(pars, "type"));
                 order["thirdNo"] = Par(pars, "authCode");
                 return Reply(1, "等待用户付款", new JsonObject { ["isWaitPaying"] = "true", ["payMsg"] = "等待用户付款" });
             });
@@ -174,7 +182,7 @@ namespace TuitionServer
                 if (order == null) return Reply(0, "订单不存在");
                 if ((int)order["status"] == 0 && order["waiting"] != null)
                 {
-                    Pay(order, int.Parse((string)order["waiting"]), (string)order["thirdNo"], s);
+                    Pay(order, (string)order["waiting"], (string)order["thirdNo"], s);
                     order.Remove("waiting");
                     return Reply(2, "等待用户付款", new JsonObject { ["isWaitPaying"] = "true" });
                 }
@@ -268,13 +276,18 @@ namespace TuitionServer
         }
 
         /// <summary>
+        /// 收费界面扫码支付的类型（3 支付宝，4 微信）所记的支付方式（07、08）
+        /// </summary>
+        private static string ScanWay(string type) => type == "3" ? "07" : "08";
+
+        /// <summary>
         /// 订单已支付：记下支付方式并记一条缴费流水
         /// </summary>
-        private void Pay(JsonObject order, int payType, string cardNumber, Session session)
+        private void Pay(JsonObject order, string payWay, string cardNumber, Session session)
         {
             order["status"] = 1;
-            order["payWay"] = payType.ToString("00");
-            order["payWayName"] = (string)Find("payTypes", payType.ToString("00"))["name"];
+            order["payWay"] = payWay;
+            order["payWayName"] = (string)Find("payTypes", payWay)["name"];
             order["payTime"] = Now();
             if (!string.IsNullOrEmpty(cardNumber)) order["payCardNumber"] = cardNumber;
             AddRunningAccount(order, "1", Dec(order["total"]), session);
@@ -283,8 +296,8 @@ namespace TuitionServer
             {
                 Arr("thirdRecords").Add(new JsonObject
                 {
-                    ["id"] = Guid.NewGuid().ToString("N"), ["thirdOrderNo"] = (payType == 3 ? "ALI" : "WX") + (string)order["orderNumber"], ["serialNumber"] = cardNumber,
-                    ["thirdOrderAmount"] = Money(Dec(order["total"])), ["thirdRecedeAmount"] = "0.00", ["thirdPayAccount"] = payType == 3 ? "ali-school" : "wx-school",
+                    ["id"] = Guid.NewGuid().ToString("N"), ["thirdOrderNo"] = (payWay == "07" ? "ALI" : "WX") + (string)order["orderNumber"], ["serialNumber"] = cardNumber,
+                    ["thirdOrderAmount"] = Money(Dec(order["total"])), ["thirdRecedeAmount"] = "0.00", ["thirdPayAccount"] = payWay == "07" ? "ali-school" : "wx-school",
                     ["thirdPayTime"] = Now(), ["payWay"] = (string)order["payWay"], ["orderNumber"] = (string)order["orderNumber"]
                 });
             }
