@@ -1,7 +1,9 @@
 // Stand-in for the school's charging server: bills. Bill books hold number ranges; the numbers of
 // an order's bill are checked against the book and marked used, printing counts, a printed bill
-// can be cancelled, books are handed to a clerk or taken back (split when only part is moved),
-// unused numbers can be voided, and charge items are linked to bill templates.
+// can be cancelled, books are handed to a clerk or taken back (split when only part is moved; the
+// split-off book keeps the used and voided numbers of its range), unused numbers can be voided,
+// and charge items are linked to bill templates. The billing data of orders is grouped by template,
+// and by term and payer when asked; the bill query answers each bill with its fee lines and names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,20 +56,60 @@ namespace TuitionServer
             };
         }
 
+        private string TemplateOf(JsonNode detail) => (string)Arr("itemTemplates").First(t => (string)t["itemId"] == (string)detail["itemId"])["templateId"];
+
+        private string UserName(string userId) => (string)Arr("users").FirstOrDefault(u => (string)u["userId"] == userId)?["loginName"];
+
+        /// <summary>
+        /// 开出的一张票据：收费明细取自票据所开的订单明细，带收款人、开票人与票据本的领用人、发放人
+        /// </summary>
+        private JsonObject BillVo(JsonObject b)
+        {
+            var orders = ((string)b["orderIds"]).Split(',').Select(id => Find("orders", id)).ToList();
+            JsonObject order = orders[0], student = Find("students", (string)order["stuId"]), book = Find("billBooks", (string)b["billNoteId"]);
+            var detailIds = ((string)b["detailIds"] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
+            var details = orders.SelectMany(o => o["details"].AsArray()).Where(d => detailIds.Length == 0 || detailIds.Contains((string)d["id"])).ToList();
+            return new JsonObject
+            {
+                ["id"] = (string)b["id"], ["billId"] = (string)b["id"], ["billNo"] = (string)b["billNo"], ["templateId"] = (string)b["templateId"],
+                ["billTemplateName"] = (string)Find("templates", (string)b["templateId"])["templateName"], ["billAmount"] = Money(details.Sum(d => Dec(d["payAmt"]))),
+                ["paymentName"] = (string)order["stuName"], ["payStuNum"] = (string)order["stuNumber"], ["payAdminClass"] = (string)order["adminClass"],
+                ["payIdCard"] = (string)order["idCard"], ["billTypeName"] = "收据", ["billType"] = (bool)b["cancelled"] ? 2 : 1, ["printNum"] = (int)b["printNum"],
+                ["orderNum"] = (string)order["orderNumber"], ["orderIds"] = (string)b["orderIds"], ["orderTypeName"] = OrderName(),
+                ["chargeName"] = UserName((string)b["chargeId"]), ["handleName"] = UserName((string)b["handleId"]),
+                ["billHolderName"] = UserName((string)book["holderId"]), ["billSendName"] = UserName((string)book["senderId"]),
+                ["registrationNum"] = (string)student["registrationNum"], ["admissionNum"] = (string)student["admissionNum"], ["major"] = (string)student["specialtyName"],
+                ["enrollment"] = (string)student["enrollType"], ["gradeName"] = (string)student["gradeName"], ["studentSex"] = (string)student["sex"],
+                ["cancellationReason"] = (string)b["cancelReason"], ["cancellationTime"] = (string)b["cancelTime"], ["createTime"] = (string)b["createTime"],
+                ["billSendTime"] = (string)b["billSendTime"], ["xfBillNoteId"] = (string)b["billNoteId"],
+                ["itemAndTypeVOList"] = new JsonArray(details.Select(d => (JsonNode)new JsonObject
+                {
+                    ["id"] = (string)d["id"], ["itemName"] = (string)d["itemName"], ["name"] = (string)d["itemName"], ["itemTypeName"] = (string)d["itemTypeName"],
+                    ["itemType"] = ((int)d["itemType"]).ToString(), ["payAmt"] = Money(Dec(d["payAmt"])), ["shouldFeeAmt"] = Money(Dec(d["shouldAmt"])),
+                    ["termId"] = (string)d["termId"], ["termName"] = (string)d["termName"], ["itemId"] = (string)d["itemId"], ["itemCode"] = (string)d["itemCode"]
+                }).ToArray())
+            };
+        }
+
         private void MapBill()
         {
-            // 订单的开票数据：按收费项目所关联的模板分成票据
+            // 订单的开票数据：按收费项目所关联的模板分成票据，termGroup 为 1 时再按学期分开；paymentGroup 为 2 时同一缴费人的订单合在一起
             Map(Api + "orderBillManage/queryBillingList.htm", (pars, s) =>
             {
                 var ids = Par(pars, "orderIds").Split(',', StringSplitOptions.RemoveEmptyEntries);
-                var rows = Arr("orders").Where(o => (int)o["status"] == 1 && ids.Contains((string)o["id"])).Select(o =>
+                var orders = Arr("orders").Where(o => (int)o["status"] == 1 && ids.Contains((string)o["id"]));
+                var rows = orders.GroupBy(o => (string)o[Par(pars, "paymentGroup") == "2" ? "stuId" : "id"]).Select(g =>
                 {
-                    JsonObject student = Find("students", (string)o["stuId"]);
-                    var billing = o["details"].AsArray().GroupBy(d => (string)Arr("itemTemplates").First(t => (string)t["itemId"] == (string)d["itemId"])["templateId"])
-                        .Select(g => (JsonNode)new JsonObject
+                    JsonObject o = g.First().AsObject(), student = Find("students", (string)o["stuId"]);
+                    string orderIds = string.Join(",", g.Select(x => (string)x["id"]));
+                    var billing = g.SelectMany(x => x["details"].AsArray())
+                        .GroupBy(d => TemplateOf(d) + (Par(pars, "termGroup") == "1" ? "_" + (string)d["termId"] : ""))
+                        .Select(b => (JsonNode)new JsonObject
                         {
-                            ["id"] = g.Key, ["templateName"] = (string)Find("templates", g.Key)["templateName"], ["templateNameId"] = g.Key,
-                            ["tollItemList"] = new JsonArray(g.Select(d => (JsonNode)new JsonObject
+                            ["id"] = b.Key, ["templateName"] = (string)Find("templates", TemplateOf(b.First()))["templateName"], ["templateNameId"] = TemplateOf(b.First()),
+                            ["billList"] = new JsonArray(Arr("billBooks").Where(k => (string)k["billTemplateID"] == TemplateOf(b.First()) && (string)k["holderId"] == (string)s.User["userId"] && Unused(k).Count > 0)
+                                .Select(k => (JsonNode)new JsonObject { ["id"] = (string)k["id"], ["Name"] = (string)k["billNo"] }).ToArray()),
+                            ["tollItemList"] = new JsonArray(b.Select(d => (JsonNode)new JsonObject
                             {
                                 ["itemCode"] = (string)d["itemCode"], ["itemName"] = (string)d["itemName"], ["name"] = (string)d["itemName"], ["itemTypeName"] = (string)d["itemTypeName"],
                                 ["itemType"] = (int)d["itemType"], ["payAmt"] = Money(Dec(d["payAmt"])), ["shouldFeeAmt"] = Money(Dec(d["shouldAmt"])), ["termId"] = (string)d["termId"],
@@ -76,7 +118,7 @@ namespace TuitionServer
                         }).ToArray();
                     return (JsonNode)new JsonObject
                     {
-                        ["id"] = (string)o["id"], ["orderId"] = (string)o["id"], ["orderNumber"] = (string)o["orderNumber"], ["payName"] = (string)o["stuName"],
+                        ["id"] = orderIds, ["orderId"] = orderIds, ["orderNumber"] = string.Join(",", g.Select(x => (string)x["orderNumber"])), ["payName"] = (string)o["stuName"],
                         ["stuNumber"] = (string)o["stuNumber"], ["idCard"] = (string)o["idCard"], ["adminClass"] = (string)o["adminClass"], ["gradeName"] = (string)student["gradeName"],
                         ["major"] = (string)student["specialtyName"], ["registrationNum"] = (string)student["registrationNum"], ["admissionNum"] = (string)student["admissionNum"],
                         ["enrollment"] = (string)student["enrollType"], ["enrollmentName"] = "统招", ["StudentSex"] = (string)student["sex"], ["createTime"] = (string)o["payTime"],
@@ -142,21 +184,22 @@ namespace TuitionServer
                 return Reply(1, "");
             });
 
-            // 开出的票据
-            Map(Api + "orderBillManage/queryList.htm", (pars, s) => Reply(1, "", Page(Arr("bills").Select(b =>
+            // 开出的票据，按界面的各个查询条件筛选；票据状态 billType 0 为有效、1 为已作废（回复中作废的票据 billType 为 2，不能套打与作废）
+            Map(Api + "orderBillManage/queryList.htm", (pars, s) =>
             {
-                JsonObject order = Find("orders", ((string)b["orderIds"]).Split(',')[0]);
-                return (JsonNode)new JsonObject
-                {
-                    ["id"] = (string)b["id"], ["billId"] = (string)b["id"], ["billNo"] = (string)b["billNo"], ["templateId"] = (string)b["templateId"],
-                    ["billTemplateName"] = (string)Find("templates", (string)b["templateId"])["templateName"], ["billAmount"] = Money(Dec(order["total"])),
-                    ["paymentName"] = (string)order["stuName"], ["payStuNum"] = (string)order["stuNumber"], ["payAdminClass"] = (string)order["adminClass"],
-                    ["payIdCard"] = (string)order["idCard"], ["billTypeName"] = "收据", ["billType"] = (bool)b["cancelled"] ? 2 : 1, ["printNum"] = (int)b["printNum"],
-                    ["orderNum"] = (string)order["orderNumber"], ["orderIds"] = (string)b["orderIds"],
-                    ["cancellationReason"] = (string)b["cancelReason"], ["cancellationTime"] = (string)b["cancelTime"], ["createTime"] = (string)b["createTime"],
-                    ["billSendTime"] = (string)b["billSendTime"], ["xfBillNoteId"] = (string)b["billNoteId"]
-                };
-            }), pars)));
+                string way = new[] { "paymentName", "payStuNum", "payIdCard", "registrationNum" }.ElementAtOrDefault(int.TryParse(Par(pars, "theSearchWay"), out int w) ? w - 1 : -1);
+                var texts = new[] { ("billNo", "billNumber"), ("billHolderName", "billHolderName"), ("billSendName", "billSendName"), ("chargeName", "chargeName"), ("handleName", "handleName") };
+                var rows = Arr("bills").Select(b => (JsonNode)BillVo(b.AsObject()))
+                    .Where(r => way == null || Par(pars, "theSearchValue") == "" || (string)r[way] == Par(pars, "theSearchValue"))
+                    .Where(r => Par(pars, "startTime") == "" || string.CompareOrdinal((string)r["createTime"], Par(pars, "startTime")) >= 0)
+                    .Where(r => Par(pars, "endTime") == "" || string.CompareOrdinal(((string)r["createTime"]).Substring(0, 10), Par(pars, "endTime")) <= 0)
+                    .Where(r => Par(pars, "billTemplateId") == "" || (string)r["templateId"] == Par(pars, "billTemplateId"))
+                    .Where(r => Par(pars, "orderType") == "" || Par(pars, "orderType") == "1")
+                    .Where(r => texts.All(t => ((string)r[t.Item1] ?? "").Contains(Par(pars, t.Item2))))
+                    .Where(r => Par(pars, "isPrint") == "" || ((int)r["printNum"] > 0) == (Par(pars, "isPrint") == "1"))
+                    .Where(r => Par(pars, "billType") == "" || ((int)r["billType"] == 2) == (Par(pars, "billType") == "1"));
+                return Reply(1, "", Page(rows, pars));
+            });
 
             // 作废已打印的票据
             Map(Api + "orderBillManage/billCancellation.htm", (pars, s) =>
@@ -177,7 +220,7 @@ namespace TuitionServer
                 .Where(b => Par(pars, "billTemplateId") == "" || (string)b["billTemplateID"] == Par(pars, "billTemplateId"))
                 .Select(BookVo), pars)));
 
-            // 移交给经办人或收回：只移一部分时把前面的号码分成新的票据本
+            // 移交给经办人或收回，操作人为发放人：只移一部分时把前面的号码（连同其中已用、已作废的号码）分成新的票据本
             Map(Api + "billManage/transferOrBackBill.htm", (pars, s) =>
             {
                 JsonObject request = JsonNode.Parse(pars["jsonData"]).AsObject();
@@ -191,6 +234,7 @@ namespace TuitionServer
                     if (count == unused.Count)
                     {
                         book["holderId"] = holder;
+                        book["senderId"] = (string)s.User["userId"];
                         continue;
                     }
                     JsonObject part = book.DeepClone().AsObject();
@@ -198,9 +242,10 @@ namespace TuitionServer
                     part["billNo"] = (string)book["billNo"] + "-" + (Arr("billBooks").Count + 1);
                     part["beginNumber"] = Number(book, unused[0]);
                     part["endNumber"] = Number(book, unused[count - 1]);
-                    part["used"] = new JsonArray();
-                    part["voided"] = new JsonArray();
+                    foreach (string key in new[] { "used", "voided" })
+                        part[key] = new JsonArray(book[key].AsArray().Where(n => long.Parse((string)n) >= unused[0] && long.Parse((string)n) <= unused[count - 1]).Select(n => n.DeepClone()).ToArray());
                     part["holderId"] = holder;
+                    part["senderId"] = (string)s.User["userId"];
                     book["beginNumber"] = Number(book, unused[count]);
                     Arr("billBooks").Add(part);
                 }

@@ -2,6 +2,8 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using MineTec.TuitionManagePlugins.Helper;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
+using MineTec.TuitionManagePlugins.Models.Model.Params;
+using MineTec.TuitionManagePlugins.Server;
 using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill.PreviewImgsViewModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -83,8 +85,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             IsShowloadControl = true;
             LoadText = "正在打印...";
             string printer = SelectedPrinter;
+            // 记下打印成功的票据，如收费界面打印后一样
+            var param = new OpenSavePrintInfos { orderAndBillList = new List<OpenSavePrintInfo>() };
             bool printed = await Task.Run(() => contents.All(c => c.BillingItemVOList.All(bill =>
-                ExcelHelper.GetPrintExcelByBillModel(c, bill, c.ChargeName, c.HandleName, printer, !IsCover))));
+            {
+                if (!ExcelHelper.GetPrintExcelByBillModel(c, bill, c.ChargeName, c.HandleName, printer, !IsCover)) return false;
+                param.orderAndBillList.Add(new OpenSavePrintInfo { orderId = c.OrderIds, billNoteId = bill.SelectedBillNumber, billNumber = bill.BillTextPrefix + bill.BillText });
+                return true;
+            })));
+            if (param.orderAndBillList.Count > 0)
+            {
+                await new BillMangeServer().SavePrintInfo(param);
+            }
             IsShowloadControl = false;
             IsCloseView = true;
             ShowMessage(printed ? "打印完成。" : "打印失败，请检查打印机。");
