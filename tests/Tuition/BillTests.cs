@@ -34,14 +34,8 @@ namespace MineTec.Tests.Tuition
         /// </summary>
         private static async Task<string> PaidOrder(TuitionService tuition, string termId)
         {
-            StudentInfo student = (await tuition.SearchChargeStudentInfo(2, "20260001", "", 1)).Content.Single();
-            var fees = (await tuition.SearchChargeItems2(student.Id, student.SpecialtyId, student.GradeId, student.EnrollType, termId)).Result.SelectMany(t => t.FeeInfoList).Where(f => f.OweAmt > 0).ToList();
-            Json_PayOrder order = await tuition.SubmitPayOrder(new Json_CreatePayOrder
-            {
-                StudentInfo = student, Remark = "", Time = "2026-09-01", PayAmt = fees.Sum(f => f.OweAmt),
-                OrderDetailInfoVOList = fees.Select(f => new OrderDetailInfo { TermId = f.TermId, PayAmt = f.OweAmt, ShouldAmt = f.ShouldAmt, XfFeeSpecialtyItemId = f.XfFeeSpecialtyItemId, xfFeeSpecialtyStandId = f.XfFeeSpecialtyStandardId }).ToList()
-            });
-            await tuition.SubmitPay(1, fees.Sum(f => f.OweAmt), 0m, "", order.Result.Id);
+            Json_PayOrder order = await OrderTests.CreateOrder(tuition, "20260001", termId);
+            await tuition.SubmitPay(1, decimal.Parse(order.Result.ShouldAmt), 0m, "", order.Result.Id);
             return order.Result.Id;
         }
 
@@ -57,7 +51,7 @@ namespace MineTec.Tests.Tuition
             Json_PayOrder other = await OrderTests.CreateOrder(tuition, "20260002");
             await tuition.SubmitPay(1, 3150m, 0m, "", other.Result.Id);
 
-            var content = (await bills.SearchBill(null, new[] { order.Result.Id }, "1", 1, 0, null)).Result.Content.Single();
+            var content = (await bills.SearchBill(null, new[] { order.Result.Id }, "1", 1, 1, null)).Result.Content.Single();
             Assert.Equal(3, content.BillingItemVOList.Single().TollItemList.Count);
             var books = (await bills.SeaechBillNumbers()).Result.Single().BillNumberInfoVOList;
             Assert.Equal("0001-0050", books.Single(b => b.NoteId == "NB1").Number.Single());
@@ -95,9 +89,9 @@ namespace MineTec.Tests.Tuition
             var ids = new[] { await PaidOrder(tuition, "T2026-1"), await PaidOrder(tuition, "T2026-2") };
 
             Assert.Equal(2, (await bills.SearchBill(null, ids, null, 1, 1, null)).Result.Content.Count);
-            var byTerm = (await bills.SearchBill(null, ids, null, 2, 1, null)).Result.Content.Single().BillingItemVOList;
+            var byTerm = (await bills.SearchBill(null, ids, null, 2, 2, null)).Result.Content.Single().BillingItemVOList;
             Assert.Equal(new[] { 3, 1 }, byTerm.Select(b => b.TollItemList.Count));
-            BillInfoItem together = (await bills.SearchBill(null, ids, null, 2, 0, null)).Result.Content.Single().BillingItemVOList.Single();
+            BillInfoItem together = (await bills.SearchBill(null, ids, null, 2, 1, null)).Result.Content.Single().BillingItemVOList.Single();
             Assert.Equal(4, together.TollItemList.Count);
             Assert.Equal("SJ2026-01", together.BillList.Single().Name);
         }

@@ -37,12 +37,12 @@ namespace MineTec.Tests.Tuition
         }
 
         /// <summary>
-        /// 像收费界面一样为学生本学期所欠的全部费用生成订单
+        /// 像收费界面一样为学生到某学期所欠的全部费用生成订单
         /// </summary>
-        internal static async Task<Json_PayOrder> CreateOrder(TuitionService tuition, string userNum, Action<List<ChargeFeelInfoModel>> choose = null)
+        internal static async Task<Json_PayOrder> CreateOrder(TuitionService tuition, string userNum, string termId = "T2026-1", Action<List<ChargeFeelInfoModel>> choose = null)
         {
             StudentInfo student = (await tuition.SearchChargeStudentInfo(2, userNum, "", 1)).Content.Single();
-            var rows = await FeeRows(tuition, student, "T2026-1");
+            var rows = await FeeRows(tuition, student, termId);
             choose?.Invoke(rows);
             rows.ForEach(r => r.ChargeAll());
             var order = new Json_CreatePayOrder

@@ -81,7 +81,7 @@ namespace MineTec.Tests.Tuition
             using var server = new StandInServer();
             await server.LogIn();
             var tuition = new TuitionService();
-            var order = await OrderTests.CreateOrder(tuition, "20260001", rows =>
+            var order = await OrderTests.CreateOrder(tuition, "20260001", "T2026-1", rows =>
             {
                 var dormitory = rows.Single(r => r.IsHotelFee);
                 dormitory.SelectDormitory = dormitory.DormitoryItems[1];

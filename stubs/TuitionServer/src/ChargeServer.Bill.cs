@@ -93,7 +93,7 @@ namespace TuitionServer
 
         private void MapBill()
         {
-            // 订单的开票数据：按收费项目所关联的模板分成票据，termGroup 为 1 时再按学期分开；paymentGroup 为 2 时同一缴费人的订单合在一起
+            // 订单的开票数据：按收费项目所关联的模板分成票据，termGroup 为 2 时再按学期分开（1 只按模板）；paymentGroup 为 2 时同一缴费人的订单合在一起
             Map(Api + "orderBillManage/queryBillingList.htm", (pars, s) =>
             {
                 var ids = Par(pars, "orderIds").Split(',', StringSplitOptions.RemoveEmptyEntries);
@@ -103,7 +103,7 @@ namespace TuitionServer
                     JsonObject o = g.First().AsObject(), student = Find("students", (string)o["stuId"]);
                     string orderIds = string.Join(",", g.Select(x => (string)x["id"]));
                     var billing = g.SelectMany(x => x["details"].AsArray())
-                        .GroupBy(d => TemplateOf(d) + (Par(pars, "termGroup") == "1" ? "_" + (string)d["termId"] : ""))
+                        .GroupBy(d => TemplateOf(d) + (Par(pars, "termGroup") == "2" ? "_" + (string)d["termId"] : ""))
                         .Select(b => (JsonNode)new JsonObject
                         {
                             ["id"] = b.Key, ["templateName"] = (string)Find("templates", TemplateOf(b.First()))["templateName"], ["templateNameId"] = TemplateOf(b.First()),
