@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -7,6 +8,7 @@ using MineTec.TuitionManagePlugins.Models.JsonData.UserCriterionChange;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.Server;
+using MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage;
 using Xunit;
 
 namespace MineTec.Tests.Tuition
@@ -15,35 +17,41 @@ namespace MineTec.Tests.Tuition
     public class ReconciliationAndCriterionTests
     {
         [Fact]
-        public async Task Reconciliation_MatchesConfirmsListsAndCancels()
+        public async Task Reconciliation_PosPaymentIsMatchedConfirmedListedAndCancelled()
         {
             using var server = new StandInServer();
             await server.LogIn();
             var tuition = new TuitionService();
             var order = await OrderTests.CreateOrder(tuition, "20260003");
-            await tuition.RequestThirdpartyPay(4, "134567890123456789", order.Result.Id);
-            await tuition.GetQueryThirdPayResult(4, order.Result.Id);
+            await tuition.SubmitPay(2, decimal.Parse(order.Result.ShouldAmt), 0m, "6222020200112233", order.Result.Id);
             var service = new ReconciliationServer();
-            var filter = new Json_QueryDetailForAutoRequest { payWay = "08", payStartTime = "", payEndTime = "", differTime = "", orderNumber = "", type = "", payAccount = "", CreateUser = "" };
+            var filter = new Json_QueryDetailForAutoRequest { payWay = "02", payStartTime = "", payEndTime = "", differTime = "5", orderNumber = "", type = "1", payAccount = "", CreateUser = "" };
 
             var summary = (await service.QuerySummary(filter)).Result;
             Assert.Equal(1, summary.OrderTotalDeal);
             Assert.Equal(2, summary.ThirdTotalDeal);
-            var auto = (await service.QueryDetailForAuto(filter)).Result;
-            var smooth = auto.SmoothVOs.Single();
-            Assert.Equal(order.Result.OrderNumber, smooth.OrderNo);
-            Assert.Equal("WX20260901000099", auto.MissOrder.Single().ThirdOrderNo);
-            Assert.Equal(2, (await service.QueryDetailForManual(filter)).Result.Single().ThridReconciliationVOList.Count);
-            filter.payAccount = "wx-school";
+            var rows = (await service.QueryDetailForManual(filter)).Result;
+            var row = rows.Single(r => r.OrderNo == order.Result.OrderNumber);
+            Assert.Equal("已对平", row.ReconciliationStatus);
+            Assert.Equal("6222020200112233", row.ThridReconciliationVOList.Single().SerialNumber);
+            Assert.Equal("缺少订单信息", rows.Single(r => r.OrderNo == null).ReconciliationStatus);
+            Assert.Equal(order.Result.OrderNumber, (await service.QueryDetailForAuto(filter)).Result.SmoothVOs.Single().OrderNo);
+            filter.payAccount = row.PayAccount;
             Assert.Equal(2, (await service.QueryThirdByAccount(filter)).Result.Count);
 
-            string confirm = new[] { new Dictionary<string, string> { ["id"] = smooth.OrderNo, ["tID"] = smooth.ThridID } }.ToJson();
+            string confirm = new List<BatchConfirmItemParam> { new BatchConfirmItemParam { id = row.Id, thirdID = row.ThridReconciliationVOList.Select(t => t.Id).ToList() } }.ToJson();
             Assert.Equal(1, (await service.BatchConfirmForManual(confirm)).Status);
             Assert.Equal(0, (await service.BatchConfirmForManual(confirm)).Status);
-            Assert.Empty((await service.QueryDetailForAuto(filter)).Result.SmoothVOs);
-            Assert.Equal(order.Result.OrderNumber, (await service.QueryReconciliatied(filter, 0)).Result.Content.Single().OrderNo);
-            Assert.Equal(1, (await service.CancalReconciliati(order.Result.Id)).Status);
-            Assert.Empty((await service.QueryReconciliatied(filter, 0)).Result.Content);
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            var shown = new Json_QueryDetailForAutoRequest { payWay = "02", payStartTime = today, payEndTime = today, differTime = "", orderNumber = "", type = "", payAccount = "", CreateUser = "" };
+            Assert.Equal(order.Result.OrderNumber, (await service.QueryReconciliatied(shown, 0)).Result.Content.Single().OrderNo);
+            shown.payWay = "08";
+            Assert.Empty((await service.QueryReconciliatied(shown, 0)).Result.Content);
+            shown.payWay = "02";
+            shown.payEndTime = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            Assert.Empty((await service.QueryReconciliatied(shown, 0)).Result.Content);
+            Assert.Equal(1, (await service.CancalReconciliati(row.Id)).Status);
+            Assert.Equal(2, (await service.QueryDetailForManual(filter)).Result.Count);
         }
 
         [Fact]

@@ -1,7 +1,8 @@
-// Stand-in for the school's charging server: reconciliation of online payments with the
-// third-party (Alipay, WeChat) statements. A scanned-code payment leaves a third-party record;
-// the data may hold records that no order matches. Orders and records are matched by order
-// number and amount, confirmed (automatically or by hand), listed once reconciled, and cancelled.
+// Stand-in for the school's charging server: reconciliation of POS and online payments with the
+// statements of the POS terminal and the third parties (Alipay, WeChat). A POS or scanned-code
+// payment leaves a statement line; the data may hold lines that no order matches. Each order is
+// listed with its own line (by order number) and a status named as the screens name it; orders
+// and lines (its own or any picked) are confirmed, listed once reconciled, and cancelled.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,26 +12,71 @@ namespace TuitionServer
 {
     public partial class ChargeServer
     {
-        private static readonly string[] OnlineWays = { "07", "08" };
+        /// <summary>
+        /// 对账的支付方式（POS机刷卡、支付宝、微信）：对账单的单号前缀与账户
+        /// </summary>
+        private static readonly Dictionary<string, string[]> StatementWays = new Dictionary<string, string[]>
+        {
+            ["02"] = new[] { "POS", "pos-school" }, ["07"] = new[] { "ALI", "ali-school" }, ["08"] = new[] { "WX", "wx-school" }
+        };
 
         private bool IsReconciled(string orderId) => Arr("reconciled").Any(r => (string)r["orderId"] == orderId);
 
-        private IEnumerable<JsonObject> OnlineOrders(Dictionary<string, string> pars)
+        private IEnumerable<JsonObject> StatementOrders(Dictionary<string, string> pars)
         {
-            return Arr("orders").Select(o => o.AsObject()).Where(o => (int)o["status"] != 0 && OnlineWays.Contains((string)o["payWay"]))
+            return Arr("orders").Select(o => o.AsObject()).Where(o => (int)o["status"] != 0 && StatementWays.ContainsKey((string)o["payWay"]))
                 .Where(o => Par(pars, "payWay") == "" || (string)o["payWay"] == Par(pars, "payWay"))
                 .Where(o => Par(pars, "orderNumber") == "" || (string)o["orderNumber"] == Par(pars, "orderNumber"))
+                .Where(o => Par(pars, "createUser") == "" || (string)o["createName"] == Par(pars, "createUser"))
                 .Where(o => Par(pars, "payStartTime") == "" || string.CompareOrdinal((string)o["payTime"], Par(pars, "payStartTime")) >= 0)
                 .Where(o => Par(pars, "payEndTime") == "" || string.CompareOrdinal(((string)o["payTime"]).Substring(0, 10), Par(pars, "payEndTime")) <= 0);
+        }
+
+        /// <summary>
+        /// 对账单记录（支付方式、账户、付款日期）
+        /// </summary>
+        private IEnumerable<JsonObject> StatementLines(Dictionary<string, string> pars)
+        {
+            return Arr("thirdRecords").Select(t => t.AsObject())
+                .Where(t => Par(pars, "payWay") == "" || (string)t["payWay"] == Par(pars, "payWay"))
+                .Where(t => Par(pars, "payAccount") == "" || (string)t["thirdPayAccount"] == Par(pars, "payAccount"))
+                .Where(t => Par(pars, "payStartTime") == "" || string.CompareOrdinal((string)t["thirdPayTime"], Par(pars, "payStartTime")) >= 0)
+                .Where(t => Par(pars, "payEndTime") == "" || string.CompareOrdinal(((string)t["thirdPayTime"]).Substring(0, 10), Par(pars, "payEndTime")) <= 0);
         }
 
         private IEnumerable<JsonObject> ThirdRecords(Dictionary<string, string> pars)
         {
             var matched = new HashSet<string>(Arr("reconciled").SelectMany(r => r["thirdIds"].AsArray()).Select(i => (string)i));
-            return Arr("thirdRecords").Select(t => t.AsObject()).Where(t => !matched.Contains((string)t["id"]))
-                .Where(t => Par(pars, "payWay") == "" || (string)t["payWay"] == Par(pars, "payWay"))
-                .Where(t => Par(pars, "payAccount") == "" || (string)t["thirdPayAccount"] == Par(pars, "payAccount"));
+            return StatementLines(pars).Where(t => !matched.Contains((string)t["id"]));
         }
+
+        /// <summary>
+        /// 未对账的订单各与其对账单记录（可能没有），再加上没有订单的对账单记录
+        /// </summary>
+        private List<(JsonObject Order, JsonObject Third)> Pairs(Dictionary<string, string> pars)
+        {
+            var thirds = ThirdRecords(pars).ToList();
+            var pairs = new List<(JsonObject Order, JsonObject Third)>();
+            foreach (JsonObject order in StatementOrders(pars).Where(o => !IsReconciled((string)o["id"])))
+            {
+                JsonObject third = thirds.FirstOrDefault(t => (string)t["orderNumber"] == (string)order["orderNumber"]);
+                thirds.Remove(third);
+                pairs.Add((order, third));
+            }
+            pairs.AddRange(thirds.Select(t => ((JsonObject)null, t)));
+            return pairs;
+        }
+
+        /// <summary>
+        /// 对账状态的名称，与自动对账结果的分组
+        /// </summary>
+        private static readonly Dictionary<string, string> Statuses = new Dictionary<string, string>
+        {
+            ["已对平"] = "smoothVOs", ["订单金额不一致"] = "amountNotSame", ["缺少对账信息"] = "missSummary", ["缺少订单信息"] = "missOrder"
+        };
+
+        private static string Status(JsonObject order, JsonObject third) =>
+            order == null ? "缺少订单信息" : third == null ? "缺少对账信息" : Money(Dec(order["total"])) == (string)third["thirdOrderAmount"] ? "已对平" : "订单金额不一致";
 
         private static JsonObject ThirdVo(JsonObject third)
         {
@@ -67,8 +113,8 @@ namespace TuitionServer
         {
             Map(Api + "thirdReconciliation/querySummary.htm", (pars, s) =>
             {
-                var orders = OnlineOrders(pars).ToList();
-                var thirds = Arr("thirdRecords").Select(t => t.AsObject()).Where(t => Par(pars, "payWay") == "" || (string)t["payWay"] == Par(pars, "payWay")).ToList();
+                var orders = StatementOrders(pars).ToList();
+                var thirds = StatementLines(pars).ToList();
                 decimal orderAmount = orders.Sum(o => Dec(o["total"])), thirdAmount = thirds.Sum(t => Dec(t["thirdOrderAmount"]));
                 return Reply(1, "", new JsonObject
                 {
@@ -80,31 +126,19 @@ namespace TuitionServer
             // 自动对账：已对平、金额不一致、第三方缺少、订单缺少
             Map(Api + "thirdReconciliation/queryDetailForAuto.htm", (pars, s) =>
             {
-                var thirds = ThirdRecords(pars).ToList();
                 var result = new JsonObject { ["smoothVOs"] = new JsonArray(), ["amountNotSame"] = new JsonArray(), ["missSummary"] = new JsonArray(), ["missOrder"] = new JsonArray() };
-                foreach (JsonObject order in OnlineOrders(pars).Where(o => !IsReconciled((string)o["id"])))
-                {
-                    JsonObject third = thirds.FirstOrDefault(t => (string)t["orderNumber"] == (string)order["orderNumber"]);
-                    thirds.Remove(third);
-                    JsonObject row = Row(order, third);
-                    result[third == null ? "missSummary" : (string)row["orderSame"] == "true" ? "smoothVOs" : "amountNotSame"].AsArray().Add(row);
-                }
-                foreach (JsonObject third in thirds) result["missOrder"].AsArray().Add(Row(null, third));
+                foreach (var (order, third) in Pairs(pars)) result[Statuses[Status(order, third)]].AsArray().Add(Row(order, third));
                 return Reply(1, "", result);
             });
 
-            // 手工对账：未对账的订单与可选的第三方记录
-            Map(Api + "thirdReconciliation/queryDetailForManual.htm", (pars, s) =>
+            // 手工对账：未对账的订单与其对账单记录、没有订单的记录，各带状态名称；别的记录经“选择POS记录”挑选
+            Map(Api + "thirdReconciliation/queryDetailForManual.htm", (pars, s) => Reply(1, "", new JsonArray(Pairs(pars).Select(p =>
             {
-                var thirds = ThirdRecords(pars).ToList();
-                return Reply(1, "", new JsonArray(OnlineOrders(pars).Where(o => !IsReconciled((string)o["id"])).Select(o =>
-                {
-                    JsonObject row = Row(o, thirds.FirstOrDefault(t => (string)t["orderNumber"] == (string)o["orderNumber"]));
-                    row["reconciliationStatus"] = "0";
-                    row["thridReconciliationVOList"] = new JsonArray(thirds.Select(t => (JsonNode)ThirdVo(t)).ToArray());
-                    return (JsonNode)row;
-                }).ToArray()));
-            });
+                JsonObject row = Row(p.Order, p.Third);
+                row["reconciliationStatus"] = Status(p.Order, p.Third);
+                row["thridReconciliationVOList"] = p.Third == null ? new JsonArray() : new JsonArray(ThirdVo(p.Third));
+                return (JsonNode)row;
+            }).ToArray())));
 
             Map(Api + "thirdReconciliation/queryThirdByAccount.htm", (pars, s) => Reply(1, "", new JsonArray(ThirdRecords(pars).Select(t => (JsonNode)ThirdVo(t)).ToArray())));
 
@@ -122,7 +156,9 @@ namespace TuitionServer
                 return Reply(1, "确认" + confirms.Count + "条");
             });
 
-            Map(Api + "thirdReconciliation/queryReconciliatied.htm", (pars, s) => Reply(1, "", Page(Arr("reconciled").Select(r =>
+            // 已对账的订单（支付方式、付款日期）
+            Map(Api + "thirdReconciliation/queryReconciliatied.htm", (pars, s) => Reply(1, "", Page(Arr("reconciled")
+                .Where(r => StatementOrders(pars).Any(o => (string)o["id"] == (string)r["orderId"])).Select(r =>
             {
                 JsonObject row = Row(Find("orders", (string)r["orderId"]), Find("thirdRecords", (string)r["thirdIds"][0]));
                 row["reconciliationStatus"] = "1";

@@ -291,13 +291,13 @@ namespace TuitionServer
             order["payTime"] = Now();
             if (!string.IsNullOrEmpty(cardNumber)) order["payCardNumber"] = cardNumber;
             AddRunningAccount(order, "1", Dec(order["total"]), session);
-            // 扫码支付在第三方留下对账记录
-            if (OnlineWays.Contains((string)order["payWay"]))
+            // 刷卡（卡号）与扫码支付（付款码）在POS机或第三方的对账单上留下一条记录
+            if (StatementWays.TryGetValue(payWay, out string[] statement))
             {
                 Arr("thirdRecords").Add(new JsonObject
                 {
-                    ["id"] = Guid.NewGuid().ToString("N"), ["thirdOrderNo"] = (payWay == "07" ? "ALI" : "WX") + (string)order["orderNumber"], ["serialNumber"] = cardNumber,
-                    ["thirdOrderAmount"] = Money(Dec(order["total"])), ["thirdRecedeAmount"] = "0.00", ["thirdPayAccount"] = payWay == "07" ? "ali-school" : "wx-school",
+                    ["id"] = Guid.NewGuid().ToString("N"), ["thirdOrderNo"] = statement[0] + (string)order["orderNumber"], ["serialNumber"] = cardNumber,
+                    ["thirdOrderAmount"] = Money(Dec(order["total"])), ["thirdRecedeAmount"] = "0.00", ["thirdPayAccount"] = statement[1],
                     ["thirdPayTime"] = Now(), ["payWay"] = (string)order["payWay"], ["orderNumber"] = (string)order["orderNumber"]
                 });
             }
