@@ -10,6 +10,7 @@ using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.Server;
 using MineTec.TuitionManagePlugins.ViewModels.CommonModel;
+using MineTec.TuitionManagePlugins.ViewModels.OrderModel;
 using Xunit;
 
 namespace MineTec.Tests.Tuition
@@ -69,11 +70,23 @@ namespace MineTec.Tests.Tuition
             Assert.Equal(0, (await tuition.SubmitPay(1, 3000m, 0m, "", created.Result.Id)).Status);
             Assert.Equal(1, (await tuition.SubmitPay(1, 4000m, 200m, "", created.Result.Id)).Status);
 
-            Json_QueryList orders = await new OrderService().Manage_QueryList(new Json_QueryListRequest { theSearchValue = "20260001" }, 20, 0);
-            var row = orders.Result.Content.Single();
+            var orders = new OrderService();
+            var row = (await orders.Manage_QueryList(new Json_QueryListRequest { theSearchWay = "2", theSearchValue = "20260001", orderType = "3" }, 20, 0)).Result.Content.Single();
             Assert.Equal(created.Result.OrderNumber, row.OrderNumber);
             Assert.Equal(3, row.OrderMinuteInfoVOList.Count);
-            var accounts = await tuition.GetQueryRunningAccounnt(1, 20, "P01", new QueryRunningAccountParamInfo { FeeType = "1", StuSelValue = "20260001" });
+            Assert.True(new QueryContentUIModel { JsonItem = row, SingleRefund = row.SingleRefund, OrderStatus = row.OrderStatus }.CanTuiFei);
+            Assert.Equal("1", row.PermissionNote);
+            Assert.Empty((await orders.Manage_QueryList(new Json_QueryListRequest { orderType = "5" }, 20, 0)).Result.Content);
+
+            var note = new templateAndBillNoteInfoVOItem { billNoteId = "NB1", billNumber = "0001", prefix = "SJ", maxNumber = "0001" };
+            await new BillMangeServer().SaveBillInfo(new OpenSaveBillInfo { billOrderVOList = new() { new BillOrderVoItem { orderId = row.Id, templateAndBillNoteInfoVOList = new() { note } } } });
+            row = (await orders.Manage_QueryList(new Json_QueryListRequest { isCreateBill = "1", billHolderName = "admin" }, 20, 0)).Result.Content.Single();
+            Assert.Equal("0", row.PermissionNote);
+            var param = new QueryRunningAccountParamInfo { FeeType = "1", StuSelType = "2", StuSelValue = "20260001", TermId = "T2026-1" };
+            var accounts = await tuition.GetQueryRunningAccounnt(1, 20, "P01", param);
+            Assert.Equal("SJ0001", accounts.Result.Content.Single().PaperNumber);
+            param.TermId = "T2026-2";
+            Assert.Empty((await tuition.GetQueryRunningAccounnt(1, 20, "P01", param)).Result.Content);
             var detail = await tuition.GetQueryRunningAccountDetail(accounts.Result.Content.Single().Id);
             Assert.Equal("1", detail.FeeType);
             Assert.Equal(created.Result.OrderNumber, detail.OrderNumber);
@@ -110,14 +123,16 @@ namespace MineTec.Tests.Tuition
             var tuition = new TuitionService();
             Json_PayOrder created = await CreateOrder(tuition, "20260002");
 
-            var unpaid = await new OrderService().GetNotPayOrderInfo("", "", "", "", "", 20, 0);
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            var unpaid = await new OrderService().GetNotPayOrderInfo("", today, today, "BM0002", "4", 20, 0);
             var row = unpaid.Content.Single();
             NotPayOrderDetailInfo detail = await new OrderService().GetNotPayOrderDetailInfo(row.Id);
 
             Assert.Equal(created.Result.OrderNumber, row.OrderNumber);
             Assert.Equal("3150.00", row.OrderTotal);
             Assert.Equal(0, detail.OrderStatus);
-            Assert.Equal(3, detail.DetailVoList.Count);
+            Assert.Equal(3150m, detail.DetailVoList.Sum(d => d.ShouldAmt));
+            Assert.Empty((await new OrderService().GetNotPayOrderInfo("", "2020-01-01", "2020-12-31", "", "1", 20, 0)).Content);
         }
     }
 }

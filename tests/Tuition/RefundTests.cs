@@ -1,7 +1,10 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MineTec.TuitionManagePlugins.Models.JsonData.Order;
+using MineTec.TuitionManagePlugins.Models.JsonData.Reconciliation;
 using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
+using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.Server;
 using Xunit;
 
@@ -32,6 +35,9 @@ namespace MineTec.Tests.Tuition
             Assert.Equal("2500.00", (await refunds.QueryRefundXFStufeeItemInfo(standard.TypeId, "T2026-1", student.Id)).Result.Single(i => i.Id == tuitionItem.Id).PayAmt);
             var records = (await refunds.QueryStuXFStufeeRecordInfo("T2026-1", student.Id)).Result;
             Assert.Equal(new[] { "缴费", "退费" }, records.Select(r => r.FeeTypeName));
+            var account = (await tuition.GetQueryRunningAccounnt(1, 20, "P01", new QueryRunningAccountParamInfo { FeeType = "2" })).Result.Content.Single();
+            var refunded = (await tuition.GetQueryRunningAccountDetail(account.Id)).DetailVoList.Single();
+            Assert.Equal(("学费", 500m), (refunded.ItemName, refunded.RealFeeAmt));
         }
 
         private static Json_SaveRefundXFStufeeRecord Refund(StudentRefundInfo student, string standardId, string itemId, string amount)
@@ -51,19 +57,24 @@ namespace MineTec.Tests.Tuition
             var tuition = new TuitionService();
             var orders = new OrderService();
             Json_PayOrder order = await OrderTests.CreateOrder(tuition, "20260002");
-            await tuition.SubmitPay(2, 3150m, 0m, "6222020200112233", order.Result.Id);
+            await tuition.RequestThirdpartyPay(4, "134567890123456789", order.Result.Id);
+            await tuition.GetQueryThirdPayResult(4, order.Result.Id);
 
             Assert.Equal(1, (await orders.Refund(order.Result.Id, "重复缴费")).Status);
             Assert.Equal(0, (await orders.Refund(order.Result.Id, "重复缴费")).Status);
-            Assert.Equal("已退费", (await orders.Manage_QueryList(new Json_QueryListRequest(), 20, 0)).Result.Content.Single().OrderStatus);
+            Assert.Equal("退款成功", (await orders.Manage_QueryList(new Json_QueryListRequest(), 20, 0)).Result.Content.Single().OrderStatus);
 
-            await orders.Manage_GetThirdRefundInfo("2026-09-01 00:00:00", "2026-09-30 23:59:59", "1");
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            await orders.Manage_GetThirdRefundInfo(today + " 00:00:00", today + " 23:59:59", "08");
             int progress = 0;
             for (int i = 0; i < 10 && progress < 100; i++)
             {
                 progress = int.Parse((await orders.Manage_GetThirdRefundInfoSpeed()).Result.ToString());
             }
             Assert.Equal(100, progress);
+            var filter = new Json_QueryDetailForAutoRequest { payWay = "08", payAccount = "wx-school" };
+            var record = (await new ReconciliationServer().QueryThirdByAccount(filter)).Result.Single(t => t.SerialNumber == "134567890123456789");
+            Assert.Equal("3150.00", record.ThirdRecedeAmount);
         }
     }
 }

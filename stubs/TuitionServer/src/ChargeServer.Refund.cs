@@ -1,6 +1,8 @@
 // Stand-in for the school's charging server: refunds. A student's paid items under a fee
-// standard can be refunded item by item (at most what was paid), a whole order can be refunded,
-// and the third-party refunds of a period are exported, the progress advancing with each poll.
+// standard can be refunded item by item (at most what was paid), a whole order can be refunded;
+// each refund is a running-account entry of type 2 that keeps the refunded items and amounts.
+// The third-party refund works through the online refunds of a period and pay type not yet
+// refunded on the platform, one at each progress poll, adding them to the platform's record.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,9 +13,11 @@ namespace TuitionServer
     public partial class ChargeServer
     {
         /// <summary>
-        /// 第三方退费导出的进度（0 至 100），-1 为没有导出
+        /// 第三方退费：待在平台退回的退费流水，与开始时的条数（-1 为没有开始）
         /// </summary>
-        private int thirdRefundProgress = -1;
+        private readonly Queue<JsonObject> thirdRefunds = new Queue<JsonObject>();
+
+        private int thirdRefundTotal = -1;
 
         private void MapRefund()
         {
@@ -62,6 +66,7 @@ namespace TuitionServer
                 string stuId = (string)request["xfCollectStufeeRecordVO"]["stuId"];
                 var lines = request["voList"].AsArray();
                 if (lines.Any(l => Dec(l["currentPayAmt"]) > PaidBy(stuId, (string)l["itemId"]))) return Reply(0, "退费金额大于已缴金额");
+                var refunded = new Dictionary<JsonObject, JsonArray>();
                 foreach (JsonNode line in lines)
                 {
                     decimal left = Dec(line["currentPayAmt"]);
@@ -73,10 +78,12 @@ namespace TuitionServer
                             if (take <= 0) continue;
                             detail["refundAmt"] = Dec(detail["refundAmt"]) + take;
                             left -= take;
-                            AddRunningAccount(order, "2", take, s);
+                            if (!refunded.ContainsKey(order)) refunded[order] = new JsonArray();
+                            refunded[order].Add(RefundItem(detail, take));
                         }
                     }
                 }
+                foreach (var refund in refunded) AddRefund(refund.Key, refund.Value, s);
                 return Reply(1, "退费成功");
             });
 
@@ -94,26 +101,64 @@ namespace TuitionServer
             {
                 JsonObject order = Find("orders", Par(pars, "id"));
                 if (order == null || (int)order["status"] != 1) return Reply(0, "订单未支付或已退费");
-                decimal amount = order["details"].AsArray().Sum(d => Dec(d["payAmt"]) - Dec(d["refundAmt"]));
+                var items = new JsonArray(order["details"].AsArray().Where(d => Dec(d["payAmt"]) > Dec(d["refundAmt"])).Select(d => RefundItem(d, Dec(d["payAmt"]) - Dec(d["refundAmt"]))).ToArray());
                 foreach (JsonObject detail in order["details"].AsArray().Select(d => d.AsObject())) detail["refundAmt"] = Dec(detail["payAmt"]);
                 order["status"] = 2;
                 order["refundReason"] = Par(pars, "reason");
-                AddRunningAccount(order, "2", amount, s);
+                AddRefund(order, items, s);
                 return Reply(1, "退费成功");
             });
 
-            // 第三方退费导出：开始后每次查询进度前进
+            // 第三方退费：退费日期在起止时间内、退费方式为所选支付方式、还未在平台退回的退费流水
             Map(Api + "xfStufeeRecord/getThirdRefundInfo.htm", (pars, s) =>
             {
-                thirdRefundProgress = 0;
-                return Reply(1, "开始导出");
+                thirdRefunds.Clear();
+                foreach (JsonNode refund in Arr("runningAccounts").Where(r => (string)r["feeType"] == "2" && (string)r["payWay"] == Par(pars, "type") && r["thirdRefunded"] == null
+                    && InDates((string)r["operationDate"], Par(pars, "startTime"), Par(pars, "endTime")))) thirdRefunds.Enqueue(refund.AsObject());
+                thirdRefundTotal = thirdRefunds.Count;
+                return Reply(1, "开始退费");
             });
+
+            // 每次查询进度在平台退回一笔：记入平台记录的退款金额
             Map(Api + "xfStufeeRecord/getThirdRefundInfoSpeed.htm", (pars, s) =>
             {
-                if (thirdRefundProgress < 0) return Reply(0, "没有导出");
-                thirdRefundProgress = Math.Min(100, thirdRefundProgress + 25);
-                return Reply(1, "", thirdRefundProgress);
+                if (thirdRefundTotal < 0) return Reply(0, "没有退费");
+                if (thirdRefunds.Count > 0)
+                {
+                    JsonObject refund = thirdRefunds.Dequeue();
+                    JsonNode record = Arr("thirdRecords").FirstOrDefault(t => (string)t["orderNumber"] == (string)refund["orderNumber"] && (string)t["payWay"] == (string)refund["payWay"]);
+                    if (record != null) record["thirdRecedeAmount"] = Money(Dec(record["thirdRecedeAmount"]) + Dec(refund["amount"]));
+                    refund["thirdRefunded"] = true;
+                }
+                return Reply(1, "", thirdRefundTotal == 0 ? 100 : (thirdRefundTotal - thirdRefunds.Count) * 100 / thirdRefundTotal);
             });
+        }
+
+        /// <summary>
+        /// 退费所退的一项：订单明细，金额为所退的
+        /// </summary>
+        private static JsonNode RefundItem(JsonNode detail, decimal amount)
+        {
+            JsonNode item = detail.DeepClone();
+            item["payAmt"] = amount;
+            return item;
+        }
+
+        /// <summary>
+        /// 记一条退费流水，带所退的项目
+        /// </summary>
+        private void AddRefund(JsonObject order, JsonArray items, Session session)
+        {
+            AddRunningAccount(order, "2", items.Sum(i => Dec(i["payAmt"])), session);
+            Arr("runningAccounts").Last()["items"] = items;
+        }
+
+        /// <summary>
+        /// 流水所涉的项目：退费为所退的，缴费为订单的明细
+        /// </summary>
+        private JsonArray AccountItems(JsonNode account)
+        {
+            return account["items"]?.AsArray() ?? Find("orders", (string)account["orderId"])["details"].AsArray();
         }
 
         /// <summary>

@@ -1,8 +1,10 @@
 // Stand-in for the school's charging server: reference data, student search, the fees due for a
 // student and term (the dormitory fee by room type and standard), pay orders (created, paid in cash
 // or by POS, or online with a pay-result poll, recorded as 07 支付宝 or 08 微信),
-// the order query, unpaid orders and the running account. Amounts are yuan, dormitory standards
-// fen, as the client reads them.
+// the order query (statuses as the screen names them, the order's bill and its holder), unpaid
+// orders and the running account (bill number from the order's current bill, a refund's detail
+// the refunded items), each applying the filters its screen sends. Amounts are yuan, dormitory
+// standards fen, as the client reads them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,6 +28,25 @@ namespace TuitionServer
         private static decimal Dec(JsonNode node) => node == null ? 0 : decimal.Parse(node.ToString(), CultureInfo.InvariantCulture);
 
         private static string Par(Dictionary<string, string> pars, string key) => pars.TryGetValue(key, out string value) ? value ?? string.Empty : string.Empty;
+
+        /// <summary>
+        /// 学生是否合于查询条件：查询类型（1 姓名 2 学号 3 证件号 4 报名号）与值，组织（编号）、年级、专业与行政班
+        /// </summary>
+        private bool StudentFits(JsonNode student, Dictionary<string, string> pars, string typeKey, string valueKey)
+        {
+            string value = Par(pars, valueKey);
+            return (value == "" || (string)student[new[] { "name", "userNum", "idCard", "registrationNum" }[int.Parse(Par(pars, typeKey)) - 1]] == value)
+                && (Par(pars, "orgId") == "" || ((string)Find("adminClasses", (string)student["adminClassId"])["orgNo"]).StartsWith(Par(pars, "orgId")))
+                && new[] { "gradeId", "specialtyId", "adminClassId" }.All(k => Par(pars, k) == "" || (string)student[k] == Par(pars, k));
+        }
+
+        /// <summary>
+        /// 时间（yyyy-MM-dd HH:mm:ss）的日期是否在起止日期之间，空的一端不限
+        /// </summary>
+        private static bool InDates(string time, string begin, string end)
+        {
+            return (begin == "" || string.CompareOrdinal(time.Substring(0, 10), begin.Substring(0, 10)) >= 0) && (end == "" || string.CompareOrdinal(time.Substring(0, 10), end.Substring(0, 10)) <= 0);
+        }
 
         /// <summary>
         /// 一页数据（页码从0开始）；没有 pageSize 时一页为全部
@@ -189,21 +210,30 @@ namespace TuitionServer
                 return (int)order["status"] == 0 ? Reply(0, "未支付") : Reply(1, "支付成功", new JsonObject { ["isWaitPaying"] = "false", ["thirdNo"] = (string)order["thirdNo"] });
             });
 
-            // 订单查询（已支付的订单）
+            // 订单查询（已支付的订单）：状态为界面的 3 付款成功、5 退款成功；时间类型 1 付款 2 创建，开票 1 是 2 否，打印 1 已 2 未
             Map(Api + "orderManage/queryList.htm", (pars, s) =>
             {
+                string time = Par(pars, "payTimeType") == "2" ? "createTime" : "payTime";
                 var rows = Arr("orders").Where(o => (int)o["status"] != 0)
                     .Where(o => Par(pars, "orderNumber") == "" || ((string)o["orderNumber"]).Contains(Par(pars, "orderNumber")))
-                    .Where(o => Par(pars, "theSearchValue") == "" || new[] { "stuName", "stuNumber", "idCard" }.Any(k => (string)o[k] == Par(pars, "theSearchValue")))
+                    .Where(o => StudentFits(Find("students", (string)o["stuId"]), pars, "theSearchWay", "theSearchValue"))
                     .Where(o => Par(pars, "payType") == "" || (string)o["payWay"] == Par(pars, "payType"))
+                    .Where(o => Par(pars, "orderType") == "" || Par(pars, "orderType").Split(',').Contains((int)o["status"] == 1 ? "3" : "5"))
+                    .Where(o => InDates((string)o[time], Par(pars, "payTimeStar"), Par(pars, "payTimeEnd")))
+                    .Where(o => Par(pars, "createName") == "" || (string)o["createName"] == Par(pars, "createName"))
+                    .Where(o => Par(pars, "billHolderName") == "" || BillHolder(OrderBill(o)) == Par(pars, "billHolderName"))
+                    .Where(o => Par(pars, "isCreateBill") == "" || (OrderBill(o) != null) == (Par(pars, "isCreateBill") == "1"))
+                    .Where(o => Par(pars, "isPrint") == "" || ((int?)OrderBill(o)?["printNum"] > 0) == (Par(pars, "isPrint") == "1"))
+                    .Where(o => Par(pars, "billNumber") == "" || ((string)OrderBill(o)?["billNo"] ?? "").Contains(Par(pars, "billNumber")))
                     .Select(o => (JsonNode)new JsonObject
                     {
                         ["id"] = (string)o["id"], ["orderNumber"] = (string)o["orderNumber"], ["orderName"] = OrderName(), ["payName"] = (string)o["stuName"],
                         ["createName"] = (string)o["createName"], ["createTime"] = (string)o["createTime"], ["orderRental"] = Money(Dec(o["total"])),
-                        ["orderStatus"] = (int)o["status"] == 1 ? "已支付" : "已退费", ["payWay"] = (string)o["payWayName"], ["payTime"] = (string)o["payTime"],
-                        ["remark"] = (string)o["remark"], ["billNumber"] = (string)o["billNumber"], ["adminClass"] = (string)o["adminClass"],
+                        ["orderStatus"] = (int)o["status"] == 1 ? "付款成功" : "退款成功", ["payWay"] = (string)o["payWayName"], ["payTime"] = (string)o["payTime"],
+                        ["remark"] = (string)o["remark"], ["billNumber"] = (string)OrderBill(o)?["billNo"], ["adminClass"] = (string)o["adminClass"],
                         ["idCard"] = (string)o["idCard"], ["stuNumber"] = (string)o["stuNumber"], ["thirdSerialNumber"] = (string)o["thirdNo"],
-                        ["SingleRefund"] = (int)o["status"] == 1,
+                        ["SingleRefund"] = (int)o["status"] == 1 && o["details"].AsArray().Any(d => Dec(d["refundAmt"]) > 0),
+                        ["permissionNote"] = OrderBill(o) == null ? "1" : "0", ["billHolderName"] = BillHolder(OrderBill(o)),
                         ["orderMinuteInfoVOList"] = new JsonArray(o["details"].AsArray().Select(d => (JsonNode)new JsonObject
                         {
                             ["payTerm"] = (string)d["termName"], ["major"] = (string)d["specialtyName"], ["payItem"] = (string)d["itemName"],
@@ -213,28 +243,38 @@ namespace TuitionServer
                 return Reply(1, "", Page(rows, pars));
             });
 
-            // 未支付的订单与详情
+            // 未支付的订单（按下单日期与查询类型）与详情
             Map(Api + "xfStufeeRecord/queryWithoutPayOrder.htm", (pars, s) => Reply(1, "", Page(Arr("orders").Where(o => (int)o["status"] == 0)
                 .Where(o => Par(pars, "orderNumber") == "" || ((string)o["orderNumber"]).Contains(Par(pars, "orderNumber")))
-                .Where(o => Par(pars, "queryValue") == "" || new[] { "stuName", "stuNumber", "idCard" }.Any(k => (string)o[k] == Par(pars, "queryValue")))
+                .Where(o => StudentFits(Find("students", (string)o["stuId"]), pars, "type", "queryValue"))
+                .Where(o => InDates((string)o["createTime"], Par(pars, "startTime"), Par(pars, "endTime")))
                 .Select(o => (JsonNode)OrderDetail(o.AsObject())), pars)));
             Map(Api + "xfStufeeRecord/getCollectFeesOrderRecord.htm", (pars, s) =>
                 Find("orders", Par(pars, "id")) is JsonObject order ? Reply(1, "", OrderDetail(order)) : Reply(0, "订单不存在"));
 
-            // 收费流水
+            // 收费流水：票据号为订单现在的票据；学期为流水所涉项目的学期
             Map(Api + "xfStufeeRecord/queryRunningAccounnt.htm", (pars, s) => Reply(1, "", Page(Arr("runningAccounts")
                 .Where(r => Par(pars, "feeType") == "" || (string)r["feeType"] == Par(pars, "feeType"))
                 .Where(r => Par(pars, "payWay") == "" || (string)r["payWay"] == Par(pars, "payWay"))
-                .Where(r => Par(pars, "stuSelValue") == "" || (string)r["stuName"] == Par(pars, "stuSelValue") || (string)r["stuNumber"] == Par(pars, "stuSelValue"))
-                .Where(r => Par(pars, "beginOperationDate") == "" || string.CompareOrdinal((string)r["operationDate"], Par(pars, "beginOperationDate")) >= 0)
-                .Where(r => Par(pars, "endOperationDate") == "" || string.CompareOrdinal(((string)r["operationDate"]).Substring(0, 10), Par(pars, "endOperationDate")) <= 0)
+                .Where(r => StudentFits(Find("students", (string)Find("orders", (string)r["orderId"])["stuId"]), pars, "stuSelType", "stuSelValue"))
+                .Where(r => Par(pars, "termId") == "" || AccountItems(r).Any(i => (string)i["termId"] == Par(pars, "termId")))
+                .Where(r => InDates((string)r["operationDate"], Par(pars, "beginOperationDate"), Par(pars, "endOperationDate")))
+                .Select(r =>
+                {
+                    JsonNode row = r.DeepClone();
+                    row["paperNumber"] = (string)OrderBill(Find("orders", (string)r["orderId"]))?["billNo"];
+                    return row;
+                })
+                .Where(r => Par(pars, "paperNumber") == "" || ((string)r["paperNumber"] ?? "").Contains(Par(pars, "paperNumber")))
                 .Reverse(), pars)));
+            // 流水详情：退费的为所退的项目与金额
             Map(Api + "xfStufeeRecord/queryRunningAccountDetail.htm", (pars, s) =>
             {
                 JsonObject account = Find("runningAccounts", Par(pars, "id"));
                 if (account == null) return Reply(0, "流水不存在");
-                JsonObject detail = OrderDetail(Find("orders", (string)account["orderId"]));
+                JsonObject detail = OrderDetail(Find("orders", (string)account["orderId"]), AccountItems(account));
                 detail["feeType"] = (string)account["feeType"];
+                if ((string)account["feeType"] == "2") detail["realPayAmt"] = (string)account["amount"];
                 return Reply(1, "", detail);
             });
         }
@@ -247,6 +287,22 @@ namespace TuitionServer
             return (string)Arr("orderTypes").First(t => (string)t["dictCode"] == "1")["dictName"];
         }
 
+        /// <summary>
+        /// 订单未作废的票据，没有时为 null
+        /// </summary>
+        private JsonNode OrderBill(JsonNode order)
+        {
+            return Arr("bills").LastOrDefault(b => !(bool)b["cancelled"] && ((string)b["orderIds"]).Split(',').Contains((string)order["id"]));
+        }
+
+        /// <summary>
+        /// 票据所在票据本的领用人
+        /// </summary>
+        private string BillHolder(JsonNode bill)
+        {
+            return bill == null ? null : (string)Arr("users").FirstOrDefault(u => (string)u["userId"] == (string)Find("billBooks", (string)bill["billNoteId"])["holderId"])?["loginName"];
+        }
+
         private static JsonObject OrderReply(JsonObject order)
         {
             return new JsonObject
@@ -256,7 +312,10 @@ namespace TuitionServer
             };
         }
 
-        private JsonObject OrderDetail(JsonObject order)
+        /// <summary>
+        /// 订单详情，明细为订单的或给出的（如退费所退的项目）
+        /// </summary>
+        private JsonObject OrderDetail(JsonObject order, JsonArray details = null)
         {
             return new JsonObject
             {
@@ -267,10 +326,10 @@ namespace TuitionServer
                 ["realFeeAmtTotal"] = Money(Dec(order["total"])), ["realPayAmt"] = Money(Dec(order["total"])), ["cardNumber"] = (string)order["cardNumber"],
                 ["remark"] = (string)order["remark"], ["userNumber"] = (string)order["stuNumber"], ["adminClassName"] = (string)order["adminClass"],
                 ["iDNumber"] = (string)order["idCard"],
-                ["detailVOList"] = new JsonArray(order["details"].AsArray().Select(d => (JsonNode)new JsonObject
+                ["detailVOList"] = new JsonArray((details ?? order["details"].AsArray()).Select(d => (JsonNode)new JsonObject
                 {
                     ["itemName"] = (string)d["itemName"], ["payTermName"] = (string)d["termName"], ["specialtyName"] = (string)d["specialtyName"],
-                    ["realFeeAmt"] = Money(Dec(d["payAmt"]))
+                    ["realFeeAmt"] = Money(Dec(d["payAmt"])), ["shouldAmt"] = Money(Dec(d["shouldAmt"]))
                 }).ToArray())
             };
         }

@@ -30,5 +30,11 @@ namespace MineTec.TuitionManagePlugins.Models.Model
         /// </summary>
         [JsonProperty("realFeeAmt")]
         public decimal RealFeeAmt { get; set; }
+
+        /// <summary>
+        /// 应收金额
+        /// </summary>
+        [JsonProperty("shouldAmt")]
+        public decimal ShouldAmt { get; set; }
     }
 }

@@ -223,7 +223,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel.NotPay
             Json_CreatePayOrder orderInfo_Pay = new Json_CreatePayOrder();
             orderInfo_Pay.OrderDetailInfoVOList = new List<OrderDetailInfo>();
             OrderDetailInfo orderDetail;
-            // Each detail line becomes one pay item, and RealFeeAmt is carried over as PayAmt.
+            // Each detail line becomes one pay item; RealFeeAmt is carried over as PayAmt, with its ShouldAmt.
             foreach (RunningAccountDetailVo orderItem in detailInfo.DetailVoList)
             {
                 orderDetail = new OrderDetailInfo();
@@ -231,6 +231,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel.NotPay
                 orderDetail.SpecialtyName = orderItem.SpecialtyName;
                 orderDetail.ItemName = orderItem.ItemName;
                 orderDetail.PayAmt = orderItem.RealFeeAmt;
+                orderDetail.ShouldAmt = orderItem.ShouldAmt;
 
                 orderInfo_Pay.OrderDetailInfoVOList.Add(orderDetail);
             }
