@@ -52,11 +52,15 @@ namespace MineTec.Tests.Tuition
             using var server = new StandInServer();
             await server.LogIn();
             var service = new CriterionChangeServer();
+            var tuition = new TuitionService();
+            var order = await OrderTests.CreateOrder(tuition, "20260001");
+            await tuition.SubmitPay(1, 3800m, 0m, "", order.Result.Id);
 
-            var page = await service.SearchStudentCriterionChange(new StudentCriterionSearchCondition { SearchTrem = "T2026-1", SearchStuType = 2, TypeValue = "20260001" }, new PageInfo { Number = 0, Size = 20 });
-            StudentCriterionInfo student = page.Result.Content.Single();
+            var condition = new StudentCriterionSearchCondition { SearchTrem = "T2026-1", SearchStuType = 3, TypeValue = "530102200801011234", SearchMaiorIsAccordance = "0" };
+            StudentCriterionInfo student = (await service.SearchStudentCriterionChange(condition, new PageInfo { Number = 0, Size = 20 })).Result.Content.Single();
             Assert.Equal("true", student.CanChange);
             Assert.Equal("STD-M02", student.ChangeFeeSpecialtyStandardId);
+            Assert.Equal(3, student.StuFeeSpecialtyItemVOList.Count);
             var target = await service.SearchStudentCriterionVerifyByID(student.StuBaseInfoId, student.ChangeFeeSpecialtyStandardId);
             Assert.Equal(3, target.Result.Count);
             Assert.NotEmpty(target.Result.Single(i => i.ItemType == "2").FeeDormitoryVOList);
@@ -64,12 +68,13 @@ namespace MineTec.Tests.Tuition
             var change = new OpenSaveXFStuFeeSpecialtyChange
             {
                 stuId = student.StuBaseInfoId, beginFeeSpecialtyStandardId = student.XfFeeSpecialtyStandardId, endFeeSpecialtyStandardId = student.ChangeFeeSpecialtyStandardId,
-                beginChangeItemList = student.StuFeeSpecialtyItemVOList, endChangeItemList = new List<StudentCriterionSpecialty>()
+                beginChangeItemList = student.StuFeeSpecialtyItemVOList, endChangeItemList = target.Result.Select(i => new StudentCriterionSpecialty { Id = i.Id }).ToList()
             };
             Assert.True(await service.SaveXFStuFeeSpecialtyChange(change));
             Assert.False(await service.SaveXFStuFeeSpecialtyChange(change));
-            var fees = await new TuitionService().SearchChargeItems2(student.StuBaseInfoId, "", "", "", "T2026-1");
-            Assert.Equal(2600m, fees.Result.Single().FeeInfoList.First().FeeAmt);
+            // 学费 2600、教材 150 已按原标准缴了 3000、200；住宿按所住的标准 600，已缴
+            var fees = (await tuition.SearchChargeItems2(student.StuBaseInfoId, "", "", "", "T2026-1")).Result.Single().FeeInfoList;
+            Assert.Equal(new[] { -400m, 0m, -50m }, fees.Select(f => f.OweAmt));
         }
     }
 }
