@@ -24,8 +24,9 @@ namespace MineTec.Tests.Tuition
             var refunds = new RefundServer();
 
             var student = (await refunds.QueryRefundXStudentByCondition("T2026-1", "2", "20260001", "", 0)).Result.Content.Single();
+            Assert.Empty((await refunds.QueryRefundXStudentByCondition("T2026-2", "2", "20260001", "", 0)).Result.Content);
             var standard = (await refunds.GetXFFeeSpecialtyByTermAndStuId("T2026-1", student.Id, "", "", "")).Result.Single(s => s.CurrentStandard);
-            var items = (await refunds.QueryRefundXFStufeeItemInfo(standard.TypeId, "T2026-1", student.Id)).Result;
+            var items = (await refunds.QueryRefundXFStufeeItemInfo("", "T2026-1", student.Id)).Result;
             var tuitionItem = items.Single(i => i.ItemName == "学费");
             Assert.Equal("3000.00", tuitionItem.PayAmt);
 
@@ -35,16 +36,17 @@ namespace MineTec.Tests.Tuition
             Assert.Equal("2500.00", (await refunds.QueryRefundXFStufeeItemInfo(standard.TypeId, "T2026-1", student.Id)).Result.Single(i => i.Id == tuitionItem.Id).PayAmt);
             var records = (await refunds.QueryStuXFStufeeRecordInfo("T2026-1", student.Id)).Result;
             Assert.Equal(new[] { "缴费", "退费" }, records.Select(r => r.FeeTypeName));
+            Assert.Equal(("学费", "退学", "2026-09-10"), (records[1].ItemName, records[1].Reason, records[1].FeeDate));
             var account = (await tuition.GetQueryRunningAccounnt(1, 20, "P01", new QueryRunningAccountParamInfo { FeeType = "2" })).Result.Content.Single();
-            var refunded = (await tuition.GetQueryRunningAccountDetail(account.Id)).DetailVoList.Single();
-            Assert.Equal(("学费", 500m), (refunded.ItemName, refunded.RealFeeAmt));
+            var detail = await tuition.GetQueryRunningAccountDetail(account.Id);
+            Assert.Equal(("学费", 500m, "银行代收", "退学"), (detail.DetailVoList.Single().ItemName, detail.DetailVoList.Single().RealFeeAmt, detail.PayWayName, detail.Reason));
         }
 
         private static Json_SaveRefundXFStufeeRecord Refund(StudentRefundInfo student, string standardId, string itemId, string amount)
         {
             return new Json_SaveRefundXFStufeeRecord
             {
-                xfCollectStufeeRecordVO = new Json_XfCollectStufeeRecordVO { stuId = student.Id, StuName = student.Name, Reason = "退学", XfFeeSpecialtyStandardId = standardId, FeeDate = "2026-09-10", XfFeeSysTermId = "T2026-1", PeferenceId = "01" },
+                xfCollectStufeeRecordVO = new Json_XfCollectStufeeRecordVO { stuId = student.Id, StuName = student.Name, Reason = "退学", XfFeeSpecialtyStandardId = standardId, FeeDate = "2026-09-10", XfFeeSysTermId = "T2026-1", PeferenceId = "04" },
                 VoList = new() { new Json_XFDetailVo { ItemId = itemId, CurrentPayAmt = amount, FeeAmt = "3000", XfFeeSpecialtyStandardId = standardId } }
             };
         }

@@ -1,6 +1,7 @@
 // Stand-in for the school's charging server: refunds. A student's paid items under a fee
-// standard can be refunded item by item (at most what was paid), a whole order can be refunded;
-// each refund is a running-account entry of type 2 that keeps the refunded items and amounts.
+// standard (or under all of the student's standards) can be refunded item by item (at most what
+// was paid), a whole order can be refunded; each refund is a running-account entry of type 2 that
+// keeps the refunded items and amounts, the refund way, reason, remark and date.
 // The third-party refund works through the online refunds of a period and pay type not yet
 // refunded on the platform, one at each progress poll, adding them to the platform's record.
 using System;
@@ -21,13 +22,14 @@ namespace TuitionServer
 
         private void MapRefund()
         {
-            // 可退费的学生：1 姓名 2 学号 3 证件号 4 报名号
+            // 可退费的学生（在学期内缴过费的）：1 姓名 2 学号 3 证件号 4 报名号
             Map(Api + "xfStufeeRecord/queryRefundXStudentByCondition.htm", (pars, s) =>
             {
                 string field = new[] { "name", "userNum", "idCard", "registrationNum" }[int.Parse(Par(pars, "stuSelType")) - 1];
                 var rows = Arr("students")
                     .Where(st => Par(pars, "stuSelValue") == "" || (string)st[field] == Par(pars, "stuSelValue"))
                     .Where(st => Par(pars, "adminClassId") == "" || (string)st["adminClassId"] == Par(pars, "adminClassId"))
+                    .Where(st => Par(pars, "termId") == "" || Arr("orders").Any(o => (int)o["status"] != 0 && (string)o["stuId"] == (string)st["id"] && o["details"].AsArray().Any(d => (string)d["termId"] == Par(pars, "termId"))))
                     .Select(st => (JsonNode)new JsonObject
                     {
                         ["id"] = (string)st["id"], ["name"] = (string)st["name"], ["stuNumber"] = (string)st["userNum"], ["regNumber"] = (string)st["registrationNum"],
@@ -42,28 +44,30 @@ namespace TuitionServer
             {
                 JsonObject student = Find("students", Par(pars, "stuId"));
                 if (student == null) return Reply(0, "学生不存在");
-                return Reply(1, "", new JsonArray(Arr("standards").Where(st => (string)st["id"] == (string)student["standardId"] || Paid(st, (string)student["id"], Par(pars, "termId")) > 0)
+                return Reply(1, "", new JsonArray(StudentStandards(student, Par(pars, "termId"))
                     .Select(st => (JsonNode)new JsonObject { ["typeId"] = (string)st["id"], ["typeName"] = (string)st["specialtyName"], ["currentStandard"] = (string)st["id"] == (string)student["standardId"] }).ToArray()));
             });
 
-            // 某标准下可退的项目：已缴的为可退金额
+            // 某标准（标准为空时学生的全部标准）下可退的项目：已缴的为可退金额
             Map(Api + "xfStufeeRecord/queryRefundXFStufeeItemInfo.htm", (pars, s) =>
             {
-                JsonObject standard = Find("standards", Par(pars, "xfFeeSpecialtyStandardId"));
-                if (standard == null) return Reply(0, "收费标准不存在");
-                return Reply(1, "", new JsonArray(standard["items"].AsArray().Where(i => (string)i["termId"] == Par(pars, "termId")).Select(i => (JsonNode)new JsonObject
+                string id = Par(pars, "xfFeeSpecialtyStandardId");
+                var standards = id == "" ? StudentStandards(Find("students", Par(pars, "stuId")), Par(pars, "termId")).ToList() : new List<JsonNode> { Find("standards", id) };
+                if (standards.Contains(null)) return Reply(0, "收费标准不存在");
+                return Reply(1, "", new JsonArray(standards.SelectMany(standard => standard["items"].AsArray().Where(i => (string)i["termId"] == Par(pars, "termId")).Select(i => (JsonNode)new JsonObject
                 {
                     ["id"] = (string)i["id"], ["itemName"] = (string)Find("items", (string)i["itemId"])["itemName"], ["feeAmt"] = Money(Dec(i["feeAmt"])),
                     ["exemptAmt"] = Money(Dec(i["exemptAmt"])), ["shouldAmt"] = Money(Dec(i["feeAmt"]) - Dec(i["exemptAmt"])),
                     ["payAmt"] = Money(PaidBy(Par(pars, "stuId"), (string)i["id"])), ["currentPayAmt"] = "0", ["xfFeeSpecialtyStandardId"] = (string)standard["id"]
-                }).ToArray()));
+                })).ToArray()));
             });
 
-            // 按项目退费：每项不超过已缴，从该生已支付订单的明细中扣减，记退费流水
+            // 按项目退费：每项不超过已缴，从该生已支付订单的明细中扣减，按所选的退费方式、原因、备注与日期记退费流水
             Map(Api + "xfStufeeRecord/saveRefundXFStufeeRecord.htm", (pars, s) =>
             {
                 JsonObject request = JsonNode.Parse(pars["jsonData"]).AsObject();
-                string stuId = (string)request["xfCollectStufeeRecordVO"]["stuId"];
+                JsonNode vo = request["xfCollectStufeeRecordVO"];
+                string stuId = (string)vo["stuId"];
                 var lines = request["voList"].AsArray();
                 if (lines.Any(l => Dec(l["currentPayAmt"]) > PaidBy(stuId, (string)l["itemId"]))) return Reply(0, "退费金额大于已缴金额");
                 var refunded = new Dictionary<JsonObject, JsonArray>();
@@ -83,17 +87,19 @@ namespace TuitionServer
                         }
                     }
                 }
-                foreach (var refund in refunded) AddRefund(refund.Key, refund.Value, s);
+                foreach (var refund in refunded) AddRefund(refund.Key, refund.Value, (string)vo["peferenceId"], (string)vo["reason"], (string)vo["remark"], (string)vo["feeDate"], s);
                 return Reply(1, "退费成功");
             });
 
-            // 学生的缴费与退费记录
+            // 学生在学期内的缴费与退费记录：所涉的项目，退费的日期与原因
             Map(Api + "xfStufeeRecord/queryStuXFStufeeRecordInfo.htm", (pars, s) => Reply(1, "", new JsonArray(Arr("runningAccounts")
                 .Where(r => (string)Find("orders", (string)r["orderId"])["stuId"] == Par(pars, "stuId"))
+                .Where(r => Par(pars, "termId") == "" || AccountItems(r).Any(i => (string)i["termId"] == Par(pars, "termId")))
                 .Select(r => (JsonNode)new JsonObject
                 {
-                    ["id"] = (string)r["id"], ["feeDate"] = (string)r["operationDate"], ["feeTypeName"] = (string)r["feeTypeName"], ["itemName"] = (string)r["orderNumber"],
-                    ["feeAmt"] = (string)r["amount"], ["operationUserName"] = (string)r["operationUserName"]
+                    ["id"] = (string)r["id"], ["feeDate"] = (string)r["feeDate"] ?? (string)r["operationDate"], ["feeTypeName"] = (string)r["feeTypeName"],
+                    ["itemName"] = string.Join("，", AccountItems(r).Select(i => (string)i["itemName"])), ["feeAmt"] = (string)r["amount"], ["reason"] = (string)r["reason"],
+                    ["operationUserName"] = (string)r["operationUserName"]
                 }).ToArray())));
 
             // 整单退费
@@ -105,7 +111,7 @@ namespace TuitionServer
                 foreach (JsonObject detail in order["details"].AsArray().Select(d => d.AsObject())) detail["refundAmt"] = Dec(detail["payAmt"]);
                 order["status"] = 2;
                 order["refundReason"] = Par(pars, "reason");
-                AddRefund(order, items, s);
+                AddRefund(order, items, (string)order["payWay"], Par(pars, "reason"), null, Now().Substring(0, 10), s);
                 return Reply(1, "退费成功");
             });
 
@@ -145,12 +151,26 @@ namespace TuitionServer
         }
 
         /// <summary>
-        /// 记一条退费流水，带所退的项目
+        /// 记一条退费流水，带所退的项目、退费方式、原因、备注与退费日期
         /// </summary>
-        private void AddRefund(JsonObject order, JsonArray items, Session session)
+        private void AddRefund(JsonObject order, JsonArray items, string payWay, string reason, string remark, string date, Session session)
         {
             AddRunningAccount(order, "2", items.Sum(i => Dec(i["payAmt"])), session);
-            Arr("runningAccounts").Last()["items"] = items;
+            JsonNode account = Arr("runningAccounts").Last();
+            account["payWay"] = payWay;
+            account["payWayName"] = (string)Find("payTypes", payWay)["name"];
+            account["reason"] = reason;
+            account["remark"] = remark;
+            account["feeDate"] = date;
+            account["items"] = items;
+        }
+
+        /// <summary>
+        /// 学生在学期内的收费标准：现用的与有已缴的
+        /// </summary>
+        private IEnumerable<JsonNode> StudentStandards(JsonObject student, string termId)
+        {
+            return Arr("standards").Where(st => (string)st["id"] == (string)student["standardId"] || Paid(st, (string)student["id"], termId) > 0);
         }
 
         /// <summary>

@@ -3,8 +3,8 @@
 // or by POS, or online with a pay-result poll, recorded as 07 支付宝 or 08 微信),
 // the order query (statuses as the screen names them, the order's bill and its holder), unpaid
 // orders and the running account (bill number from the order's current bill, a refund's detail
-// the refunded items), each applying the filters its screen sends. Amounts are yuan, dormitory
-// standards fen, as the client reads them.
+// the refunded items, way, date, reason and remark), each applying the filters its screen sends.
+// Amounts are yuan, dormitory standards fen, as the client reads them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -267,14 +267,20 @@ namespace TuitionServer
                 })
                 .Where(r => Par(pars, "paperNumber") == "" || ((string)r["paperNumber"] ?? "").Contains(Par(pars, "paperNumber")))
                 .Reverse(), pars)));
-            // 流水详情：退费的为所退的项目与金额
+            // 流水详情：退费的为所退的项目与金额，退费方式、日期、原因与备注
             Map(Api + "xfStufeeRecord/queryRunningAccountDetail.htm", (pars, s) =>
             {
                 JsonObject account = Find("runningAccounts", Par(pars, "id"));
                 if (account == null) return Reply(0, "流水不存在");
                 JsonObject detail = OrderDetail(Find("orders", (string)account["orderId"]), AccountItems(account));
                 detail["feeType"] = (string)account["feeType"];
-                if ((string)account["feeType"] == "2") detail["realPayAmt"] = (string)account["amount"];
+                if ((string)account["feeType"] == "2")
+                {
+                    // 退费的金额、方式、日期、原因与备注
+                    foreach (string key in new[] { "payWay", "payWayName", "reason", "remark" }) detail[key] = (string)account[key];
+                    detail["realPayAmt"] = (string)account["amount"];
+                    detail["payTime"] = (string)account["feeDate"];
+                }
                 return Reply(1, "", detail);
             });
         }

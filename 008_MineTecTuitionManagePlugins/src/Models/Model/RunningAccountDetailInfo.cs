@@ -12,5 +12,11 @@ namespace MineTec.TuitionManagePlugins.Models.Model
         /// </summary>
         [JsonProperty("feeType")]
         public string FeeType { get; set; }
+
+        /// <summary>
+        /// 退费原因
+        /// </summary>
+        [JsonProperty("reason")]
+        public string Reason { get; set; }
     }
 }
