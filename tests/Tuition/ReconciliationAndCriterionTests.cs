@@ -80,9 +80,10 @@ namespace MineTec.Tests.Tuition
             };
             Assert.True(await service.SaveXFStuFeeSpecialtyChange(change));
             Assert.False(await service.SaveXFStuFeeSpecialtyChange(change));
-            // 学费 2600、教材 150 已按原标准缴了 3000、200；住宿按所住的标准 600，已缴
+            // 学费 2600、教材 150 已按原标准缴了 3000、200（多缴的不算欠费）；住宿按所住的标准 600，已缴
             var fees = (await tuition.SearchChargeItems2(student.StuBaseInfoId, "", "", "", "T2026-1")).Result.Single().FeeInfoList;
-            Assert.Equal(new[] { -400m, 0m, -50m }, fees.Select(f => f.OweAmt));
+            Assert.Equal(new[] { 3000m, 600m, 200m }, fees.Select(f => f.PayAmt));
+            Assert.Equal(new[] { 0m, 0m, 0m }, fees.Select(f => f.OweAmt));
         }
     }
 }

@@ -127,7 +127,7 @@ namespace TuitionServer
                             ["id"] = (string)si["id"], ["xfFeeSpecialtyItemId"] = (string)si["id"], ["xfFeeSpecialtyStandardId"] = (string)standard["id"],
                             ["itemCode"] = (string)item["itemCode"], ["itemName"] = (string)item["itemCode"] + "-" + (string)item["itemName"], ["itemType"] = (int)item["itemType"],
                             ["termId"] = (string)term["id"], ["specialtyName"] = (string)standard["specialtyName"], ["feeAmt"] = fee,
-                            ["exemptAmt"] = Dec(si["exemptAmt"]), ["shouldAmt"] = should, ["payAmt"] = paid, ["oweAmt"] = should - paid,
+                            ["exemptAmt"] = Dec(si["exemptAmt"]), ["shouldAmt"] = should, ["payAmt"] = paid, ["oweAmt"] = Math.Max(should - paid, 0),
                             ["payDormitory"] = paidRoom != null, ["peferenceId"] = (string)paidRoom?["bedRoomType"], ["dormitoryVOList"] = dormitories,
                             ["termInfoVO"] = term["termInfoVO"]?.DeepClone()
                         });
