@@ -191,8 +191,7 @@ namespace TuitionServer
                 var texts = new[] { ("billNo", "billNumber"), ("billHolderName", "billHolderName"), ("billSendName", "billSendName"), ("chargeName", "chargeName"), ("handleName", "handleName") };
                 var rows = Arr("bills").Select(b => (JsonNode)BillVo(b.AsObject()))
                     .Where(r => way == null || Par(pars, "theSearchValue") == "" || (string)r[way] == Par(pars, "theSearchValue"))
-                    .Where(r => Par(pars, "startTime") == "" || string.CompareOrdinal((string)r["createTime"], Par(pars, "startTime")) >= 0)
-                    .Where(r => Par(pars, "endTime") == "" || string.CompareOrdinal(((string)r["createTime"]).Substring(0, 10), Par(pars, "endTime")) <= 0)
+                    .Where(r => InDates((string)r["createTime"], Par(pars, "startTime"), Par(pars, "endTime")))
                     .Where(r => Par(pars, "billTemplateId") == "" || (string)r["templateId"] == Par(pars, "billTemplateId"))
                     .Where(r => Par(pars, "orderType") == "" || Par(pars, "orderType") == "1")
                     .Where(r => texts.All(t => ((string)r[t.Item1] ?? "").Contains(Par(pars, t.Item2))))

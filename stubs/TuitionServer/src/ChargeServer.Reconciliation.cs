@@ -28,8 +28,7 @@ namespace TuitionServer
                 .Where(o => Par(pars, "payWay") == "" || (string)o["payWay"] == Par(pars, "payWay"))
                 .Where(o => Par(pars, "orderNumber") == "" || (string)o["orderNumber"] == Par(pars, "orderNumber"))
                 .Where(o => Par(pars, "createUser") == "" || (string)o["createName"] == Par(pars, "createUser"))
-                .Where(o => Par(pars, "payStartTime") == "" || string.CompareOrdinal((string)o["payTime"], Par(pars, "payStartTime")) >= 0)
-                .Where(o => Par(pars, "payEndTime") == "" || string.CompareOrdinal(((string)o["payTime"]).Substring(0, 10), Par(pars, "payEndTime")) <= 0);
+                .Where(o => InDates((string)o["payTime"], Par(pars, "payStartTime"), Par(pars, "payEndTime")));
         }
 
         /// <summary>
@@ -40,8 +39,7 @@ namespace TuitionServer
             return Arr("thirdRecords").Select(t => t.AsObject())
                 .Where(t => Par(pars, "payWay") == "" || (string)t["payWay"] == Par(pars, "payWay"))
                 .Where(t => Par(pars, "payAccount") == "" || (string)t["thirdPayAccount"] == Par(pars, "payAccount"))
-                .Where(t => Par(pars, "payStartTime") == "" || string.CompareOrdinal((string)t["thirdPayTime"], Par(pars, "payStartTime")) >= 0)
-                .Where(t => Par(pars, "payEndTime") == "" || string.CompareOrdinal(((string)t["thirdPayTime"]).Substring(0, 10), Par(pars, "payEndTime")) <= 0);
+                .Where(t => InDates((string)t["thirdPayTime"], Par(pars, "payStartTime"), Par(pars, "payEndTime")));
         }
 
         private IEnumerable<JsonObject> ThirdRecords(Dictionary<string, string> pars)

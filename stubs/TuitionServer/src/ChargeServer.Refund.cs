@@ -25,10 +25,8 @@ namespace TuitionServer
             // 可退费的学生（在学期内缴过费的）：1 姓名 2 学号 3 证件号 4 报名号
             Map(Api + "xfStufeeRecord/queryRefundXStudentByCondition.htm", (pars, s) =>
             {
-                string field = new[] { "name", "userNum", "idCard", "registrationNum" }[int.Parse(Par(pars, "stuSelType")) - 1];
                 var rows = Arr("students")
-                    .Where(st => Par(pars, "stuSelValue") == "" || (string)st[field] == Par(pars, "stuSelValue"))
-                    .Where(st => Par(pars, "adminClassId") == "" || (string)st["adminClassId"] == Par(pars, "adminClassId"))
+                    .Where(st => StudentFits(st, pars, "stuSelType", "stuSelValue"))
                     .Where(st => Par(pars, "termId") == "" || Arr("orders").Any(o => (int)o["status"] != 0 && (string)o["stuId"] == (string)st["id"] && o["details"].AsArray().Any(d => (string)d["termId"] == Par(pars, "termId"))))
                     .Select(st => (JsonNode)new JsonObject
                     {

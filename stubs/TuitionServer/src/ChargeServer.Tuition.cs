@@ -306,7 +306,7 @@ namespace TuitionServer
         /// </summary>
         private string BillHolder(JsonNode bill)
         {
-            return bill == null ? null : (string)Arr("users").FirstOrDefault(u => (string)u["userId"] == (string)Find("billBooks", (string)bill["billNoteId"])["holderId"])?["loginName"];
+            return bill == null ? null : UserName((string)Find("billBooks", (string)bill["billNoteId"])["holderId"]);
         }
 
         private static JsonObject OrderReply(JsonObject order)

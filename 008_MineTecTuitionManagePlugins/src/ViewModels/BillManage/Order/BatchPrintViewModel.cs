@@ -1,9 +1,10 @@
 using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using MineTec.TuitionManagePlugins.Helper;
+using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
-using MineTec.TuitionManagePlugins.Server;
 using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill.PreviewImgsViewModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -95,7 +96,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             })));
             if (param.orderAndBillList.Count > 0)
             {
-                await new BillMangeServer().SavePrintInfo(param);
+                await SimpleIoc.Default.GetInstance<IPrintBillServer>().SavePrintInfo(param);
             }
             IsShowloadControl = false;
             IsCloseView = true;
