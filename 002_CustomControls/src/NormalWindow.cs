@@ -98,9 +98,9 @@ namespace CustomControls
             set { SetValue(IsCloseEnableProperty, value); }
         } 
         //定义依赖属性
-        public static DependencyProperty IsCloseEnableProperty = DependencyProperty.Register("IsCloseEnable", typeof(bool), typeof(NormalWindow), new FrameworkPropertyMetadata( OnCloseEnableChanged));
+        public static DependencyProperty IsCloseEnableProperty = DependencyProperty.Register("IsCloseEnable", typeof(bool), typeof(NormalWindow), new FrameworkPropertyMetadata(true, OnCloseEnableChanged));
         /// <summary>
-        /// 当关闭按用性发生改变时
+        /// 当关闭按用性发生改变时（加载前的设置由 RegisterEvent 应用）
         /// </summary>
         /// <param name="d"></param>
         /// <param name="e"></param>
@@ -260,6 +260,7 @@ namespace CustomControls
             if (mCloseButton != null)
             {
                 mCloseButton.Visibility = CanClose ? Visibility.Visible : Visibility.Collapsed;
+                mCloseButton.IsEnabled = IsCloseEnable;
                 mCloseButton.Click += mCloseButton_Click;
             }
 
@@ -332,9 +333,11 @@ namespace CustomControls
             else
             {
                 Close();
-                // Close raises Closed, which also calls Dispose, so UnloadEvent runs twice; its
-                // null checks make the second run do nothing.
-                Dispose();
+                // A Closing handler may cancel the close; the window then keeps its handle and its
+                // handlers. A closed window has none, and Closed has already called Dispose, so
+                // UnloadEvent runs twice; its null checks make the second run do nothing.
+                if (new WindowInteropHelper(this).Handle == IntPtr.Zero)
+                    Dispose();
             }
         }
 
@@ -386,10 +389,14 @@ namespace CustomControls
             switch (msg)
             {
                 case WM_NCHITTEST: //当光标在窗口内移动时发出的消息 (主要营造:当光标在边框内时会出现相应的光标动画)
-                    // lParam packs screen coordinates, X in the low 16 bits and Y in the high 16
-                    // bits; for example 0x00C80064 gives X = 100 and Y = 200.
-                    mMousePoint.X = lParam.ToInt32() & 0xFFFF; //获取X坐标
-                    mMousePoint.Y = lParam.ToInt32() >> 16; //获取Y坐标
+                    // lParam packs signed screen pixels, X in the low 16 bits and Y in the high 16
+                    // bits; for example 0x00C80064 gives X = 100 and Y = 200, and a monitor left of
+                    // or above the primary gives negative values. They are turned into the
+                    // device-independent units of Left, Top and ActualWidth.
+                    mMousePoint.X = (short)(lParam.ToInt64() & 0xFFFF); //获取X坐标
+                    mMousePoint.Y = (short)(lParam.ToInt64() >> 16); //获取Y坐标
+                    Point pixel = mMousePoint;
+                    mMousePoint = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(pixel);
                     // The message is always marked handled, so areas not matched below report as
                     // client area instead of the default processing.
                     handled = true;
@@ -431,8 +438,10 @@ namespace CustomControls
                     if (WindowState == WindowState.Maximized)//仿Win7:如果是鼠标上下拖动时，导致还原前的界面错误，因此特殊处理
                     {
                         // When maximized, a strip 40 units high acts as a caption, except the
-                        // rightmost 110 units, so the window can be dragged back to normal.
-                        if (mMousePoint.Y < 40 && ActualWidth - mMousePoint.X > 110)
+                        // rightmost 110 units, so the window can be dragged back to normal. Left and
+                        // Top hold the restored position then, so the point is taken within the window.
+                        Point inWindow = PointFromScreen(pixel);
+                        if (inWindow.Y < 40 && ActualWidth - inWindow.X > 110)
                         { return new IntPtr((int)HitTest.Caption); }
                     }
 

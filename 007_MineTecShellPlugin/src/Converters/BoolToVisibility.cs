@@ -61,12 +61,18 @@ namespace MineTec.ShellPlugin.Converters
             if (value == null)
                 return null;
 
+            bool objReverse = false;
+            if (parameter != null)
+            {
+                bool.TryParse(parameter.ToString(), out objReverse);
+            }
+
             Visibility visibility;
             if (Enum.TryParse(value.ToString(), out visibility))
             {
-                // Hidden maps back to true; only Collapsed gives false. Input that is not a
-                // Visibility name returns null.
-                return visibility == Visibility.Collapsed ? false : true;
+                // Hidden maps back to true; only Collapsed gives false, and the same reversal as in
+                // Convert applies. Input that is not a Visibility name returns null.
+                return (visibility == Visibility.Collapsed ? false : true) != (IsReverse || objReverse);
             }
             return null;
         }

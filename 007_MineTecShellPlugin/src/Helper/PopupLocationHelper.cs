@@ -29,8 +29,9 @@ namespace MineTec.ShellPlugin.Helper
         }
 
         /// <summary>
-        /// This runs only when the value changes. If the element is not yet inside a Window,
-        /// GetWindow returns null and nothing is hooked. A false value hooks nothing.
+        /// This runs only when the value changes. If the element is not yet inside a Window (the
+        /// property set in markup), it runs again once the element is loaded. A false value hooks
+        /// nothing.
         /// </summary>
         static void OnIsPlacementChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -41,6 +42,13 @@ namespace MineTec.ShellPlugin.Helper
                 try
                 {
                     win = Window.GetWindow(element);
+                    FrameworkElement fe = element as FrameworkElement;
+                    if (win == null && fe != null)
+                    {
+                        RoutedEventHandler loaded = null;
+                        loaded = (sender, args) => { fe.Loaded -= loaded; OnIsPlacementChanged(obj, e); };
+                        fe.Loaded += loaded;
+                    }
                     if (win != null && e.NewValue != null)
                     {
                         bool isplacement = false;

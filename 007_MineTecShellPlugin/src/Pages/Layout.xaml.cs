@@ -183,14 +183,13 @@ namespace MineTec.ShellPlugin.Pages
             if (bundleManagementService != null)
             {
                 List<UIShell.OSGi.IBundle> bundles = bundleManagementService.GetLocalBundles();
-                // First throws on an empty list, and this call sits outside the try.
-                bundleManagementService.StartBundle(deletelList.First().Extension.Owner.BundleID);
                 /////启动禁用插件
                 try
                 {
-                    bundleManagementService.StartBundle(SelectedItem.Extension.Owner.BundleID);
-                    // The disabled list is cleared only after the selected bundle starts without a
-                    // BundleException.
+                    // Every disabled bundle is started; the list is cleared only after all of them
+                    // start without a BundleException.
+                    foreach (LinkGroupData item in deletelList)
+                        bundleManagementService.StartBundle(item.Extension.Owner.BundleID);
                     deletelList.Clear();
                     ThisPluginState();
                 }
@@ -206,15 +205,15 @@ namespace MineTec.ShellPlugin.Pages
         /// <param name="e"></param>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            // The item is recorded as disabled before StopBundle, so it stays in the list even if
-            // stopping fails.
+            // With no plugin selected there is nothing to disable. The item is recorded as
+            // disabled before StopBundle, so it stays in the list even if stopping fails.
+            if (SelectedItem == null) return;
             deletelList.Add(SelectedItem);
             /////禁用选中插件
             IBundleManagementService bundleManagementService = BundleActivator.BundleManagementServiceTracker.DefaultOrFirstService;
             try
             {
-                // A null service or a null selection throws NullReferenceException, which this
-                // catch does not handle.
+                // A null service throws NullReferenceException, which this catch does not handle.
                 bundleManagementService.StopBundle(SelectedItem.Extension.Owner.BundleID);
                 ThisPluginState();
             }

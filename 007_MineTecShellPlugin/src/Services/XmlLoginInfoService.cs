@@ -20,12 +20,12 @@ namespace MineTec.ShellPlugin.Services
         {
             try
             {
-                return SearchService();
+                // SearchService is an iterator, so it is read to the end here, where a malformed
+                // or unreadable file is caught and gives an empty list.
+                return SearchService().ToList();
             }
             catch (Exception ex)
             {
-                // SearchService is an iterator, so the file is read only when the result is
-                // enumerated; exceptions thrown then are not caught here.
                 BundleActivator.ILog.DefaultOrFirstService.SaveAs(this.GetType(), "获取服务器地址失败", ex);
                 return new List<ServiceInfo>();
             }
@@ -132,9 +132,9 @@ namespace MineTec.ShellPlugin.Services
         {
             try
             {
-                // As with SearchServiceHistory, enumeration is deferred, so read and decrypt
-                // errors escape this try block.
-                return SearchUser();
+                // As with SearchServiceHistory, the iterator is read to the end here, so read and
+                // decrypt errors are caught.
+                return SearchUser().ToList();
 
 
             }

@@ -17,13 +17,11 @@ namespace MineTec.IServer
         /// <param name="context">插件上下文信息类</param>
         public void Start(IBundleContext context)
         {
-            // A LoginServer is registered both before and after the tracker is made, so two
-            // instances end up in the service list.
-            context.AddService<ILoginServer>(new LoginServer());
             Bundle = context.Bundle;
             // Log is only assigned here, so any helper that logs before Start runs will throw on a
             // null tracker.
             Log = new ServiceTracker<IAllPluginLog>(context);
+            // One LoginServer is registered, after the log tracker its XML service logs through.
             context.AddService<ILoginServer>(new LoginServer());
 
             if (Log.ServiceInstances.Equals("MineTec.LogPlugin"))

@@ -16,14 +16,14 @@ namespace V8PKTool.Services
 
         #region 获取服务器信息
         /// <summary>
-        /// The try only wraps creating the lazy iterator; load or parse errors happen later during
-        /// enumeration and escape this catch.
+        /// The lazy iterator is read to the end inside the try, so load or parse errors are caught
+        /// and give an empty list.
         /// </summary>
         public IEnumerable<ServiceInfo> SearchServiceHistory()
         {
             try
             {
-                return SearchService();
+                return SearchService().ToList();
             }
             catch (Exception ex)
             {
@@ -34,8 +34,8 @@ namespace V8PKTool.Services
 
         private IEnumerable<ServiceInfo> SearchService()
         {
-            // This is an iterator: the file is read only when the caller enumerates, so a missing
-            // or bad file surfaces then, not at the call.
+            // This is an iterator: the file is read only when it is enumerated, which
+            // SearchServiceHistory does inside its try.
             if (!File.Exists(_configFileName)) yield break;
             var doc = new XmlDocument();
             doc.Load(_configFileName);
@@ -134,7 +134,7 @@ namespace V8PKTool.Services
         {
             try
             {
-                return SearchUser();
+                return SearchUser().ToList();
             }
             catch (Exception ex)
             {

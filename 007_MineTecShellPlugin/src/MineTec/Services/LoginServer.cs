@@ -108,9 +108,14 @@ namespace MineTec.Services
             }
             catch (Exception ex)
             {
-                // Exceptions are logged and swallowed, so callers get whatever json_Login held at
-                // that point, possibly an empty Json_Login with default fields.
+                // Exceptions are logged and reported to the caller as a failed login with their
+                // message.
                 Log.SaveAs(this.GetType(), "【接口异常：】" + ex);
+                json_Login = new Json_Login()
+                {
+                    message = "登录失败：" + ex.Message,
+                    status = -1
+                };
             }
             return json_Login;
         }
