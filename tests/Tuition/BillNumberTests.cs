@@ -13,6 +13,9 @@ namespace MineTec.Tests.Tuition
             helper.SetAllBillNo("TP1", "NB1", new List<string> { "098-099", "00100-00101" });
 
             Assert.Equal(new[] { "098", "099", "00100" }, helper.GetBillNo("TP1", "NB1", 3));
+            // 再取号从上次停下处接着发，最大号是已发出的最大号
+            Assert.Equal(new[] { "00101" }, helper.GetBillNo("TP1", "NB1", 1));
+            Assert.Equal(101, helper.GetMaxBillNo("TP1", "NB1"));
         }
 
         [Fact]

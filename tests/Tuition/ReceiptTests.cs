@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using MineTec.TuitionManagePlugins.Helper;
+using MineTec.TuitionManagePlugins.Models.JsonData.Bill;
 using MineTec.TuitionManagePlugins.Models.Model.TemplateModel;
 using MineTec.TuitionManagePlugins.Server;
 using NPOI.SS.UserModel;
@@ -58,6 +61,32 @@ namespace MineTec.Tests.Tuition
             Assert.Equal("12", large.MillionDigit);
             Assert.Equal("壹贰", large.StrMillionDigit);
             Assert.Equal(new[] { "3", "4", "5", "6", "7", "8" }, new[] { large.ThousandsDigit, large.HundredsDigit, large.TensDigit, large.OnesDigit, large.DimesDigit, large.CentsDigit });
+        }
+
+        [Fact]
+        public void BillTotals_CountRefundItemsAndDotAmountsUnderAnyCulture()
+        {
+            TollItemList Item(string code, string amount) => new TollItemList { ItemCode = code, ItemName = code, Name = "张小明", ItemId = code,
+                ItemType = 1, ItemTypeName = "先缴费", TermId = "T2026-1", TermName = "2026", ShouldFeeAmt = amount, PayAmt = amount };
+            var bill = new BillInfoItem { TollItemList = new List<TollItemList> { Item("XF", "3000.00"), Item("TF", "-200.00") } };
+            // 退费项金额为负；服务端的金额以点作小数点，客户端的区域设置以逗号作小数点时也一样
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                foreach (string name in new[] { "zh-CN", "de-DE" })
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo(name);
+                    var model = new TemplateBase();
+                    ExcelHelper.AssemblyBillItem(bill, ref model);
+                    TemplateBaseMoney total = model.ExtendModel.GroupAllItemTotalPayAmtObj;
+                    Assert.Equal(new[] { "2", "8", "0", "0", "0" }, new[] { total.ThousandsDigit, total.HundredsDigit, total.TensDigit, total.OnesDigit, total.DimesDigit });
+                    Assert.Equal("贰仟捌佰元", total.StringMoeny);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -59,7 +59,8 @@ namespace MineTec.TuitionManagePlugins.Helper
             var headstr = templateId + "_" + billnoid;
             if (_lstBillNo.ContainsKey(headstr))
             {
-                // Always starts from the first range of the chain, not from the last Index used.
+                // Starts from the first range of the chain; each range goes on after its last Index,
+                // so a later call continues where the earlier one stopped.
                 savelst = _lstBillNo[headstr].FirstOrDefault().GetBillNo(count);
             }
             return savelst;
@@ -71,9 +72,9 @@ namespace MineTec.TuitionManagePlugins.Helper
             if (_lstBillNo.ContainsKey(headstr))
             {
                 var lsaw = _lstBillNo[headstr];
-                var un = lsaw.FirstOrDefault(c => c.BillId == billnoid);
-                // Every unit in a chain shares the same billnoid, so this always finds the first
-                // unit.
+                // The last range that has issued a number holds the highest one; before any number
+                // is issued this is the first range's Min - 1.
+                var un = lsaw.LastOrDefault(c => c.Index >= c.Min) ?? lsaw.First();
                 return un.Index;
             }
             // -1 means no ranges are registered for the key.
@@ -105,7 +106,8 @@ namespace MineTec.TuitionManagePlugins.Helper
             Max = max;
             // The zero-pad width is the length of the min text, e.g. "0010-0099" pads to 4 digits.
             Num = a[0].Count();
-            Index = min;
+            // Nothing issued yet, so the last number emitted is the one before Min.
+            Index = min - 1;
         }
         public string SourceUnit
         {
@@ -138,12 +140,12 @@ namespace MineTec.TuitionManagePlugins.Helper
         void GetBillNo2(BillUnit uobj, long count, ref List<string> savelst,ref int maxcount)
         {
             if(null == uobj) return;
-            // Max - Min is one less than the range size, e.g. 1-10 holds 10 numbers but last is 9.
-            var last = uobj.Max - uobj.Min;
+            // Max - Index is how many numbers this range has left, e.g. 1-10 with 4 issued has 6.
+            var last = uobj.Max - uobj.Index;
             var othercount = count - last;
 
-            // Iteration always starts at Min, not at Index. Index records the last number emitted.
-            for (var i = uobj.Min; i <= uobj.Max; i++)
+            // Iteration starts after Index, the last number emitted.
+            for (var i = uobj.Index + 1; i <= uobj.Max; i++)
             {
                 var istr = CombinBillNo(i, uobj.Num);
                 savelst.Add(istr);

@@ -15,6 +15,7 @@ using TemplateModel = MineTec.TuitionManagePlugins.Models.Model.TemplateModel;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Printing;
@@ -157,11 +158,11 @@ namespace MineTec.TuitionManagePlugins.Helper
                             Image im = new Image();
                             ImageBrush brush = new ImageBrush();
                             //读取图片使用image。Source   
-                            BitmapImage bi = new BitmapImage(new Uri(imgUrl, UriKind.Relative));
+                            BitmapImage bi = new BitmapImage(new Uri(imgUrl, UriKind.Absolute));
                             var width = bi.Width;
                             var height = bi.Height;
                             brush.ImageSource = bi;
-                            im.Source = new BitmapImage(new Uri(imgUrl, UriKind.Relative));
+                            im.Source = new BitmapImage(new Uri(imgUrl, UriKind.Absolute));
 
                             // The image size is laid out explicitly because an Image that is never
                             // added to a window would otherwise have no layout and print empty.
@@ -291,22 +292,21 @@ namespace MineTec.TuitionManagePlugins.Helper
             var TollItemList = bitem.TollItemList.GroupBy(M => M.ItemCode);
             foreach (var Item in TollItemList)
             {
-                var ShouldFeeAmt = Item.ToList().Sum(M => decimal.Parse(M.ShouldFeeAmt.ToString()));
-                var PayAmt = Item.ToList().Sum(M => decimal.Parse(M.PayAmt.ToString()));
+                var ShouldFeeAmt = Item.ToList().Sum(M => decimal.Parse(M.ShouldFeeAmt.ToString(), CultureInfo.InvariantCulture));
+                var PayAmt = Item.ToList().Sum(M => decimal.Parse(M.PayAmt.ToString(), CultureInfo.InvariantCulture));
                 TemplateInfoItem item = new TemplateInfoItem();
                 item.PayAmtObj = ExcelHelper.GetCnString(PayAmt);
                 if (item.PayAmtObj != null)
                 {
-                    // A negative sum is stored as an empty string. ValuationData parses this
-                    // string with decimal.Parse, which throws on an empty string, so a negative
-                    // grouped amount stops the whole bill.
-                    item.PayAmtObj.DoubleMoeny = PayAmt < 0 ? "" : PayAmt.ToString();
+                    // A negative sum, such as a refund item, is kept as its number too, because
+                    // ValuationData parses this string with decimal.Parse to make the totals.
+                    item.PayAmtObj.DoubleMoeny = PayAmt.ToString();
                     item.PayAmtObj.StringMoeny = ExcelHelper.MoneyToUpper(PayAmt);
                 }
                 item.ShouldAmtObj = ExcelHelper.GetCnString(ShouldFeeAmt);
                 if (item.ShouldAmtObj != null)
                 {
-                    item.ShouldAmtObj.DoubleMoeny = ShouldFeeAmt < 0 ? "" : ShouldFeeAmt.ToString();
+                    item.ShouldAmtObj.DoubleMoeny = ShouldFeeAmt.ToString();
                     item.ShouldAmtObj.StringMoeny = ExcelHelper.MoneyToUpper(ShouldFeeAmt);
                 }
                 item.Name = Item.First().Name.ToString();
@@ -390,8 +390,8 @@ namespace MineTec.TuitionManagePlugins.Helper
                         continue;
                     lst.Add(groups[i]);
                 }
-                // These sums parse the stored display strings, so an item whose amount was
-                // negative, and so stored as an empty string, makes decimal.Parse throw here.
+                // These sums parse the stored display strings of the items, which always hold a
+                // number.
                 var PayAmt = lst.Sum(M => decimal.Parse(M.PayAmtObj.DoubleMoeny));
                 rut.ExtendModel.GroupItemTotalPayAmtObj = ExcelHelper.GetCnString(PayAmt);
                 if (rut.ExtendModel.GroupItemTotalPayAmtObj != null)
@@ -577,7 +577,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             // through double, so "12.5" becomes "12.50" and GetCnString sees two decimals and
             // fills the jiao and fen digits. A "." then reaches decimal.Parse below, which throws.
             if (!item.PayAmt.Equals("."))
-                PayAmt = double.Parse(item.PayAmt).ToString("f2");
+                PayAmt = double.Parse(item.PayAmt, CultureInfo.InvariantCulture).ToString("f2");
             else
                 PayAmt = item.PayAmt;
 
@@ -589,7 +589,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             }
             string ShouldFeeAmt = string.Empty;
             if (!item.ShouldFeeAmt.Equals("."))
-                ShouldFeeAmt = double.Parse(item.ShouldFeeAmt).ToString("f2");
+                ShouldFeeAmt = double.Parse(item.ShouldFeeAmt, CultureInfo.InvariantCulture).ToString("f2");
             else
                 ShouldFeeAmt = item.ShouldFeeAmt;
             rutItem.ShouldAmtObj = ExcelHelper.GetCnString(decimal.Parse(ShouldFeeAmt));
@@ -624,7 +624,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             // ten/hundred/thousand, F to L for each four-digit group) and keeps exactly two
             // decimals as digit B (jiao) then digit A (fen). For 1005.50 it yields digits
             // interleaved with unit letters, ending ".5B0A".
-            string source = Digital.ToString("#L#E#D#C#K#E#D#C#J#E#D#C#I#E#D#C#H#E#D#C#G#E#D#C#F#E#D#C#.0B0A");
+            string source = Digital.ToString("#L#E#D#C#K#E#D#C#J#E#D#C#I#E#D#C#H#E#D#C#G#E#D#C#F#E#D#C#.0B0A", CultureInfo.InvariantCulture);
 
             // The regex drops leading non-digits, collapses runs of zeros inside a group into a
             // single zero that is kept only when a nonzero digit follows, and keeps a group letter
@@ -667,7 +667,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                     string[] strNumber = { "零", "壹", "贰", "叁", "肆", "伍", "陆", "柒", "捌", "玖" };
                     bool flag = false;
                     // 总是两位小数，"100.5" 按 100.50 拆分
-                    string str = Digital.ToString("0.00");
+                    string str = Digital.ToString("0.00", CultureInfo.InvariantCulture);
                     if (str.IndexOf(".") != -1)
                     {
                         // With a point removed the last two characters are taken as jiao and fen,

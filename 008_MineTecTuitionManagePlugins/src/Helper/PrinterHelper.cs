@@ -17,7 +17,7 @@ namespace MineTec.TuitionManagePlugins.Helper {
                 // inside the quoted key.
                 string escapedName = (printeName ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
                 string getStatus = "win32_printer.DeviceId='" + escapedName + "'";
-                ManagementObject resetPrintJobs = new ManagementObject(getStatus);
+                using ManagementObject resetPrintJobs = new ManagementObject(getStatus);
                 resetPrintJobs.Get();
                  // Enum.Parse on a numeric string also accepts values the enum does not define.
                  return (PrinterSysStatus)Enum.Parse(typeof(PrinterSysStatus), Convert.ToInt32(resetPrintJobs.Properties["PrinterStatus"].Value).ToString());

@@ -107,11 +107,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
         protected override async void Commit()
         {
             string backtime = _backtime;
-            // An empty date is sent unchanged; any other text is parsed by Convert.ToDateTime
-            // under the current culture.
+            // An empty date is sent unchanged; any other text is parsed under the current
+            // culture, and text that is no date is reported.
             if (!String.IsNullOrEmpty(_backtime))
             {//  格式 2016/10/18
-                DateTime temp = Convert.ToDateTime(_backtime);
+                DateTime temp;
+                if (!DateTime.TryParse(_backtime, out temp))
+                {
+                    ShowMessage("退回时间格式不正确！");
+                    return;
+                }
                 backtime = temp.ToString("yyyy-MM-dd");
             }
             if (_dataGrid.Count < 1)

@@ -406,17 +406,19 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
         {
             // Called after a row's checkbox has changed: the row's current IsSelected decides
             // whether it is added to or removed from the selection. Only the first row with that
-            // bill number on the current page is considered.
+            // bill number on the current page is considered. Each page load makes new row objects,
+            // so a book is matched in the selection by its Id.
             var m = DataSource.Where(c => c.BillNo == billno).FirstOrDefault();
             if (null != m)
             {
                 if (m.IsSelected)
                 {
-                    _selectedUnuseBill.Add(m);
+                    if (!_selectedUnuseBill.Any(c => c.Id == m.Id))
+                        _selectedUnuseBill.Add(m);
                 }
                 else
                 {
-                    _selectedUnuseBill.Remove(m); 
+                    _selectedUnuseBill.Remove(_selectedUnuseBill.FirstOrDefault(c => c.Id == m.Id));
                 }
             }
         }
@@ -427,21 +429,21 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
         /// <param name="sel"></param> 
         private void CheckboxSelected(bool sel)
         {
-            // Acts only on the rows of the current page; the Contains check keeps a book from
-            // being added twice.
+            // Acts only on the rows of the current page; the Id check keeps a book from being
+            // added twice, also when its page was loaded again.
             foreach (var item in _dataGrid)
             {
                 item.IsSelected = sel;
                 if (sel)
                 {
-                    if (!_selectedUnuseBill.Contains(item))
+                    if (!_selectedUnuseBill.Any(c => c.Id == item.Id))
                     {
                         _selectedUnuseBill.Add(item);
                     }
                 }
                 else
                 {
-                    _selectedUnuseBill.Remove(item);
+                    _selectedUnuseBill.Remove(_selectedUnuseBill.FirstOrDefault(c => c.Id == item.Id));
                 }
             }
         }
@@ -461,7 +463,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
                     if (item.IsSelected)
                     {
                         item.IsSelected = false;
-                        _selectedUnuseBill.Remove(item);
+                        _selectedUnuseBill.Remove(_selectedUnuseBill.FirstOrDefault(c => c.Id == item.Id));
                     }
                 }
             }
@@ -470,7 +472,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
                 var item = DataSource.Where(c => c.BillNo == billno).FirstOrDefault();
                 if (null != item)
                 {
-                    _selectedUnuseBill.Remove(item);
+                    _selectedUnuseBill.Remove(_selectedUnuseBill.FirstOrDefault(c => c.Id == item.Id));
                     item.IsSelected = false;
                 }
             }

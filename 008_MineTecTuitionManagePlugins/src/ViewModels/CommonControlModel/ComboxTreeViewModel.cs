@@ -245,19 +245,19 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
             // Checking a node checks or unchecks its whole subtree and updates SelectedItems to
             // match.
             model.IsChecked = isSlt;
-            if (isSlt)
+            if (isSlt && !SelectedItems.Contains(model))
                 SelectedItems.Add(model);
-            else
+            else if (!isSlt)
                 SelectedItems.Remove(model);
             if (model.Children != null)
             {
                 foreach (TreeItem item in model.Children)
                 {
-                    // A child with children is added here and again by the recursive call, so
-                    // SelectedItems can hold it twice; Remove drops one copy per call.
-                    if (isSlt)
+                    // A child is handled here and again by the recursive call; the Contains check
+                    // keeps a single copy of it in SelectedItems.
+                    if (isSlt && !SelectedItems.Contains(item))
                         SelectedItems.Add(item);
-                    else
+                    else if (!isSlt)
                         SelectedItems.Remove(item);
                     item.IsChecked = isSlt;
                     if (item.Children != null)

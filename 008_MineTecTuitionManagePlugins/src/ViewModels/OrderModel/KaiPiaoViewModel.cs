@@ -16,6 +16,7 @@ using PreviewImgsViewModel = MineTec.TuitionManagePlugins.ViewModels.TuitionMana
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 
@@ -732,7 +733,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             foreach (var item in lst)
             {
                 tmp = 0;
-                double.TryParse(item, out tmp);
+                double.TryParse(item, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tmp);
                 results += tmp;
             }
             return results;
@@ -925,6 +926,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             md.billOrderVOList = billOrderVOList;
             md.chargeId = SelectedChargePersion.Id;
             md.handleId = SelectedHandlePersions.Id;
+            // Every template is numbered, so confirm is enabled again, unless a save has already
+            // succeeded.
+            this.ConfimEnabled = _isRequirementEnable;
 
 
 
@@ -957,15 +961,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             {
                 ShowMessage("保存票据失败," + json.Message);
                 Log.SaveAs($"#84#保存票据失败！ msg={json.Message} , result={json.Result}");
-                // After a failed save, the books are fetched again and the rows renumbered.
-                // CheckBillNo is not rerun here, so md still holds the old request until the save
-                // window is opened again.
+                // After a failed save, the books are fetched again, the rows renumbered and the
+                // request rebuilt, so confirming again sends the new numbers.
                 SetBillSelectedBillText();
+                CheckBillNo();
             }
             else
             {
                 ShowMessage("保存票据失败！");
                 SetBillSelectedBillText();
+                CheckBillNo();
             }
         }
     }

@@ -209,6 +209,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             md.billOrderVOList = BillOrderVOList;
             md.chargeId = _chargeId;
             md.handleId = _handlerId;
+            // 数据有效，可以提交（之前无效的数据源曾禁用提交）
+            ConfimEnabled = true;
 
         }
 

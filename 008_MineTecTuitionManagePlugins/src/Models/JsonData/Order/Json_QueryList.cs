@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using MineTec.TuitionManagePlugins.Models.Model;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace MineTec.TuitionManagePlugins.Models.JsonData.Order
 {
@@ -184,13 +185,11 @@ namespace MineTec.TuitionManagePlugins.Models.JsonData.Order
             get
             {
                 // Starting value is 0; TryParse overwrites it whether or not parsing succeeds.
-                decimal d = decimal.Parse("0.00");
-                // TryParse reads the text with the current thread culture and leaves d at 0 when
-                // OrderRental is null, empty or not a number, so this getter never throws. "12.50"
-                // gives 12.50 under a culture with a dot decimal separator; where the comma is the
-                // decimal separator, the dot is taken as a group separator and the same text gives
-                // 1250.
-                decimal.TryParse(this.OrderRental, out d);
+                decimal d = decimal.Parse("0.00", CultureInfo.InvariantCulture);
+                // The server writes amounts with a dot, so the text is read with the invariant
+                // culture whatever the client's culture: "12.50" gives 12.50. TryParse leaves d at 0
+                // when OrderRental is null, empty or not a number, so this getter never throws.
+                decimal.TryParse(this.OrderRental, NumberStyles.Number, CultureInfo.InvariantCulture, out d);
                 return d;
             }
         }
@@ -288,10 +287,10 @@ namespace MineTec.TuitionManagePlugins.Models.JsonData.Order
         {
             get
             {
-                decimal d = decimal.Parse("0.00");
+                decimal d = decimal.Parse("0.00", CultureInfo.InvariantCulture);
                 // A null OrderRental is replaced by "0", which parses to 0; TryParse on null would
                 // also leave d at 0.
-                decimal.TryParse((this.OrderRental ?? "0"), out d);
+                decimal.TryParse((this.OrderRental ?? "0"), NumberStyles.Number, CultureInfo.InvariantCulture, out d);
                 return d;
             }
         }

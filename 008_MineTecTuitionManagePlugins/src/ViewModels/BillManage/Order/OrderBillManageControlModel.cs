@@ -238,8 +238,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             }
             catch (Exception ex)
             {
+                IsShowloadControl = false;
                 ShowMessage("批量打印发票异常！异常信息" + ex);
-                throw ex;
             }
         }
 
@@ -260,11 +260,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             _dictSearch["endTime"] = _endDate.ToString("yyyy-MM-dd");
             _dictSearch["billNumber"] = _billNo;
             _dictSearch["billTemplateId"] = _selectBillTemplate.Id;
-            _dictSearch["orderType"] = _selectOrderType.DictCode;
+            // Until Load has the order types, the order type, bill and print status are not chosen
+            // yet and go out empty, as "全部" does.
+            _dictSearch["orderType"] = _selectOrderType?.DictCode;
             _dictSearch["billHolderName"] = _billHolderName;
             _dictSearch["billSendName"] = _billSendName;
-            _dictSearch["billType"] = _selectBillStatus.Id;
-            _dictSearch["isPrint"] = _selectPrintStatus.Id;
+            _dictSearch["billType"] = _selectBillStatus?.Id;
+            _dictSearch["isPrint"] = _selectPrintStatus?.Id;
             _dictSearch["chargeName"] = _chargeName;
             _dictSearch["handleName"] = _handleName;
             var pageNumber = 1;

@@ -18,6 +18,7 @@ using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill.Pre
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -35,7 +36,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         private int IsTermGroup = 1; 
         private bool isEnabled = true; 
         List<string> resultIds = new List<string>(); 
-        private decimal payMoney = decimal.Parse("0.00"); 
+        private decimal payMoney = decimal.Parse("0.00", CultureInfo.InvariantCulture); 
         private bool isShowPrintView = false; 
         private bool isShowPayResult = true; 
         private bool isShowPayListInfo = false; 
@@ -288,7 +289,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
 
             GroupChanged = new RelayCommand<object>(GroupChangedCommand); 
             ItemBillChanged = new RelayCommand<object>(BillChangedCommnad); 
-            SaveBillCommand = new RelayCommand(SaveInfoCommand); 
+            SaveBillCommand = new RelayCommand(async () => await SaveInfoCommand()); 
             PreviewBillCommand = new RelayCommand(PreviewBill); 
             OpenSetBillTextViewCommand = new RelayCommand(OpenBillSetViewCommand); 
             SaveAndPrintCommand = new RelayCommand(PrintBillCommand); 
@@ -306,7 +307,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         /// <summary>
         /// 打印票据
         /// </summary>
-        private void PrintBillCommand()
+        private async void PrintBillCommand()
         {
 
             PayItemContent comtent = null;
@@ -343,14 +344,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             #region 保存发票
             if (null == comtent)
                 return;
-            // SaveInfoCommand is async void and is not awaited. It sets IsEnabled to false before
-            // its first await, but only after validation passes and only when no ids are held yet.
-            // If IsEnabled is still true here, the save was refused, so printing stops.
-            SaveInfoCommand();
+            // The save is awaited. It leaves IsEnabled false only when the bills were saved (or
+            // were already saved); if IsEnabled is true here, the save was refused or failed, so
+            // printing stops.
+            await SaveInfoCommand();
             if (IsEnabled)
                 return;
 
-            // The ids are cleared once the save has been started, before printing begins.
+            // The ids are cleared once the save has finished, before printing begins.
             this.resultIds.Clear();
             SavePrinterSetup();
             // Items are grouped by template name so each template prints as one run on its own
@@ -361,7 +362,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             // Printing runs off the UI thread. Each template group is handed to StartThreadPrint,
             // which is async void, so this loop does not wait for the SavePrintInfo request before
             // the page moves on.
-            Task.Factory.StartNew(() =>
+            _ = Task.Factory.StartNew(() =>
             {
                 foreach (var item in group)
                 {
@@ -474,12 +475,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         /// <summary>
         /// 保存发票
         /// </summary>
-        private async void SaveInfoCommand()
+        private async Task SaveInfoCommand()
         {
             var flag = this.CheckDatasValid();
             if (!flag)
             {
                 this.ShowMessage("保存失败，请检查票据号/打印机是否设置完成！");
+                return;
+            }
+            // The payee and the signer are sent by id, so both must be chosen.
+            if (null == SelectedChargePersion || null == SelectedHandlePersions)
+            {
+                ShowMessage("经收人/收费人，不能为空！");
                 return;
             }
             // A non-empty resultIds means this order's bills were already saved. A second save
@@ -770,7 +777,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             catch (Exception ex)
             {
                 Log.SaveAs(this.GetType(), "【程序异常】方法名：SearchBillNumbers" + ex.Message);
-                throw ex;
+                ShowMessage("查询票据号失败！");
             }
         }
 
@@ -911,7 +918,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             catch (Exception ex)
             {
                 Log.SaveAs(this.GetType(), "【方法异常】方法名称：SetBillSelectedBillText" + ex);
-                throw ex;
+                ShowMessage("设置票据号失败！");
             }
         }
 

@@ -138,7 +138,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     {
                         continue;
                     }
-                    billInfoMod.lits = items.BillNumberInfoVOList.ToList();
+                    billInfoMod.lits = items.BillNumberInfoVOList == null ? new List<BillNumberInfoVOList>() : items.BillNumberInfoVOList.ToList();
                     billInfoMod.TemplateName = items.Name;
                     billInfoMod.TemplateId = items.Id;
                     this.AllBillNumbers.Add(billInfoMod);
@@ -227,8 +227,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         {
             foreach(var items in this.AllBillNumbers)
             {
-                // Always selects the first book, and First() throws if a template has no books.
-                items.SelectedItem = items.lits.First();
+                // Always selects the first book. A template with no books left keeps no
+                // SelectedItem and is marked invalid, as in SearchBillNumbers2.
+                items.SelectedItem = items.lits.FirstOrDefault();
+                if (null == items.SelectedItem) { items.IsValid = false; continue; }
                 // The book's numbers are expanded and sorted ascending, and NotNum is how many
                 // there are.
                 items.BillNumber = ExportHelper.ConvertBillNumbersByList(items.SelectedItem.Number.ToList()).OrderBy(M => M).ToList();
