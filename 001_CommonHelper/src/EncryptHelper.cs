@@ -74,7 +74,7 @@ namespace CommonHelper
 
         public string HashString(string sourceString)
         {
-            string encrypting = Guid.NewGuid().ToString().ToUpper().Replace("-", "");
+            string encrypting = HashString(Encoding.UTF8, sourceString);
             return encrypting;
         }
 

@@ -180,10 +180,13 @@ namespace CommonHelper
                             Console.WriteLine(st2.Elapsed.TotalSeconds + "  " + st);
                             if (st == 0)
                             {
+                                Syn_ClosePort(port2);
                                 OnReadCardCompleted(card);
                                 return true;
                             }
                         }
+
+                        Syn_ClosePort(port2);
                     }
                 }
                 return false;
@@ -209,6 +212,9 @@ namespace CommonHelper
                  {
                      if (!isCardConnect)
                      {
+                         //未找到读卡器：停止读取，下次 Read 时重新查找
+                         isCardConnect = true;
+                         _isRead = false;
                          return;
                      }
 

@@ -115,9 +115,9 @@ namespace CommonHelper
 
         #region  //登陆接口
         /// <summary>
-        /// Returns the parsed reply even when status is not 1, and null if the request or parsing
-        /// throws, so callers must check status themselves. CommonConst session fields change only
-        /// on status 1.
+        /// Returns the parsed reply even when status is not 1, and null if the request, parsing or
+        /// storing the session fields throws, so callers must check status themselves. CommonConst
+        /// session fields change only on status 1.
         /// </summary>
         public async Task<Json_Login> GetLoginInfo(string loginUName, string loginPassword)
         {
@@ -160,6 +160,7 @@ namespace CommonHelper
             catch (Exception ex)
             {
                 Log.SaveAs(GetType(), "【登陆接口】异常!信息：" + ex.Message);
+                resultModel = null;
             }
             return resultModel;
         }

@@ -17,7 +17,7 @@ namespace CommonHelper
             // 读取XML文件
             try
             {
-                System.IO.FileStream myFileStream = new System.IO.FileStream(file, System.IO.FileMode.Open);
+                using System.IO.FileStream myFileStream = new System.IO.FileStream(file, System.IO.FileMode.Open);
                 T loadInfo = (T)mySerializer.Deserialize(myFileStream);
                 myFileStream.Close();
                 return loadInfo;

@@ -109,10 +109,11 @@ namespace DropDownMenu
 
         /// <summary>
         /// Searches depth-first in child index order and returns the first match. Returns null when
-        /// nothing matches.
+        /// nothing matches or obj is null.
         /// </summary>
         public T GetChildObject<T>(DependencyObject obj, string name) where T : FrameworkElement
         {
+            if (obj == null) return null;
             DependencyObject child = null;
             T grandChild = null;
             for (int i = 0; i <= VisualTreeHelper.GetChildrenCount(obj) - 1; i++)

@@ -26,6 +26,7 @@ namespace MineTec.Tests.CommonHelper
         public void HashString_KeepsLeadingZeroOfEachByte()
         {
             Assert.Equal("0CC175B9C0F1B6A831C399E269772661", new EncryptHelper().HashString(Encoding.UTF8, "a"));
+            Assert.Equal("0CC175B9C0F1B6A831C399E269772661", new EncryptHelper().HashString("a"));
         }
     }
 }

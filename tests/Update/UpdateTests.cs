@@ -85,6 +85,21 @@ namespace MineTec.Tests.Update
         }
 
         [Fact]
+        public void Kill_EndsTheClientAndReportsSuccess()
+        {
+            // 以独有的文件名运行一个程序，只有它会被关闭；其后还有一个读不到模块信息的进程：
+            // 已结束、父进程三秒后才回收的子进程
+            string client = Path.Combine(Directory.CreateTempSubdirectory().FullName, "client");
+            File.Copy("/bin/sleep", client);
+            using var process = System.Diagnostics.Process.Start(client, "60");
+            using var parent = System.Diagnostics.Process.Start("python3", new[] { "-c", "import os, time\nif os.fork() == 0: os._exit(0)\ntime.sleep(3); os.wait()" });
+            System.Threading.Thread.Sleep(500);
+
+            Assert.True(AppOpenClose.Kill(client));
+            Assert.True(process.WaitForExit(5000));
+        }
+
+        [Fact]
         public void UpdaterConfig_IsReadAndTheNewVersionWritten()
         {
             Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);

@@ -44,17 +44,20 @@ namespace UpdateDepend.Common
             Process[] processes = Process.GetProcesses();
             foreach (Process p in processes)
             {
+                bool isTarget = false;
                 try
                 {
                     if (p.MainModule.FileName == fileName)
                     {
+                        isTarget = true;
                         p.Kill();
                         flag=p.WaitForExit(5000);
                     }
                 }
                 catch
                 {
-                    flag = false;
+                    //读不到模块信息的进程（如系统进程）不是要关闭的程序
+                    if (isTarget) flag = false;
                 }
             }
             return flag;

@@ -47,6 +47,10 @@ namespace UpdateDetection.View
             {
                 ShowDialog();
             }
+            else if (result == null)
+            {
+                tabGetVersion.IsSelected = true;
+            }
             else
             {
                 ShowUpdate();

@@ -52,15 +52,15 @@ namespace UpdateDepend.Common.Download
                 webRequest.ContentLength = byteArray.Length;
 
                 //往服务器写入数据
-                var newStream = webRequest.GetRequestStream();
+                using var newStream = webRequest.GetRequestStream();
                 newStream.Write(byteArray, 0, byteArray.Length);
                 newStream.Close();
 
                 //获取服务器返回
-                var response = (HttpWebResponse)webRequest.GetResponse();
+                using var response = (HttpWebResponse)webRequest.GetResponse();
                 //获取HTTP返回数据
-                var stream = response.GetResponseStream();
-                StreamReader streamReader = new StreamReader(stream, Encoding.UTF8);
+                using var stream = response.GetResponseStream();
+                using StreamReader streamReader = new StreamReader(stream, Encoding.UTF8);
                 result = streamReader.ReadToEnd();
                 streamReader.Close();
                 stream.Close();
