@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CommonHelper.Json;
+using GalaSoft.MvvmLight.Ioc;
+using MineTec.TuitionManagePlugins.IServer;
 using MineTec.TuitionManagePlugins.Models.JsonData.Reconciliation;
 using MineTec.TuitionManagePlugins.Models.JsonData.UserCriterionChange;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.Server;
 using MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage;
+using MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange;
 using Xunit;
 
 namespace MineTec.Tests.Tuition
@@ -72,6 +75,12 @@ namespace MineTec.Tests.Tuition
             var target = await service.SearchStudentCriterionVerifyByID(student.StuBaseInfoId, student.ChangeFeeSpecialtyStandardId);
             Assert.Equal(3, target.Result.Count);
             Assert.NotEmpty(target.Result.Single(i => i.ItemType == "2").FeeDormitoryVOList);
+            // 变更窗体再次核对时，变更后的项目不重复
+            if (!SimpleIoc.Default.IsRegistered<ICriterionChangeServer>()) SimpleIoc.Default.Register<ICriterionChangeServer, CriterionChangeServer>();
+            var verify = new CriterionchangeInfoViewModel { SearchList = target, StudentInfo = new StudentCriterionChange { info = student } };
+            verify.VerifyStudentChangeCommand.Execute(null);
+            verify.VerifyStudentChangeCommand.Execute(null);
+            Assert.Equal(3, verify.VerifyChangeLits.Count);
 
             var change = new OpenSaveXFStuFeeSpecialtyChange
             {

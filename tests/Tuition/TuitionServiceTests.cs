@@ -4,6 +4,7 @@ using MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage;
 using MineTec.TuitionManagePlugins.Models.Model;
 using MineTec.TuitionManagePlugins.Models.Model.Params;
 using MineTec.TuitionManagePlugins.Server;
+using MineTec.TuitionManagePlugins.ViewModels.CommonModel;
 using Xunit;
 
 namespace MineTec.Tests.Tuition
@@ -73,6 +74,11 @@ namespace MineTec.Tests.Tuition
             Assert.Equal(new[] { 400m, 800m }, dormitory.FeelStandardItems.Select(f => f.FeelAmt));
             Assert.Equal(400m, dormitory.OweAmt);
             Assert.Empty(tuition.SearchFeelStandardInfo("unknown"));
+            // 已确认的住宿费没有住宿类型列表：不选住宿，所欠照样收取
+            var confirmed = new ChargeFeelInfoModel(new Json_ChargeItems_Result_FeelInfo { ItemType = 2, IsConfirmDormitory = true, OweAmt = 600m }, "", 0m, "test");
+            confirmed.SetCurDormitory(student.RoomTypeId, "T2026-2", student.Id);
+            confirmed.ChargeAll();
+            Assert.Equal(600m, confirmed.GetOrderDetailInfo().PayAmt);
         }
 
         [Fact]

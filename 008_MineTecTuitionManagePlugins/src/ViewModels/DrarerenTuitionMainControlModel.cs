@@ -351,14 +351,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 base.Initialize();
                 //界面进来默认打开收费界面
                 Messenger.Default.Send<KeyValueEntity>(entity, MessageTokenType.TabNewAdd);
-                // The loading overlay is hidden only on this success path.
                 IsShowloadControl = false;
             }
             catch (Exception ex)
             {
-                // Any exception during loading is only logged. The steps after the failing call
-                // are skipped, including base.Initialize and opening the default charge tab.
+                // Any exception during loading is logged and shown, and the loading overlay is
+                // hidden so the menus stay usable. The steps after the failing call are skipped,
+                // including base.Initialize and opening the default charge tab.
                 Log.SaveAs(this.GetType(), "【加载基础数据异常】", ex);
+                IsShowloadControl = false;
+                ShowMessage("加载基础数据失败！");
             }
             Messenger.Default.Send(false, MessengerTokenEnum.ShellBusyIndicatorIsBusyMessage);
         }

@@ -290,11 +290,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
             if (curDormitory == null)
             {
                 // Falls back to the first option when nothing matches; an empty dormitory list
-                // leaves this null and the next line throws.
+                // leaves this null, which is taken as no dormitory.
                 curDormitory = _dormitoryItems.FirstOrDefault();
             }
             SelectDormitory = curDormitory;
-            id = curDormitory.DormitoryVoInfo.Id;
+            id = curDormitory?.DormitoryVoInfo.Id;
             lock (islock1)
             {
                 LoadFeelStandard(id);
@@ -478,10 +478,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
                 xfFeeSpecialtyStandId = _feelInfo.XfFeeSpecialtyStandardId,
                 ItemCode = _feelInfo.ItemCode
             };
-            // Only dormitory fees carry a room type and standard; others clear them.
+            // Only dormitory fees carry a room type and standard; others clear them. A dormitory
+            // fee without a dormitory list carries no room type.
             if (IsHotelFee)
             {
-                order.BedRoomType = _selectDormitory.DormitoryVoInfo.Id;
+                order.BedRoomType = _selectDormitory?.DormitoryVoInfo.Id;
                 order.BedRoomStandard = FeeAmt;
             }
             else

@@ -205,8 +205,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             _service = SimpleIoc.Default.GetInstance<IOrderService>();
             ReqModel = new OrderRequestModel();
             // Both dates default to today in "yyyy/MM/dd". Navigate reparses them with
-            // Convert.ToDateTime, so any bound text must be in a format the current culture can
-            // parse.
+            // DateTime.TryParse and refuses to query with text the current culture cannot parse.
             ReqModel.PayEndTime = DateTime.Now.ToString("yyyy/MM/dd");
             ReqModel.PayStartTime = ReqModel.PayEndTime;
             ReqModel.SearchWay = "1";
@@ -339,15 +338,24 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             {
                 request.orderType = string.Join(",", types.Select(type => type.Id));
             }
+            // A date the current culture cannot parse stops the query with a message.
+            DateTime payEnd = DateTime.MinValue, payStart = DateTime.MinValue;
+            if ((!string.IsNullOrEmpty(_reqModel.PayEndTime) && !DateTime.TryParse(_reqModel.PayEndTime, out payEnd))
+                || (!string.IsNullOrEmpty(_reqModel.PayStartTime) && !DateTime.TryParse(_reqModel.PayStartTime, out payStart)))
+            {
+                ShowMessage("请输入正确的付款时间！");
+                IsShowloadControl = false;
+                return;
+            }
             // The end date is set first, so an empty start date must clear both bounds. If only
             // the start is empty, the query runs with no date range instead of an open-ended one.
             if (!string.IsNullOrEmpty(_reqModel.PayEndTime))
             {
-                request.payTimeEnd = Convert.ToDateTime(_reqModel.PayEndTime).ToString("yyyy-MM-dd");
+                request.payTimeEnd = payEnd.ToString("yyyy-MM-dd");
             }
             if (!string.IsNullOrEmpty(_reqModel.PayStartTime))
             {
-                request.payTimeStar = Convert.ToDateTime(_reqModel.PayStartTime).ToString("yyyy-MM-dd");
+                request.payTimeStar = payStart.ToString("yyyy-MM-dd");
             }
             else
             {

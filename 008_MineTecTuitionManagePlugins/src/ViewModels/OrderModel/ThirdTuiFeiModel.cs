@@ -90,17 +90,17 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         //查询
         private async void Query()
         {
-            // Both dates are required; on an empty value the query stops here with a message and
-            // nothing is sent.
-            if (string.IsNullOrEmpty(this._starttime) || string.IsNullOrEmpty(this._endtime))
+            // Both dates are required; on an empty value or one the current culture cannot parse
+            // the query stops here with a message and nothing is sent.
+            DateTime starttime, endtime;
+            if (string.IsNullOrEmpty(this._starttime) || string.IsNullOrEmpty(this._endtime)
+                || !DateTime.TryParse(this._starttime, out starttime) || !DateTime.TryParse(this._endtime, out endtime))
             {
                 this.ShowMessage("请选择时间范围!");
             }
             else
             {
-                var starttime = Convert.ToDateTime(this._starttime);
                 var qstarttime = starttime.ToString("yyyy-MM-dd");
-                var endtime = Convert.ToDateTime(this._endtime);
                 var qendtime = endtime.ToString("yyyy-MM-dd");
                 // The range is widened to whole days, for example 2024/03/01 to 2024/03/05 becomes
                 // "2024-03-01 00:00:00" to "2024-03-05 23:59:59".
@@ -124,17 +124,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 // progress reads 0.
                 int.TryParse(result.Result.ToString(), out value);
                 this.ProgressValue = value;
-                // Polling stops once the server reports 100 or more.
+                // Polling stops once the server reports 100 or more. Callbacks overlap when a
+                // request takes longer than 300 ms, so an earlier one may have stopped it already.
                 if (value>=100)
                 {
-                    _timer.Dispose();
+                    _timer?.Dispose();
                     _timer = null;
                 }
             }
             else
             {
                 // A null result or a status of 0 or below ends polling at the first failure.
-                _timer.Dispose();
+                _timer?.Dispose();
                 _timer = null;
                 Console.WriteLine("##第三方退费轮询接口失败#");
             }

@@ -196,8 +196,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
         {
             // Only rows in the currently shown DataSource are considered, so an order-number
             // filter also narrows the batch; rows hidden by the filter are never sent even if
-            // selected earlier.
-            var checklst= _autoDataSource.Where(c => c.IsSelected);
+            // selected earlier. Before any data is loaded there is nothing to select.
+            var checklst= (_autoDataSource ?? new ObservableCollection<AutoCheckUIModel>()).Where(c => c.IsSelected);
             // No rule here limits the batch to matched rows; any selected row, whatever its
             // status, is sent despite what the prompt says.
             if (checklst.Count()<1)
@@ -245,15 +245,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             // equal the CheckStautsName each row reports for its CheckStauts.
             var status = _checkStatusDatas.Where(c => c.IsSelected).Select(a => a.Name).ToList();
 
-            // Filtering runs over the rows currently displayed, not _allAutoDatas, so each new
-            // order number narrows the previous result further; an empty order number restores the
-            // full list.
-            if(null!=_autoDataSource)
+            // Filtering runs over all loaded rows, so each new order number is looked up afresh;
+            // rows without an order (missing order) never match. An empty order number restores
+            // the full list.
+            if(null!=_allAutoDatas)
             {
                 if (!string.IsNullOrEmpty(orderid))
                 {
-                    List<AutoCheckUIModel> lst = ((IList<AutoCheckUIModel>)_autoDataSource).Where(
-                        c => c.OrderNo.Contains(orderid) && status.Contains(c.CheckStautsName)).ToList();
+                    List<AutoCheckUIModel> lst = _allAutoDatas.Where(
+                        c => c.OrderNo != null && c.OrderNo.Contains(orderid) && status.Contains(c.CheckStautsName)).ToList();
                     DataSource = new ObservableCollection<AutoCheckUIModel>(lst);
                     return;
                 }
@@ -297,7 +297,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
                 reqeustModel.payEndTime = DateConveter(_endtime);
 
                 var data = await _service.QuerySummary(reqeustModel);
-                if (null != data)
+                // A failure status comes with no summary, as a null reply does.
+                if (null != data && data.Status >= 1)
                 {
                     var lst = new List<Json_QuerySummaryResponse>();
                     // The service returns a single summary object; it is wrapped in a one-item
@@ -350,7 +351,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
                 reqeustModel.payEndTime = DateConveter(_endtime);
                 var data = await _service.QueryDetailForAuto(reqeustModel);
 
-                if (null != data)
+                if (null != data && data.Status >= 1)
                 {
                     var datas = data.Result;
                     //对平
@@ -377,7 +378,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
                 }
                 else
                 {
-                    // A failed detail query is silent and keeps the previous rows on screen.
+                    // A failed detail query (a null reply or a failure status) is silent and keeps
+                    // the previous rows on screen.
                     return;
                 }
             }

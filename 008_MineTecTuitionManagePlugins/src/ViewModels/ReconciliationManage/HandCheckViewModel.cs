@@ -25,9 +25,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
         /// </summary>
         IReconciliationServer _service;
         /// <summary>
-        /// 手工对账查询回来的结果数据
+        /// 手工对账查询回来的结果数据（查询前为空列表）
         /// </summary>
-        private List<HandCheckUIModel> _allhandDatas;
+        private List<HandCheckUIModel> _allhandDatas = new List<HandCheckUIModel>();
         /// <summary>
         /// 当前正在选择平台POS信息的订单
         /// </summary>
@@ -178,7 +178,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
                     request.CreateUser = CreatePersion.Trim();
                     var result = await _service.QuerySummary(request);
                     this.IsShowloadControl = false;
-                    if (result != null)
+                    // A failure status comes with no summary, as a null reply does.
+                    if (result != null && result.Status >= 1)
                     {
                         this.IsEnableAutoCheck = true;
                         this.SummaryData = result.Result;
@@ -550,9 +551,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             try
             {
                 // The bound collection is cleared and refilled in place rather than replaced, so
-                // the grid keeps its binding to the same instance. If StartAutoCheck has not
-                // filled _allhandDatas yet, the Where below throws. The exception is logged and
-                // rethrown.
+                // the grid keeps its binding to the same instance. Until StartAutoCheck fills
+                // _allhandDatas it is empty, so the grid stays empty.
                 _dataSource.Clear();
                 var status = CheckStatusDatas.Where(c => c.IsSelected).Select(a => a.Name).ToList();
                 if (status.Count == 0)

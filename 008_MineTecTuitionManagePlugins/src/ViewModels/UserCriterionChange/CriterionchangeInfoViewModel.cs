@@ -223,7 +223,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             {
                 string guIDStr;
                 StudentCriterionChange item;
-                // Each call appends to VerifyChangeLits. A null Result throws here.
+                // Each call rebuilds VerifyChangeLits from SearchList. A null Result throws here.
+                VerifyChangeLits.Clear();
                 foreach (var Data in this.SearchList.Result)
                 {
                     // Every item gets its own GUID, so no two items share a GroupKey.

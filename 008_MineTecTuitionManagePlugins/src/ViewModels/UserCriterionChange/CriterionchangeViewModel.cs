@@ -468,9 +468,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
                 // always uses the current tree and class selections even when no change command
                 // fired for them.
                 searchCondition.SearchOrgId = orgTreeObj.GetSelectTreeId();
-                // SelectedAdminClass must be set before a query; it is only assigned when
-                // InitAdminClass trims a list of more than one entry.
-                searchCondition.SearchAdminClassId = SelectedAdminClass.Id;
+                // SelectedAdminClass is only assigned when a class is picked or InitAdminClass
+                // trims a list of more than one entry; until then no class filter is sent, as for
+                // "All".
+                searchCondition.SearchAdminClassId = SelectedAdminClass?.Id;
                 PageInfo.Number = pageNum;
                 model = await mCriterionChangeServer.SearchStudentCriterionChange(searchCondition, PageInfo);
                 if (model != null && model.Result != null)
@@ -536,10 +537,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             catch (Exception ex)
             {
                 Log.SaveAs(GetType(), "学生变更变更查询出错！，【异常信息】：" + ex.Message);
-                // Rethrowing inside an async void caller ends up on the synchronization context,
-                // and the loading indicator stays visible because the line that hides it is
-                // skipped.
-                throw ex;
+                // The error is shown rather than rethrown into the async void callers, and the
+                // loading indicator is hidden here because the line that hides it was skipped.
+                ShowMessage("学生标准变更查询失败！");
+                IsShowloadControl = false;
             }
 
             return model;

@@ -179,8 +179,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
                 return;
             }
             // The history window receives the selected student together with the currently
-            // selected term id.
-            RefundHistoryViewModel viewModel = new RefundHistoryViewModel(this.SelectedStudent, SelectTerm.Id);
+            // selected term id; with no term selected, an empty term id is sent, as in Search.
+            RefundHistoryViewModel viewModel = new RefundHistoryViewModel(this.SelectedStudent, null != SelectTerm ? SelectTerm.Id : "");
             Messenger.Default.Send(viewModel, MessageTokenType.OpenRefundHistoryWindow);
         }
 
@@ -316,9 +316,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
                 item.xfCollectStufeeRecordVO.Remark = _remark;
                 item.xfCollectStufeeRecordVO.XfFeeSpecialtyStandardId = _selXfStandardId;
                 // RefundDate holds the "yyyy/MM/dd" text set in Initialize. It is parsed back here
-                // and sent as "yyyy-MM-dd", for example "2024/03/05" becomes "2024-03-05".
-                item.xfCollectStufeeRecordVO.FeeDate = Convert.ToDateTime(_date).ToString("yyyy-MM-dd");
-                item.xfCollectStufeeRecordVO.XfFeeSysTermId = _selectTerm.Id;
+                // and sent as "yyyy-MM-dd", for example "2024/03/05" becomes "2024-03-05"; no date,
+                // or one the current culture cannot parse, stops the submit.
+                DateTime feeDate;
+                if (!DateTime.TryParse(_date, out feeDate))
+                {
+                    ShowMessage("请选择退费日期。");
+                    return;
+                }
+                item.xfCollectStufeeRecordVO.FeeDate = feeDate.ToString("yyyy-MM-dd");
+                item.xfCollectStufeeRecordVO.XfFeeSysTermId = null != _selectTerm ? _selectTerm.Id : "";
                 // PayTypeVo ids "01" to "06" are sent as the payment method. The placeholder "请选择"
                 // has Id "", which the empty check above rejects.
                 item.xfCollectStufeeRecordVO.PeferenceId = RefundSelectedWay;
@@ -390,8 +397,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             // here.
             if (null == _student) return;
 
-            string termId = _selectTerm.Id;
+            // With no term selected, an empty term id is sent, as in Search.
+            string termId = null != _selectTerm ? _selectTerm.Id : "";
             string stuId = _student.Id;
+            // The previous student's standards and detail rows are dropped first, so a failed or
+            // empty query cannot leave them to be submitted for this student.
+            if (null != _xfStandard) _xfStandard.Clear();
+            RefunDetaiDatas.Clear();
             XFStandardVo v = new XFStandardVo();
             v.TypeName = "全部";
             v.TypeId = "";
@@ -515,9 +527,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
         /// </summary>
         private void SelectStudentChange()
         {
-            // Picking a student re-enables submitting. The row is taken from the IsSelected flag
-            // on the data rows, not from the grid selection.
-            _resIsOk = true;
+            // The row is taken from the IsSelected flag on the data rows, not from the grid
+            // selection. Submitting is re-enabled only when a pending save returns.
             SelectedStudent = DataSource.FirstOrDefault(M => M.IsSelected);
         }
         /// <summary>

@@ -29,6 +29,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
         private decimal swipingCard;
         private int selectedPayType = 1;
         private int _chargeStatus;
+        // 支付请求未返回时为 true，防止重复提交
+        private bool isPaying;
 
         //现金界面
         private bool setcashPayType;
@@ -213,6 +215,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
         /// </summary>
         private async void EnteringPay()
         {
+            // A click while a payment is still awaiting the server is ignored.
+            if (isPaying) return;
             if (payRutInfo == null)
             {
                 Messenger.Default.Send(new PromptMessageModel() { Message = "未获取到订单信息，支付无效!" }, MessengerTokenEnum.MessageBoxModel);
@@ -235,7 +239,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
                     }
                     Console.WriteLine("####POS 支付 #1-1#####");
                     // POS always submits the amount due with zero change; SwipingCard is not sent.
+                    isPaying = true;
                     Json_PayOrder jsonPostype = await this.mITuitionServer.SubmitPay(SelectedPayType, PayRutInfo.PayMoney, 0.00M, CreditCardcNumbers, payRutInfo.OrderId);
+                    isPaying = false;
                     // A null response and any status other than 1 are both treated as failure, and
                     // the view stays on payment.
                     if (jsonPostype == null || jsonPostype.Status != 1)
@@ -265,7 +271,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
                     }
 
                     // Cash submits the tendered amount with the change computed in PaycashSum.
+                    isPaying = true;
                     Json_PayOrder _jsonPostype = await this.mITuitionServer.SubmitPay(this.SelectedPayType, this.PaycashSum, this.ChangeNum, "", payRutInfo.OrderId);
+                    isPaying = false;
                     if (_jsonPostype == null || _jsonPostype.Status != 1)
                     {
                         Messenger.Default.Send(new PromptMessageModel() { Message = "支付失败..." }, MessengerTokenEnum.MessageBoxModel);

@@ -180,7 +180,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.GenerateO
 
             var index = 1;
 
-            result.Content.ToList().ForEach(item =>
+            // A page without a content list leaves no rows, as in LoadData.
+            result.Content?.ToList().ForEach(item =>
             {
                 _studentInfoItems.Add(new StudentInfoModel(item)
                 {
