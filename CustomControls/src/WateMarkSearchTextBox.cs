@@ -76,12 +76,12 @@ namespace CustomControls
 
         private static void OnWateMarkChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            WateMarkSearchTextBox temp = d as WateMarkSearchTextBox;
-            if (temp == null)
+            WateMarkSearchTextBox textBox = d as WateMarkSearchTextBox;
+            if (textBox == null)
                 return;
-            if (temp.wateMarkBlock != null)
+            if (textBox.wateMarkBlock != null)
             {
-                temp.wateMarkBlock.Text = (string) e.NewValue;
+                textBox.wateMarkBlock.Text = (string) e.NewValue;
             }
         }
 
@@ -143,10 +143,9 @@ namespace CustomControls
         { 
             this.TextChanged += OnTextChanged;
             this.KeyUp += WateMarkSearchTextBox_KeyUp;
-            TimerCallback callback = KeepAliveTick;
             // Period -1 on both arguments (Timeout.Infinite) creates the timer stopped; it only
             // fires after a Change call.
-            timer = new Timer(callback, null, -1, -1);
+            timer = new Timer(SearchTimerTick, null, Timeout.Infinite, Timeout.Infinite);
         }
 
         void WateMarkSearchTextBox_KeyUp(object sender, KeyEventArgs e)
@@ -157,7 +156,7 @@ namespace CustomControls
                 {
                     // A one-shot 500 ms delay; a second Enter within that time restarts it, so
                     // only one search is raised.
-                    timer.Change(500, -1);
+                    timer.Change(500, Timeout.Infinite);
                 }
             }
         }
@@ -173,7 +172,7 @@ namespace CustomControls
             // fires once typing pauses for half a second.
             if (timer != null && !DisableAutoComplete)
             {
-                timer.Change(500, -1);
+                timer.Change(500, Timeout.Infinite);
             }
             // IsNullOrEmpty and the hint visibility track Text on every change, including text set
             // from code or by the clear button.
@@ -198,11 +197,11 @@ namespace CustomControls
         /// 触动文本响应
         /// </summary>
         /// <param name="state"></param>
-        private void KeepAliveTick(object state)
+        private void SearchTimerTick(object state)
         {
             // The timer callback runs on a thread-pool thread, so the routed event must be raised
             // through the Dispatcher on the UI thread.
-            Dispatcher.BeginInvoke(new Action(OnNormalButtonClick));
+            Dispatcher.BeginInvoke(new Action(RaiseSearchChanged));
         }
 
         #endregion
@@ -243,7 +242,7 @@ namespace CustomControls
                 Text = string.Empty;
                 if (timer != null && DisableAutoComplete)
                 {
-                    timer.Change(500, -1);
+                    timer.Change(500, Timeout.Infinite);
                 }
             }
         }
@@ -254,7 +253,7 @@ namespace CustomControls
             // search.
             if (timer != null && DisableAutoComplete)
             {
-                timer.Change(500, -1);
+                timer.Change(500, Timeout.Infinite);
             } 
         } 
         #endregion
@@ -273,7 +272,7 @@ namespace CustomControls
         /// <summary>
         /// 触发搜索事件
         /// </summary>
-        private void OnNormalButtonClick()
+        private void RaiseSearchChanged()
         { 
                 RaiseEvent(new RoutedEventArgs(SearchChangedEvent));
            
