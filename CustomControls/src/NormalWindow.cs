@@ -106,10 +106,10 @@ namespace CustomControls
         /// <param name="e"></param>
         private static void OnCloseEnableChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            NormalWindow temp = d as NormalWindow;
-            if (temp.mCloseButton != null)
+            NormalWindow window = d as NormalWindow;
+            if (window.mCloseButton != null)
             {
-                temp.mCloseButton.IsEnabled = (bool)e.NewValue;
+                window.mCloseButton.IsEnabled = (bool)e.NewValue;
             }
         }
         #region 程序集GetWindowLong,SetWindowLong
@@ -125,12 +125,12 @@ namespace CustomControls
         /// <summary>
         /// 获得乎叫设置指定窗口的信息
         /// </summary>
-        /// <param name="hMenu">窗口句柄</param>
+        /// <param name="hwnd">窗口句柄</param>
         /// <param name="nIndex">指定值设置的从0开始的偏移量</param>
         /// <param name="dwNewLong">要替代的新值</param>
         /// <returns></returns>
         [DllImport("user32.dll")]
-        public extern static int SetWindowLong(IntPtr hMenu, int nIndex, int dwNewLong);
+        public extern static int SetWindowLong(IntPtr hwnd, int nIndex, int dwNewLong);
 
         [DllImport("user32.dll")]
         private static extern int SetWindowPos(IntPtr hWnd,// handle to window
@@ -206,10 +206,10 @@ namespace CustomControls
             const int SWP_NOSIZE = 0x0001;
             const int SWP_NOMOVE = 0x0002;
             const int SWP_FRAMECHANGED = 0x0020;
-            IntPtr hacv = new WindowInteropHelper(this).Handle;
+            IntPtr hwnd = new WindowInteropHelper(this).Handle;
             // Only the maximize-box bit is toggled; all other style bits read here are written
             // back unchanged.
-            int v = GetWindowLong(hacv, GWL_STYLE);//得到原窗口信息
+            int v = GetWindowLong(hwnd, GWL_STYLE);//得到原窗口信息
             if (isDisable)
             {
                 v = (v & ~MAXIMIZEBOX); 
@@ -218,10 +218,10 @@ namespace CustomControls
             {
                 v = (v | MAXIMIZEBOX);
             }
-            SetWindowLong(hacv, GWL_STYLE, v);
+            SetWindowLong(hwnd, GWL_STYLE, v);
             // SWP_FRAMECHANGED makes the system apply the new style now; size and position are
             // kept by SWP_NOSIZE and SWP_NOMOVE.
-            SetWindowPos(hacv, IntPtr.Zero, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE | SWP_FRAMECHANGED);
+            SetWindowPos(hwnd, IntPtr.Zero, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE | SWP_FRAMECHANGED);
         }
 
         private void RegisterEvent()
