@@ -15,7 +15,7 @@ namespace DropDownMenu
         static void OnIsCheckChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue == e.OldValue) return;
-            ((d as DropDownMenuItem) as DropDownMenuItem).SetIsCheck(Convert.ToBoolean(e.NewValue));
+            (d as DropDownMenuItem).SetIsCheck(Convert.ToBoolean(e.NewValue));
         }
 
         public string Header
