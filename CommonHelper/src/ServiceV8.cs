@@ -65,12 +65,12 @@ namespace CommonHelper
         {
             // Returns true when the status is anything other than "0", including null or empty, so
             // true means error.
-            bool ruts = false;
+            bool isError = false;
             if (s != "0")
             {
-                ruts = true;
+                isError = true;
             }
-            return ruts;
+            return isError;
         }
         #endregion
 
@@ -92,8 +92,7 @@ namespace CommonHelper
             string urlAuthentication = "oauth/token.htm?";
             try
             {
-                var jsonStrAsync = await WebRequestHelper.HttpPost(GetServerUrlPrefix(testUrl), urlAuthentication, parms);
-                string strJson = jsonStrAsync;
+                string strJson = await WebRequestHelper.HttpPost(GetServerUrlPrefix(testUrl), urlAuthentication, parms);
                 Json_AccessToken resultModel = SerializeHelper.JsonDeserialize<Json_AccessToken>(strJson);
                 if (resultModel == null || string.IsNullOrEmpty(resultModel.access_token))
                 {
@@ -129,11 +128,10 @@ namespace CommonHelper
             parms["loginUserName"] = loginUName;
             parms["loginPassword"] = loginPassword;
             string meth = "third/chargeAssistantLogin/login.htm?";
-            var ur = GetServerUrlPrefix();
+            var url = GetServerUrlPrefix();
             try
             {
-                var jsonasync = await WebRequestHelper.HttpPost(ur, meth, parms);
-                var strJson = jsonasync;
+                var strJson = await WebRequestHelper.HttpPost(url, meth, parms);
                 resultModel = SerializeHelper.JsonDeserialize<Json_Login>(strJson);
                 if (resultModel == null || resultModel.status != 1)
                 {
@@ -215,13 +213,12 @@ namespace CommonHelper
             bool result = false;
             Hashtable pars = this.GetSubmitBaseParams();
             string meth = "third/chargeAssistantLogin/logout.htm?";
-            var ur = GetServerUrlPrefix();
+            var url = GetServerUrlPrefix();
             try
             {
-                var jsonasync = await WebRequestHelper.HttpPost(ur, meth, pars);
-                string strJson = jsonasync;
-                var rutobj = SerializeHelper.JsonDeserialize<Json_Login>(strJson);
-                if (rutobj != null && rutobj.status == 1)
+                string strJson = await WebRequestHelper.HttpPost(url, meth, pars);
+                var resultModel = SerializeHelper.JsonDeserialize<Json_Login>(strJson);
+                if (resultModel != null && resultModel.status == 1)
                 {
                     result = true;
                 }
