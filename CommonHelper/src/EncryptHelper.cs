@@ -74,8 +74,7 @@ namespace CommonHelper
 
         public string HashString(string sourceString)
         {
-            string encrypting = HashString(Encoding.UTF8, sourceString);
-            return encrypting;
+            return HashString(Encoding.UTF8, sourceString);
         }
 
         public string HashString(Encoding encode, string sourceString)

@@ -20,13 +20,11 @@ namespace CommonHelper
         {
             try
             {
-                var t = target;
-                var s = new DataContractJsonSerializer(t.GetType());
+                var s = new DataContractJsonSerializer(target.GetType());
                 using (var ms = new MemoryStream())
                 {
-                    s.WriteObject(ms, t);
-                    var r = System.Text.Encoding.UTF8.GetString(ms.ToArray());
-                    return r;
+                    s.WriteObject(ms, target);
+                    return System.Text.Encoding.UTF8.GetString(ms.ToArray());
                 }
             }
             catch (Exception e)
@@ -46,8 +44,7 @@ namespace CommonHelper
                 using (var ms = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(target)))
                 {
                     var s = new DataContractJsonSerializer(typeof(T));
-                    var o = s.ReadObject(ms);
-                    return (T)o;
+                    return (T)s.ReadObject(ms);
                 }
             }
             catch (Exception e)

@@ -349,8 +349,7 @@ namespace CommonHelper
             if (Pars == null || Pars.Count == 0)
                 return Encoding.UTF8.GetBytes(string.Empty);
 
-            string parsString = ParsToString(Pars);
-            return Encoding.UTF8.GetBytes(parsString);
+            return Encoding.UTF8.GetBytes(ParsToString(Pars));
         }
         #endregion
 
@@ -466,8 +465,7 @@ namespace CommonHelper
                 {
                     var response = await client.GetAsync(requrl).ConfigureAwait(false);
                     response.EnsureSuccessStatusCode();
-                    string jsonStr = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                    return jsonStr;
+                    return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 }
                 catch (Exception ex)
                 {
