@@ -67,7 +67,7 @@ namespace CommonHelper
             FileStream fileStream = null;
             Stream stream = null;
             HttpWebRequest req = null;
-            HttpWebResponse response1 = null;
+            HttpWebResponse response = null;
 
             try
             {
@@ -82,17 +82,17 @@ namespace CommonHelper
                 req.Timeout = 120000;
                 req.ReadWriteTimeout = 300000;
 
-                response1 = (HttpWebResponse)req.GetResponse();
-                if (response1.StatusCode != HttpStatusCode.OK)
+                response = (HttpWebResponse)req.GetResponse();
+                if (response.StatusCode != HttpStatusCode.OK)
                 {
                     OnDownloadCompleted(DownloadStatus.Fail);
                     return;
                 }
 
-                String ct = response1.ContentType.ToLower();
+                String ct = response.ContentType.ToLower();
                 if (ct.StartsWith("text"))
                 {
-                    stream = response1.GetResponseStream();
+                    stream = response.GetResponseStream();
                     StreamReader sr = new System.IO.StreamReader(stream, Encoding.UTF8);
                     String err = sr.ReadToEnd();
                     sr.Close();
@@ -100,13 +100,13 @@ namespace CommonHelper
                     return;
                 }
 
-                long totalLength = response1.ContentLength;
+                long totalLength = response.ContentLength;
                 if (totalLength != -1)
                 {
                     fileSize = totalLength;
                 }
 
-                stream = response1.GetResponseStream();
+                stream = response.GetResponseStream();
 
                 int size = (int)maxCountSize;
                 //读取流创建bufferSize长度的buffer字节数据 
@@ -147,10 +147,6 @@ namespace CommonHelper
 
                     downloadSize += size;
 
-                    var buffer2 = new byte[size];
-
-                    Array.Copy(buffer, 0, buffer2, 0, size);
-
                     if (fileStream == null)
                     {
                         try
@@ -166,7 +162,7 @@ namespace CommonHelper
                     }
                     
 
-                    fileStream.Write(buffer2, 0, size);
+                    fileStream.Write(buffer, 0, size);
                     fileStream.Flush();
                     Log.SaveAs("#下载成功，服务器上文件不存在#" + url);
 
@@ -176,7 +172,6 @@ namespace CommonHelper
             catch (WebException e)
             {
                 OnDownloadCompleted(DownloadStatus.Fail, e.ToString());
-                HttpWebResponse webResponse = (HttpWebResponse)e.Response;
                 Log.SaveAs(this.GetType(), $"【Download2方法报错】##191错误信息：" + e.Message);
                 return;
             }
@@ -201,9 +196,9 @@ namespace CommonHelper
                         stream.Dispose();
                         stream = null;
                     }
-                    if (response1 != null)
+                    if (response != null)
                     {
-                        response1.Close();
+                        response.Close();
                     }
                     if (req != null)
                     {
