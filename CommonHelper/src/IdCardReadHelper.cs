@@ -169,15 +169,15 @@ namespace CommonHelper
                             var sn = new byte[8];
                             var card = new IDCardData();
 
-                            var st2 = new System.Diagnostics.Stopwatch();
-                            st2.Start();
+                            var stopwatch = new System.Diagnostics.Stopwatch();
+                            stopwatch.Start();
                             st = Syn_StartFindIDCard(port2, ref icc[0], 0);
 
                             st = Syn_SelectIDCard(port2, ref sn[0], 0);
 
                             st = Syn_ReadMsg(port2, 0, ref card);
-                            st2.Stop();
-                            Console.WriteLine(st2.Elapsed.TotalSeconds + "  " + st);
+                            stopwatch.Stop();
+                            Console.WriteLine(stopwatch.Elapsed.TotalSeconds + "  " + st);
                             if (st == 0)
                             {
                                 Syn_ClosePort(port2);
@@ -221,8 +221,7 @@ namespace CommonHelper
                      if (_isRead == false) return;
                      System.Threading.Thread.Sleep(1000);
                      var cardData = new IDCardData();
-                     var isRead = ReadIdCardBase(ref cardData);
-                     if (isRead)
+                     if (ReadIdCardBase(ref cardData))
                      {
                          OnReadCardCompleted(cardData);
                          _isRead = false;
@@ -253,8 +252,8 @@ namespace CommonHelper
                             var sn = new byte[8];
                             var card = new IDCardData();
 
-                            var st2 = new System.Diagnostics.Stopwatch();
-                            st2.Start();
+                            var stopwatch = new System.Diagnostics.Stopwatch();
+                            stopwatch.Start();
                             st = Syn_StartFindIDCard(port2, ref icc[0], 0);
                             st = Syn_SelectIDCard(port2, ref sn[0], 0);
 
@@ -332,14 +331,14 @@ namespace CommonHelper
                             var sn = new byte[8];
                             var card = new IDCardData();
 
-                            var st2 = new System.Diagnostics.Stopwatch();
-                            st2.Start();
+                            var stopwatch = new System.Diagnostics.Stopwatch();
+                            stopwatch.Start();
                             st = Syn_StartFindIDCard(port2, ref icc[0], 0);
                             System.Threading.Thread.Sleep(5);
                             st = Syn_SelectIDCard(port2, ref sn[0], 0);
                             System.Threading.Thread.Sleep(5);
                             st = Syn_ReadMsg(port2, 0, ref card);
-                            st2.Stop();
+                            stopwatch.Stop();
                             if (st == 0)
                             {
                                 cardData = card;
@@ -363,7 +362,7 @@ namespace CommonHelper
         {
             if (_isRead == false) return;
             if (this.ReadCardCompleted == null) return;
-            this.ReadCardCompleted((idCard));
+            this.ReadCardCompleted(idCard);
         }
     }
 }
