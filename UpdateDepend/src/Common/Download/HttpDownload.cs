@@ -71,15 +71,15 @@ namespace UpdateDepend.Common.Download
         private void Download()
         {
 			long onceSize = 51200;
-			byte[] o_buffer;
+			byte[] buffer;
 
 			long bytesDownloaded = 0;
-            long downloadedLen = this.fileSize;  //初始化文件所有大小。（要下载的部分的长度）
+            long lengthToDownload = this.fileSize;  //初始化文件所有大小。（要下载的部分的长度）
             // A file smaller than one chunk gets a buffer of its own size. With fileSize 0 the
             // read loop never runs, no file is created and Success is reported.
-            if (downloadedLen < onceSize)//小文件
+            if (lengthToDownload < onceSize)//小文件
             {
-				onceSize = downloadedLen;
+				onceSize = lengthToDownload;
             }
 
             // The progress reporter starts only if a handler is already subscribed at this point.
@@ -170,11 +170,11 @@ namespace UpdateDepend.Common.Download
                     }
                     try
                     {
-                        o_buffer = new byte[onceSize];
+                        buffer = new byte[onceSize];
 
                         // Read may return fewer bytes than requested. Only the bytes actually
                         // returned are copied and written.
-                        bytesDownloaded = stream.Read(o_buffer, 0, (int)onceSize);
+                        bytesDownloaded = stream.Read(buffer, 0, (int)onceSize);
 
                         // A 0 from Read before fileSize is reached means the stream ended early.
                         if (bytesDownloaded <= 0)//没有获取到数据就是下载失败。
@@ -182,9 +182,9 @@ namespace UpdateDepend.Common.Download
                             OnDownloadCompleted(DownloadStatus.Fail);
                             return;
                         }
-                        var resultBagnk = new Byte[bytesDownloaded];
+                        var received = new Byte[bytesDownloaded];
 
-                        Array.Copy(o_buffer, 0, resultBagnk, 0, (int)bytesDownloaded);
+                        Array.Copy(buffer, 0, received, 0, (int)bytesDownloaded);
 
                         // The file is created only once the first data arrives. FileMode.Create
                         // truncates any existing file. fileName becomes the full path, which
@@ -203,7 +203,7 @@ namespace UpdateDepend.Common.Download
                                 return;
                             }
                         }
-                        fs.Write(resultBagnk, 0, (int)bytesDownloaded);
+                        fs.Write(received, 0, (int)bytesDownloaded);
                         System.Threading.Thread.Sleep(1);
                     }
                     catch (Exception ex)
@@ -282,7 +282,7 @@ namespace UpdateDepend.Common.Download
         private void Progress()
         {
             var args = new DownloadProgressEventArgs() { FileSize = fileSize, FileSizeStr = HttpHelper.GetByteSizeStr(fileSize) };
-            long temSize = 0;
+            long lastSize = 0;
             long downloadSpeed = 0;
             long curDownloadSize = 0;
             var downloadTimer = new System.Diagnostics.Stopwatch();
@@ -297,8 +297,8 @@ namespace UpdateDepend.Common.Download
                 args.DownloadSize = curDownloadSize;
                 args.DownloadSizeStr = HttpHelper.GetByteSizeStr(curDownloadSize);
 
-                downloadSpeed = curDownloadSize - temSize;
-                temSize = curDownloadSize;
+                downloadSpeed = curDownloadSize - lastSize;
+                lastSize = curDownloadSize;
 
                 args.DownloadSpeed = string.Format("{0}/s", HttpHelper.GetByteSizeStr(downloadSpeed));
 
@@ -322,9 +322,9 @@ namespace UpdateDepend.Common.Download
                     {
                         // With no progress in the last second, 100 days (8,640,000 s) is used.
                         // GetTimeStr shows this as 超过3天.
-                        long ni = 100 * 24 * 3600;
-                        args.RemainTime = ni;
-                        args.TotalTime = ni + args.DownloadTime;
+                        long hundredDays = 100 * 24 * 3600;
+                        args.RemainTime = hundredDays;
+                        args.TotalTime = hundredDays + args.DownloadTime;
                     }
                     else
                     {

@@ -92,12 +92,10 @@ namespace UpdateDepend.Common.Download
         public static string GetByteSizeStr(long fileSize)
         {
             string result = "";
-            long resuleValue = 0;
-            resuleValue = fileSize;
-            if (resuleValue < (1024)) result = resuleValue.ToString("F2") + " Byte";
-            else if (resuleValue >= (1024) && resuleValue < (1048576)) result = (resuleValue / (double)1024).ToString("F2") + " K";
-            else if (resuleValue >= (1048576) && resuleValue < (1073741824)) result = (resuleValue / (double)1024 / (double)1024).ToString("F2") + " M";
-            else if (resuleValue >= (1073741824)) result = (resuleValue / (double)1024 / (double)1024 / (double)1024).ToString("F2") + " G";
+            if (fileSize < (1024)) result = fileSize.ToString("F2") + " Byte";
+            else if (fileSize >= (1024) && fileSize < (1048576)) result = (fileSize / (double)1024).ToString("F2") + " K";
+            else if (fileSize >= (1048576) && fileSize < (1073741824)) result = (fileSize / (double)1024 / 1024).ToString("F2") + " M";
+            else if (fileSize >= (1073741824)) result = (fileSize / (double)1024 / 1024 / 1024).ToString("F2") + " G";
             return result;
         }
     }
