@@ -30,9 +30,7 @@ namespace UpdateDepend
                 }
 
 
-                string download = args[0];
-      
-                string arg = download.Replace("!~&$#", "\"");
+                string arg = args[0].Replace("!~&$#", "\"");
                 arg = arg.Replace("*^&%", " ");
                 LogHelper.InfoLog(this.GetType(), "下载参数：\r\n" + arg);
                 DownloadArg downloadArg = SerializeHelper.JsonDeserialize<DownloadArg>(arg);

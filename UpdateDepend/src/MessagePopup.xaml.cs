@@ -15,7 +15,7 @@ namespace UpdateDepend
         public MessagePopup(string title, string caption, MessageBoxButton buttons = MessageBoxButton.OKCancel, MessageBoxImage image = MessageBoxImage.Information)
             : this()
         {
-            lbnaturalName.Content = title;
+            lblTitle.Content = title;
             txtMessage.Text = caption;
             switch (buttons)
             {

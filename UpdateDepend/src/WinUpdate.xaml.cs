@@ -22,8 +22,7 @@ namespace UpdateDepend
             get
             {
 
-                string filename = Guid.NewGuid().ToString();
-                return string.Format("{0}.zip", filename);
+                return string.Format("{0}.zip", Guid.NewGuid());
             }
         }
 
@@ -200,8 +199,8 @@ namespace UpdateDepend
             if (download == null) return;
             //暂停下载
             download.IsPauseDownload = true;
-            var re = ShowMessage("取消下载将停止当前更新，\r\n你确定要停止更新吗？", "提醒");
-            if (re == MessageBoxResult.OK)
+            var result = ShowMessage("取消下载将停止当前更新，\r\n你确定要停止更新吗？", "提醒");
+            if (result == MessageBoxResult.OK)
             {
                 download.IsCancelDownload = true;
             }

@@ -16,7 +16,6 @@ namespace Update.Common
         /// <param name="decomPath">解压缩路径,如果为null，解压路径是压缩文件所在的文件</param>
         public static void Decompression(string path, string decomPath = null)
         {
-            var osVersion = System.Environment.OSVersion.Version;
             string dllFile = string.Format(@"{0}\7z.dll", System.Environment.CurrentDirectory);
             LogHelper.InfoLog(typeof(ZipFile), dllFile);
             SevenZipCompressor.SetLibraryPath(dllFile);
@@ -25,7 +24,7 @@ namespace Update.Common
                 
                 using (SevenZipExtractor extractor = new SevenZipExtractor(path))
                 {
-                    string ex =string.Empty;
+                    string extractPath =string.Empty;
                     if (decomPath != null)
                     {
                         if (IoHelper.IsExistDirectory(decomPath))
@@ -34,19 +33,18 @@ namespace Update.Common
                         }
                     
                         IoHelper.CreateDirectory(decomPath);
-                        ex = decomPath;
+                        extractPath = decomPath;
                     }
                     else
                     {
-                        ex = path.Substring(0, path.LastIndexOf("."));
+                        extractPath = path.Substring(0, path.LastIndexOf("."));
                     }
                     foreach (ArchiveFileInfo fileInfo in extractor.ArchiveFileData)
                     {
                     }
                     for (int i = 0; i < extractor.ArchiveFileData.Count; i++)
                     {
-                        extractor.ExtractFiles(ex, extractor.ArchiveFileData[i].Index);
-                        string[] temp = extractor.ArchiveFileData[i].FileName.Split('\\');
+                        extractor.ExtractFiles(extractPath, extractor.ArchiveFileData[i].Index);
 
                     }
 
