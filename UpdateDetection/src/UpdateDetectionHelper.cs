@@ -216,7 +216,7 @@ namespace UpdateDetection
         /// <summary>
         /// 产品版本号
         /// </summary>
-        public string ProduceVersion
+        public string ProductVersion
         {
             get
             {
@@ -261,8 +261,8 @@ namespace UpdateDetection
 
             //设置访问权限
 
-            bool isS = false;
-            string errorUrl = string.Empty;
+            bool isSuccess = false;
+            string errorMessage = string.Empty;
             string returnStr = string.Empty;
             string fullUrl = string.Empty;
             string token = string.Empty;
@@ -270,17 +270,17 @@ namespace UpdateDetection
             try
             {
                 token = GetTokenInfo(url, out fullUrl, out returnStr);
-                isS = true;
+                isSuccess = true;
             }
             catch (Exception ex)
             {
-                isS = false;
+                isSuccess = false;
                 this.OnUpdateDetectionHint("获取token错误：" + ex.ToString());
             }
 
             this.OnUpdateDetectionHint("请求获取Token Url：\r\n" + fullUrl);
             this.OnUpdateDetectionHint("返回获取token值：\r\n" + returnStr);
-            if (!isS)
+            if (!isSuccess)
             {
                 this.OnUpdateDetectionCompleted(UpdateStatus.GetDependVersionError);
                 return;
@@ -292,20 +292,20 @@ namespace UpdateDetection
             string version = string.Empty;
             try
             {
-                isS = GetVersion(url, token, out version, out fullUrl, out returnStr);
+                isSuccess = GetVersion(url, token, out version, out fullUrl, out returnStr);
                 
             }
             catch (Exception ex)
             {
-                isS = false;
+                isSuccess = false;
                 this.OnUpdateDetectionHint("获取依赖版本号异常：" + ex.ToString());
-                errorUrl = ex.ToString();
+                errorMessage = ex.ToString();
             }
 
             this.OnUpdateDetectionHint("请求获取依赖版本url：\r\n" + fullUrl);
             this.OnUpdateDetectionHint("返回依赖版本值：\r\n" + returnStr);
 
-            if (!isS)
+            if (!isSuccess)
             {
                 this.OnUpdateDetectionCompleted(UpdateStatus.GetDependVersionError);
                 return;
@@ -317,22 +317,22 @@ namespace UpdateDetection
 
             #region 获取服务器的升级信息
            
-            errorUrl = string.Empty;
+            errorMessage = string.Empty;
 
             try
             {
                 this.dependVersionCode = version;
-                JsonUpdateStatusInfo result = GetUpdateUrl(version, UpdateConfig.Instance.Config.DependProVersionCode);
-                isS = this.CheckUpdate(result);
+                JsonUpdateStatusInfo result = GetUpdateInfo(version, UpdateConfig.Instance.Config.DependProVersionCode);
+                isSuccess = this.CheckUpdate(result);
 
             }
             catch (Exception ex)
             {
-                isS = false;
+                isSuccess = false;
                 this.OnUpdateDetectionHint("从云平台获取升级信息异常："+ex.ToString());
-                errorUrl = ex.ToString();
+                errorMessage = ex.ToString();
             }
-            if (!isS)
+            if (!isSuccess)
             {
                 bool islog = this.CheckIsLogin(UpdateConfig.Instance.Config.DependProVersionCode, version);
                 if (islog)
@@ -353,11 +353,11 @@ namespace UpdateDetection
         /// <summary>
         /// 更新检测过程触发的事件
         /// </summary>
-        /// <param name="fullUrl"></param>
-        private void OnUpdateDetectionHint(string fullUrl)
+        /// <param name="hint"></param>
+        private void OnUpdateDetectionHint(string hint)
         {
             if (this.UpdateDetectionHint == null) return;
-            this.UpdateDetectionHint(this, fullUrl);
+            this.UpdateDetectionHint(this, hint);
         }
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace UpdateDetection
         /// <param name="dependProVersionCode">云平台版本</param>
         /// <param name="localDependProVersionCode">本地版本</param>
         /// <returns></returns>
-        private JsonUpdateStatusInfo GetUpdateUrl(string dependProVersionCode, string localDependProVersionCode)
+        private JsonUpdateStatusInfo GetUpdateInfo(string dependProVersionCode, string localDependProVersionCode)
         {
             JsonUpdateStatusInfo result = null;
             try
@@ -413,25 +413,25 @@ namespace UpdateDetection
         /// <returns></returns>
         private bool CheckUpdate(JsonUpdateStatusInfo result)
         {
-            bool isS = false;
+            bool isSuccess = false;
             switch (result.Status)
             {
                 case JsonUpdateStatus.NoRefresh:
                     this.OnUpdateDetectionCompleted(UpdateStatus.NoRefresh);
-                    isS = true;
+                    isSuccess = true;
                     break;
                 case JsonUpdateStatus.Error:
                 case JsonUpdateStatus.RedisError:
                     this.OnUpdateDetectionCompleted(UpdateStatus.GetVersionError);
-                    isS = true;
+                    isSuccess = true;
                     break;
                 case JsonUpdateStatus.Success:
                     CheckUpdate(result.Result);
-                    isS = true;
+                    isSuccess = true;
                     break;
                 case JsonUpdateStatus.VersionUnExists:
                     this.OnUpdateDetectionCompleted(UpdateStatus.VersionUnExist);
-                    isS = true;
+                    isSuccess = true;
                     break;
                 case JsonUpdateStatus.VersionHigh:
                     string message = string.Empty;
@@ -440,12 +440,12 @@ namespace UpdateDetection
                         message = result.Result.NewesProVersionCode;
                     }
                     this.OnUpdateDetectionCompleted(UpdateStatus.VersionHigh, message);
-                    isS = true;
+                    isSuccess = true;
                     break;
                 default:
                     break;
             }
-            return isS;
+            return isSuccess;
         }
 
         /// <summary>
@@ -500,12 +500,12 @@ namespace UpdateDetection
             hash["version"] = string.Empty;
             hash["access_token"] = token;
 
-            string curl = string.Format("third/version/getCurrentVersion.htm");
+            string method = "third/version/getCurrentVersion.htm";
 
               fullUrl="";
 
             string json = WebRequestHelper.QueryStrGetWebService(url,
-                  curl,
+                  method,
                   out fullUrl,
                   hash,
                   false,
@@ -532,10 +532,10 @@ namespace UpdateDetection
             hash["client_secret"] = "YOUR_CLIENT_SECRET";
             hash["grant_type"] = "password";
 
-            string curl = "oauth/token.htm";
+            string method = "oauth/token.htm";
 
             string json = WebRequestHelper.QueryStrGetWebService(url,
-                curl,
+                method,
                 out fullUrl,
                 hash,
                 false,
@@ -560,7 +560,7 @@ namespace UpdateDetection
     /// 更新检测过程触发的事件信息提示方法
     /// </summary>
     /// <param name="sender">事件触发者的引用</param>
-    /// <param name="fullUrl">更新提示信息</param>
-    public delegate void UpdateDetectionHintHandel(object sender, string fullUrl);
+    /// <param name="hint">更新提示信息</param>
+    public delegate void UpdateDetectionHintHandel(object sender, string hint);
 
 }
