@@ -62,8 +62,7 @@ namespace UpdateDetection
         /// <returns></returns>
         private string ReadIniValue(IniHelper ini, string name)
         {
-            string preInfo = "PreUpdateInfo";
-            return ini.IniReadValue(preInfo, name);
+            return ini.IniReadValue("PreUpdateInfo", name);
         }
 
         /// <summary>

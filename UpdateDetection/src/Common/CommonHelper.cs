@@ -53,12 +53,10 @@ namespace UpdateDetection.Common
         public static string GetByteSizeStr(long fileSize)
         {
             string value = "";
-            long size = 0;
-            size = fileSize;
-            if (size < 1024d) value = size.ToString("F2") + " Byte";
-            else if (size >= 1024d && size < 1048576L) value = (size / 1024d).ToString("F2") + " K";
-            else if (size >= 1048576L && size < 1073741824L) value = (size / 1024d / 1024d).ToString("F2") + " M";
-            else if (size >= 1073741824L) value = (size /1024d/1024d/1024).ToString("F2") + " G"; ;
+            if (fileSize < 1024d) value = fileSize.ToString("F2") + " Byte";
+            else if (fileSize >= 1024d && fileSize < 1048576L) value = (fileSize / 1024d).ToString("F2") + " K";
+            else if (fileSize >= 1048576L && fileSize < 1073741824L) value = (fileSize / 1024d / 1024d).ToString("F2") + " M";
+            else if (fileSize >= 1073741824L) value = (fileSize /1024d/1024d/1024).ToString("F2") + " G"; ;
             return value;
         }
     }

@@ -15,7 +15,7 @@ namespace UpdateDetection.View
         public MessagePopup(string title, string caption, MessageBoxButton buttons = MessageBoxButton.OKCancel, MessageBoxImage image = MessageBoxImage.Asterisk)
             :this()
         {
-            this.lbnaturalName.Content = title;
+            this.lblTitle.Content = title;
             this.txtMessage.Text = caption;
 
             switch (buttons)
