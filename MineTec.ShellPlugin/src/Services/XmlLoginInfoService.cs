@@ -42,7 +42,7 @@ namespace MineTec.ShellPlugin.Services
                 xmlDoc.Load(_configFileName);
                 // The newest CreateTime comes first; unparsable times become DateTime.MinValue and
                 // sort last.
-                foreach (ServiceInfo role in xmlDoc.SelectNodes("//ServiceInfo").Cast<XmlElement>()
+                foreach (ServiceInfo service in xmlDoc.SelectNodes("//ServiceInfo").Cast<XmlElement>()
                     .Select(
                     xmlNode => new ServiceInfo
                     {
@@ -50,7 +50,7 @@ namespace MineTec.ShellPlugin.Services
                         CreateTime = GetAttributeDateTimeValue(xmlNode, "CreateTime"),
                     }).OrderByDescending(it => it.CreateTime))
                 {
-                    yield return role;
+                    yield return service;
                 }
             }
         }
@@ -85,17 +85,17 @@ namespace MineTec.ShellPlugin.Services
                 }
                 // Missing root or container elements are created, so a first save starts from an
                 // empty document.
-                var docs = dom.SelectSingleNode("root");
-                if (docs == null)
+                var root = dom.SelectSingleNode("root");
+                if (root == null)
                 {
-                    docs = dom.CreateElement("root");
-                    dom.AppendChild(docs);
+                    root = dom.CreateElement("root");
+                    dom.AppendChild(root);
                 }
-                var infoNode = docs.SelectSingleNode("ServiceInfos");
+                var infoNode = root.SelectSingleNode("ServiceInfos");
                 if (infoNode == null)
                 {
                     infoNode = dom.CreateElement("ServiceInfos");
-                    docs.AppendChild(infoNode);
+                    root.AppendChild(infoNode);
                 }
                 var serviceNode = infoNode.SelectNodes("ServiceInfo").Cast<XmlElement>()
                     .FirstOrDefault(it => it.GetAttribute("Inturl") == (url ?? string.Empty));
@@ -104,17 +104,15 @@ namespace MineTec.ShellPlugin.Services
                 if (serviceNode == null)
                 {
                     serviceNode = dom.CreateElement("ServiceInfo");
-                    var element = ((XmlElement)serviceNode);
-                    element.SetAttribute("Inturl", url);
+                    serviceNode.SetAttribute("Inturl", url);
                     // The saved format, for example 2020-01-02 13:04:05, has no time zone and is
                     // read back with DateTime.TryParse using the current culture.
-                    element.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                    serviceNode.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                     infoNode.AppendChild(serviceNode);
                 }
                 else
                 {
-                    var element = ((XmlElement)serviceNode);
-                    element.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                    serviceNode.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 }
                 dom.Save(_configFileName);
                 return true;
@@ -153,7 +151,7 @@ namespace MineTec.ShellPlugin.Services
                 xmlDoc.Load(_configFileName);
                 // Every UserInfo element is returned, newest LoginTime first, although
                 // SaveUserInfo keeps only one.
-                foreach (UserInfo role in xmlDoc.SelectNodes("//UserInfo").Cast<XmlElement>()
+                foreach (UserInfo user in xmlDoc.SelectNodes("//UserInfo").Cast<XmlElement>()
                     .Select(
                     xmlNode => new UserInfo
                     {
@@ -161,10 +159,10 @@ namespace MineTec.ShellPlugin.Services
                         LoginName = GetAttributeValue(xmlNode, "LoginName"),
                         LoginPass = new EncryptHelper().Decode(GetAttributeValue(xmlNode, "LoginPass"), SECRET_KEY),//注意解密还原完整
                         LoginTime = GetAttributeDateTimeValue(xmlNode, "LoginTime"),
-                        IsAutoLogin = GetAttributeValue(xmlNode, "IsAutoLogin") == "True" ? true : false
+                        IsAutoLogin = GetAttributeValue(xmlNode, "IsAutoLogin") == "True"
                     }).OrderByDescending(it => it.LoginTime))
                 {
-                    yield return role;
+                    yield return user;
                 }
             }
         }
@@ -184,19 +182,19 @@ namespace MineTec.ShellPlugin.Services
                 {
                     dom.Load(_configFileName);
                 }
-                var docs = dom.SelectSingleNode("root");
-                if (docs == null)
+                var root = dom.SelectSingleNode("root");
+                if (root == null)
                 {
-                    docs = dom.CreateElement("root");
-                    dom.AppendChild(docs);
+                    root = dom.CreateElement("root");
+                    dom.AppendChild(root);
                 }
                 // This container name must match the one SaveUserInfo creates; lookups elsewhere
                 // use //UserInfo instead.
-                var infoNode = docs.SelectSingleNode("UserInofs");
+                var infoNode = root.SelectSingleNode("UserInofs");
                 if (infoNode == null)
                 {
                     infoNode = dom.CreateElement("UserInofs");
-                    docs.AppendChild(infoNode);
+                    root.AppendChild(infoNode);
                 }
                 // Only the first child is reused and overwritten, so the file keeps a single user
                 // record no matter who signs in.
