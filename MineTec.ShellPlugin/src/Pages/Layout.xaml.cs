@@ -49,7 +49,7 @@ namespace MineTec.ShellPlugin.Pages
         private void Layout_Loaded(object sender, RoutedEventArgs e)
         {
 
-            lit_boxNotScheduleList.ItemsSource = ShellExtensionPointHandler.LinkGroups;
+            linkGroupList.ItemsSource = ShellExtensionPointHandler.LinkGroups;
             Messenger.Default.Register<bool>(this, MessengerTokenEnum.清除控轩集合, ClearControl);
         }
 
@@ -60,36 +60,36 @@ namespace MineTec.ShellPlugin.Pages
         /// <param name="e"></param>
         void LinkGroups_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            Action dd = new Action(() =>
+            Action refreshList = new Action(() =>
            {
                if (e.Action == NotifyCollectionChangedAction.Add)
                {
                    // Add and Remove both reassign the same collection; no other action resets
                    // ItemsSource.
-                   lit_boxNotScheduleList.ItemsSource = ShellExtensionPointHandler.LinkGroups;
+                   linkGroupList.ItemsSource = ShellExtensionPointHandler.LinkGroups;
                }
                else if (e.Action == NotifyCollectionChangedAction.Remove)
                {
-                   lit_boxNotScheduleList.ItemsSource = ShellExtensionPointHandler.LinkGroups;
+                   linkGroupList.ItemsSource = ShellExtensionPointHandler.LinkGroups;
                }
                Console.WriteLine("《《《《《《《《《《《《《《《《长度：" + ShellExtensionPointHandler.LinkGroups.Count());
            });
             // The change may be raised off the UI thread, so the list is touched only through the
             // dispatcher.
-            this.Dispatcher.Invoke(dd);
+            this.Dispatcher.Invoke(refreshList);
         }
         /// <summary>
         /// 存储禁用插件
         /// </summary>
-        public static List<LinkGroupData> deletelList = new List<LinkGroupData>();
+        public static List<LinkGroupData> disabledLinkGroups = new List<LinkGroupData>();
         /// <summary>
         /// 选中功能
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Item_SelectedCommand(object sender, SelectionChangedEventArgs e)
+        private void LinkGroupList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            LinkGroupData selectItem = this.lit_boxNotScheduleList.SelectedItem as LinkGroupData;
+            LinkGroupData selectItem = this.linkGroupList.SelectedItem as LinkGroupData;
             if (selectItem != null)
             {
                 SelectedItem = selectItem;
@@ -126,20 +126,19 @@ namespace MineTec.ShellPlugin.Pages
                 if (ShellExtensionPointHandler.LinkGroups!=null && ShellExtensionPointHandler.LinkGroups.Count > 0)
                 {
 
-                    if (deletelList.Count > 0)
+                    if (disabledLinkGroups.Count > 0)
                     {
 
-                        var item = deletelList[0];
+                        var item = disabledLinkGroups[0];
                         // The first entry is added again to the end each pass, so the list grows
                         // by one every 5 seconds.
-                        deletelList.Add(item);
+                        disabledLinkGroups.Add(item);
                         IBundleManagementService bundleManagementService = BundleActivator.BundleManagementServiceTracker.DefaultOrFirstService;
                         if (item != null && bundleManagementService != null)
                         {
                             try
                             {
-                                System.Windows.Threading.Dispatcher wd = Application.Current.Dispatcher;
-                                wd.BeginInvoke(new Action(() =>
+                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                 {
                                     // StartBundle is queued on the UI dispatcher, so an error it
                                     // throws is not caught by the catch here.
@@ -167,7 +166,7 @@ namespace MineTec.ShellPlugin.Pages
             this.gr_Content.Children.Clear();
             this.gr_Content.Visibility = Visibility.Hidden;
             this.gr_Main.Visibility = Visibility.Visible;;
-            lit_boxNotScheduleList.SelectedItem = null;
+            linkGroupList.SelectedItem = null;
         }
 
         /// <summary>
@@ -175,7 +174,7 @@ namespace MineTec.ShellPlugin.Pages
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void RestartPluginsButton_Click(object sender, RoutedEventArgs e)
         {
 
 
@@ -188,9 +187,9 @@ namespace MineTec.ShellPlugin.Pages
                 {
                     // Every disabled bundle is started; the list is cleared only after all of them
                     // start without a BundleException.
-                    foreach (LinkGroupData item in deletelList)
+                    foreach (LinkGroupData item in disabledLinkGroups)
                         bundleManagementService.StartBundle(item.Extension.Owner.BundleID);
-                    deletelList.Clear();
+                    disabledLinkGroups.Clear();
                     ThisPluginState();
                 }
                 catch (UIShell.OSGi.BundleException)
@@ -203,12 +202,12 @@ namespace MineTec.ShellPlugin.Pages
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void DisablePluginButton_Click(object sender, RoutedEventArgs e)
         {
             // With no plugin selected there is nothing to disable. The item is recorded as
             // disabled before StopBundle, so it stays in the list even if stopping fails.
             if (SelectedItem == null) return;
-            deletelList.Add(SelectedItem);
+            disabledLinkGroups.Add(SelectedItem);
             /////禁用选中插件
             IBundleManagementService bundleManagementService = BundleActivator.BundleManagementServiceTracker.DefaultOrFirstService;
             try
