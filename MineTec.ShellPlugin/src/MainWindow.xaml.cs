@@ -45,22 +45,22 @@ namespace MineTec.ShellPlugin
             gr_Content.Children.Add(new Pages.Layout());
             Messenger.Default.Register<PromptMessageModel>(this, MessengerTokenEnum.弹出窗体气泡, (M) =>
             {
-                this.SowBubbleText(M); ;
+                this.ShowBubbleText(M);
             });
 
             // This recipient gets every MesProperty sent without a token, and each one blocks on a
             // modal dialog until the user answers.
             Messenger.Default.Register<MesProperty>(this, (msg) =>
             {
-                 var dp = new MessageWindow();
-                dp.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-                dp.Owner = this;
-                dp.ShowMessage(msg.MesModel.Message,true);
-                dp.ShowDialog();
+                 var dialog = new MessageWindow();
+                dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                dialog.Owner = this;
+                dialog.ShowMessage(msg.MesModel.Message,true);
+                dialog.ShowDialog();
 
                 // Closing the dialog without pressing either button leaves IsConfirm false, so the
                 // result is No.
-                msg.MesModel.MessagesResultValue = dp.IsConfirm ? System.Windows.MessageBoxResult.Yes:System.Windows.MessageBoxResult.No;
+                msg.MesModel.MessagesResultValue = dialog.IsConfirm ? System.Windows.MessageBoxResult.Yes:System.Windows.MessageBoxResult.No;
 
                 // The sender's callback runs on the same thread, after the dialog has closed.
                 msg.Execute(msg.MesModel);
@@ -73,23 +73,23 @@ namespace MineTec.ShellPlugin
                  * 第一次安装应用程序时，因为没有创建文件夹。
                  * 所以在主窗体加载的时候重新生成文件夹
                  */
-                string plugin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory.ToString(),
-                    string.Format(@"Plugins\MineTec.TuitionManagePlugins\bin\"));
+                string plugin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                    @"Plugins\MineTec.TuitionManagePlugins\bin\");
                 // Each working folder is deleted with its contents and then recreated, so every
                 // start begins with empty folders.
-                string path = Path.Combine(plugin, "CreateExcel");
-                string path2 = Path.Combine(plugin, "ScratchImages");
-                string path3 = Path.Combine(plugin, "CreateImgs");
-                if (Directory.Exists(path))
-                    Directory.Delete(path, true);
-                Directory.CreateDirectory(path);
-                if (Directory.Exists(path2))
-                    Directory.Delete(path2, true);
-                Directory.CreateDirectory(path2);
+                string createExcelPath = Path.Combine(plugin, "CreateExcel");
+                string scratchImagesPath = Path.Combine(plugin, "ScratchImages");
+                string createImgsPath = Path.Combine(plugin, "CreateImgs");
+                if (Directory.Exists(createExcelPath))
+                    Directory.Delete(createExcelPath, true);
+                Directory.CreateDirectory(createExcelPath);
+                if (Directory.Exists(scratchImagesPath))
+                    Directory.Delete(scratchImagesPath, true);
+                Directory.CreateDirectory(scratchImagesPath);
 
-                if (Directory.Exists(path3))
-                    Directory.Delete(path3, true);
-                Directory.CreateDirectory(path3);
+                if (Directory.Exists(createImgsPath))
+                    Directory.Delete(createImgsPath, true);
+                Directory.CreateDirectory(createImgsPath);
 
                 /////为WebRequest绑定其他地方登录事件
 
@@ -161,7 +161,7 @@ namespace MineTec.ShellPlugin
         /// <summary>
         /// Only the first active window gets the bubble; if no window is active, nothing is shown.
         /// </summary>
-        private void SowBubbleText(PromptMessageModel model)
+        private void ShowBubbleText(PromptMessageModel model)
         {
             Dispatcher.Invoke(new Action(() =>
             {
@@ -171,8 +171,7 @@ namespace MineTec.ShellPlugin
                     {
                         if (win as NormalWindow != null)
                         {
-                            BubbleControl2 bubl = (win as NormalWindow).BubbleControl2;
-                            bubl.ShowBubbleText(model.Message);
+                            (win as NormalWindow).BubbleControl2.ShowBubbleText(model.Message);
                         }
                         /*
                          *主窗口 
