@@ -63,8 +63,8 @@ namespace MineTec.Services
             {
                 // A connection check must succeed before credentials are sent; a failure returns
                 // status -1 without contacting the login endpoint.
-                bool f = await serviceV8.UserAuthenticate();//连接测试路径
-                if (!f)
+                bool connected = await serviceV8.UserAuthenticate();//连接测试路径
+                if (!connected)
                 {
                     json_Login = new Json_Login()
                     {
@@ -75,8 +75,7 @@ namespace MineTec.Services
                 }
                 // A null reply and any status other than 1 both end here, and nothing is written
                 // to the local file.
-                Json_Login result = await serviceV8.GetLoginInfo(loginName, loginPass);
-                json_Login = result;
+                json_Login = await serviceV8.GetLoginInfo(loginName, loginPass);
                 if (json_Login == null)
                 {
                     json_Login = new Json_Login()
