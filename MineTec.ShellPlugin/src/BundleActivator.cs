@@ -25,7 +25,7 @@ namespace MineTec.ShellPlugin
         /// <summary>
         /// 左侧菜单模块绑定类
         /// </summary>
-        private static IBundleContext bcontent;
+        private static IBundleContext bundleContext;
 
         /// <summary>
         /// 断开、成功消息提示
@@ -55,10 +55,10 @@ namespace MineTec.ShellPlugin
         /// <summary>
         /// 主导航栏扩展接口
         /// </summary>
-        public static IBundleContext BContent
+        public static IBundleContext BundleContext
         {
-            get { return BundleActivator.bcontent; }
-            private set { BundleActivator.bcontent = value; }
+            get { return BundleActivator.bundleContext; }
+            private set { BundleActivator.bundleContext = value; }
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace MineTec.ShellPlugin
         {
             // The context and trackers are kept in static properties so other classes, such as
             // PopupLocationHelper, can log through ILog. Start must run before any of them logs.
-            BContent = context;
+            BundleContext = context;
             ILog = new ServiceTracker<IAllPluginLog>(context);
             Bundle = context.Bundle;
             BundleManagementServiceTracker = new ServiceTracker<IBundleManagementService>(context);
