@@ -37,13 +37,13 @@ namespace V8PKTool.ServiceClient
 
         public bool CheckStatus(string s)
         {
-            bool f = false;
+            bool isError = false;
             // Any status other than exactly "0" counts as true, including null and empty.
             if (s != "0")
             {
-                f = true;
+                isError = true;
             }
-            return f;
+            return isError;
         }
         #endregion
 
