@@ -31,11 +31,10 @@ namespace MineTec.TuitionManagePlugins.Server
             try
             {
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
-                string json = results;
                 json_Submit = results.ToObject<Json_ClassAndMajor>();
                 // A non-1 status is logged with the raw reply but still returned, so callers must
                 // check status themselves rather than rely on an exception.
-                if (json_Submit.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + json); }
+                if (json_Submit.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + results); }
             }
             catch (Exception ex)
             {
@@ -60,11 +59,10 @@ namespace MineTec.TuitionManagePlugins.Server
             try
             {
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
-                string json = results;
                 json_Submit = results.ToObject<Json_ClassAndMajor>();
                 // The log text here is shared with the grade query, so entries for both lookups
                 // read the same in the log.
-                if (json_Submit.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + json); }
+                if (json_Submit.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + results); }
             }
             catch (Exception ex)
             {
@@ -103,11 +101,10 @@ namespace MineTec.TuitionManagePlugins.Server
             try
             {
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
-                string json = results;
                 result = results.ToObject<Json_StudentCriterionChange>();
                 // A reply that parses with a non-1 Status is logged and returned as is; only a
                 // thrown exception is replaced with an empty object.
-                if (result.Status != 1) { Log.SaveAs(GetType(), "【查询标准变更学生列表】服务端返回异常,返回报文：" + json); }
+                if (result.Status != 1) { Log.SaveAs(GetType(), "【查询标准变更学生列表】服务端返回异常,返回报文：" + results); }
             }
             catch (Exception ex)
             {
@@ -134,11 +131,10 @@ namespace MineTec.TuitionManagePlugins.Server
             try
             {
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
-                string json = results;
                 result = results.ToObject<Json_ChangeStuInfo>();
                 // Unlike the other lookups, a failure here returns null rather than an empty
                 // object, so callers must null-check the result.
-                if (result.Status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + json); }
+                if (result.Status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + results); }
             }
             catch (Exception ex)
             {
@@ -164,7 +160,6 @@ namespace MineTec.TuitionManagePlugins.Server
             try
             {
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
-                string json = results;
                 // Only Status == 1 counts as success; any other status leaves the result false
                 // without writing a log entry, so a rejected save leaves no trace here.
                 Json_ResposeResultBase restemp = results.ToObject<Json_ResposeResultBase>();

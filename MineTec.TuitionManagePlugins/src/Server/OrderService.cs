@@ -34,8 +34,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 string url = "third/ynAssistant/orderBillManage/queryOrderTypeDictionaryByKey.htm?";
                 
                 //发送HTTP请求
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 var json = Json.ToObject<Json_QueryOrderType>(res);
                 // Only Status 1 counts as success; any other value is logged with the full
                 // response text and the empty list is kept.
@@ -78,8 +77,7 @@ namespace MineTec.TuitionManagePlugins.Server
                     ht[it.Key] = it.Value;
                 }
                 string url = "third/ynAssistant/orderBillManage/queryList.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 json = Json.ToObject<Json_QueryOrderBill>(res);
             }
             catch (Exception ex)
@@ -122,8 +120,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 ht["pageSize"] = pageSize;
                 ht["pageNumber"] = pageNumber;
                 string url = "third/ynAssistant/orderManage/queryList.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 json = Json.ToObject<Json_QueryList>(res);
             }
             catch (Exception ex)
@@ -151,8 +148,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 ht["endTime"] = endTime;
                 ht["type"] = type;
                 string url = "third/ynAssistant/xfStufeeRecord/getThirdRefundInfo.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 json = Json.ToObject<Json_ResposeResultBase>(res);
             }
             catch (Exception ex)
@@ -177,9 +173,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 string serverUrlPrefix = GetServerUrlPrefix(null);
 
                 string url = "third/ynAssistant/xfStufeeRecord/getThirdRefundInfoSpeed.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 json = Json.ToObject<Json_ResposeResultBase>(res);
             }
             catch (Exception ex)
@@ -203,8 +197,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 ht["billId"] = billId;
                 ht["deleteReason"] = reson;
                 string url = "third/ynAssistant/orderBillManage/billCancellation.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 // Reads the raw status field instead of a typed model; a missing status field
                 // throws here and is caught, yielding false.
                 JObject jo = JObject.Parse(res);
@@ -239,8 +232,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 ht["queryValue"] = queryValue;
                 ht["type"] = type;
                 string url = "third/ynAssistant/xfStufeeRecord/queryWithoutPayOrder.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 var json_result = Json.ToObject<Json_NotPayOrderList>(res);
                 if (json_result.Status != 1)
                     Log.SaveAs(this.GetType(), $"【查询未付款订单】服务端返回异常,返回报文：{res}");
@@ -271,8 +263,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 // The server expects the order id under the key "id".
                 ht["id"] = orderId;
                 string url = "third/ynAssistant/xfStufeeRecord/getCollectFeesOrderRecord.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 var json_result = Json.ToObject<Json_NotPayOrderDetail>(res);
                 if (json_result.Status != 1)
                     Log.SaveAs(this.GetType(), $"【查询未付款订单】服务端返回异常,返回报文：{res}");
@@ -303,8 +294,7 @@ namespace MineTec.TuitionManagePlugins.Server
                 ht["id"] = orderId;
                 ht["reason"] = reason;
                 string url = "third/ynAssistant/xfStufeeRecord/refund.htm?";
-                string resJson = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
-                res = resJson;
+                res = await WebRequestHelper.HttpPost(serverUrlPrefix, url, ht);
                 json = Json.ToObject<Json_ResposeResultBase>(res);
             }
             catch (Exception ex)

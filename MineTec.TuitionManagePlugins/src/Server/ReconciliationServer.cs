@@ -37,8 +37,7 @@ namespace MineTec.TuitionManagePlugins.Server
             string uri = "third/ynAssistant/thirdReconciliation/querySummary.htm?";
             try
             {
-                var val = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
-                string json =val;
+                string json = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
                 // The server's reply must match the shape of Json_QuerySummary. A reply that does
                 // not parse lands in the catch block and yields null.
                 vo = Json.ToObject<Json_QuerySummary>(json);
@@ -67,8 +66,7 @@ namespace MineTec.TuitionManagePlugins.Server
             string uri = "third/ynAssistant/thirdReconciliation/queryDetailForAuto.htm?";
             try
             {
-                var val = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
-                string json = val;
+                string json = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
                 vo = Json.ToObject<Json_QueryDetailForAuto>(json);
             }
             catch (Exception e)
@@ -94,8 +92,7 @@ namespace MineTec.TuitionManagePlugins.Server
             string uri = "third/ynAssistant/thirdReconciliation/queryDetailForManual.htm?";
             try
             {
-                var val = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
-                string json = val;
+                string json = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
                 vo = Json.ToObject<Json_QueryDetailForManual>(json);
             }
             catch (Exception e)
@@ -125,12 +122,8 @@ namespace MineTec.TuitionManagePlugins.Server
             string uri = "third/ynAssistant/thirdReconciliation/queryThirdByAccount.htm?";
             try
             {
-                var val = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
-                string json = val;
-                // This method returns the same thing as the others. The parsed object is simply
-                // held in a local before it is assigned.
-                Json_QueryThirdByAccount json_QueryThirdByAccount = Json.ToObject<Json_QueryThirdByAccount>(json);
-                vo = json_QueryThirdByAccount;
+                string json = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
+                vo = Json.ToObject<Json_QueryThirdByAccount>(json);
             }
             catch (Exception e)
             {
@@ -165,10 +158,8 @@ namespace MineTec.TuitionManagePlugins.Server
             string uri = "third/ynAssistant/thirdReconciliation/queryReconciliatied.htm?";
             try
             {
-                var val = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
-                string json = val;
-                Json_QueryReconciliatied Json_QueryReconciliatied = Json.ToObject<Json_QueryReconciliatied>(json);
-                vo = Json_QueryReconciliatied;
+                string json = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
+                vo = Json.ToObject<Json_QueryReconciliatied>(json);
             }
             catch (Exception e)
             {
@@ -191,8 +182,7 @@ namespace MineTec.TuitionManagePlugins.Server
             string uri = "third/ynAssistant/thirdReconciliation/cancalReconciliati.htm?";
             try
             {
-                var val = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
-                string json = val;
+                string json = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
                 vo = Json.ToObject<Json_ResposeResultBase>(json);
             }
             catch (Exception e)
@@ -216,8 +206,7 @@ namespace MineTec.TuitionManagePlugins.Server
             string uri = "third/ynAssistant/thirdReconciliation/batchConfirmForManual.htm?";
             try
             {
-                var val = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
-                string json = val;
+                string json = await WebRequestHelper.HttpPost(uriprefix, uri, baseParam);
                 vo = Json.ToObject<Json_ResposeResultBase>(json);
             }
             catch (Exception e)
