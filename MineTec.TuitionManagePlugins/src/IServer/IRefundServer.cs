@@ -28,20 +28,20 @@ namespace MineTec.TuitionManagePlugins.IServer
         /// <summary>
         /// 查询退费列表
         /// </summary>
-        Task<Json_QueryRefundXStudentByCondition> QueryRefundXStudentByCondition(string teamid, string stuSelType, string stuSelValue, string adminClassId, int pagenum);
+        Task<Json_QueryRefundXStudentByCondition> QueryRefundXStudentByCondition(string termId, string stuSelType, string stuSelValue, string adminClassId, int pagenum);
 
         /// <summary>
         /// 获取退费的学生信息
         /// </summary>
-        Task<Json_QueryStuXFStufeeRecordInfo> QueryStuXFStufeeRecordInfo(string teamid, string stuId);
+        Task<Json_QueryStuXFStufeeRecordInfo> QueryStuXFStufeeRecordInfo(string termId, string stuId);
         /// <summary>
         /// 获取退费的专业信息
         /// </summary>
-        Task<Json_GetXFFeeSpecialtyByTermAndStuId> GetXFFeeSpecialtyByTermAndStuId(string teamid, string stuid, string gradid, string specialtyid, string enrolltype);
+        Task<Json_GetXFFeeSpecialtyByTermAndStuId> GetXFFeeSpecialtyByTermAndStuId(string termId, string stuid, string gradid, string specialtyid, string enrolltype);
         /// <summary>
         /// 获取退费的专业信息-2
         /// </summary>
-        Task<Json_QueryRefundXFStufeeItemInfo> QueryRefundXFStufeeItemInfo(string xfFeeSpecialtyStandardId, string teamid, string stuId);
+        Task<Json_QueryRefundXFStufeeItemInfo> QueryRefundXFStufeeItemInfo(string xfFeeSpecialtyStandardId, string termId, string stuId);
         /// <summary>
         /// 退学费
         /// </summary>

@@ -28,9 +28,9 @@ namespace MineTec.TuitionManagePlugins.IServer
         /// <param name="type">查询类型</param>
         /// <param name="typeValue">查询值</param>
         /// <param name="name">学生姓名</param>
-        /// <param name="number">查询数量</param>
+        /// <param name="pageNumber">查询数量</param>
         /// <returns></returns>
-        Task<Json_StudentCharge_Result> SearchChargeStudentInfo(int type, string typeValue, string name, int number);
+        Task<Json_StudentCharge_Result> SearchChargeStudentInfo(int type, string typeValue, string name, int pageNumber);
 
         /// <summary>
         /// 学年字典下拉数据
@@ -42,7 +42,7 @@ namespace MineTec.TuitionManagePlugins.IServer
         /// 缴费组字典下拉数据
         /// </summary>
         /// <returns></returns>
-        Task<IEnumerable<ChargeTermInfo>> SearchCommonTeams();
+        Task<IEnumerable<ChargeTermInfo>> SearchCommonTerms();
 
         /// <summary>
         /// 查询缴费项目列表

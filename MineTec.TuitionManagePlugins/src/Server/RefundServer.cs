@@ -54,14 +54,14 @@ namespace MineTec.TuitionManagePlugins.Server
         /// Like every method in this class, returns null on any exception, so callers must
         /// null-check before reading the result.
         /// </summary>
-        public async Task<Json_QueryStuXFStufeeRecordInfo> QueryStuXFStufeeRecordInfo(string teamid,string stuId)
+        public async Task<Json_QueryStuXFStufeeRecordInfo> QueryStuXFStufeeRecordInfo(string termId,string stuId)
         {
             Json_QueryStuXFStufeeRecordInfo values = null;
             try
             {
                 Hashtable ht = GetSubmitBaseParams();
-                // The caller's teamid argument is posted under the key "termId".
-                ht["termId"] = teamid;
+                // The caller's termId argument is posted under the key "termId".
+                ht["termId"] = termId;
                 ht["stuId"] = stuId;
 
                 string prefix = GetServerUrlPrefix();
@@ -132,15 +132,15 @@ namespace MineTec.TuitionManagePlugins.Server
         #endregion
 
         #region ==查询退款学生列表
-        public async Task<Json_QueryRefundXStudentByCondition> QueryRefundXStudentByCondition(string teamId,string stuSelType,string stuSelValue,string adminClassId,int pagenum)
+        public async Task<Json_QueryRefundXStudentByCondition> QueryRefundXStudentByCondition(string termId,string stuSelType,string stuSelValue,string adminClassId,int pagenum)
         {
             Json_QueryRefundXStudentByCondition values = null;
             try
             {
                 Hashtable ht = GetSubmitBaseParams();
-                // teamId is posted under the key "termId", the same key the other queries in this
+                // termId is posted under the key "termId", the same key the other queries in this
                 // class use.
-                ht["termId"] = teamId;
+                ht["termId"] = termId;
                 ht["stuSelType"] = stuSelType;
                 ht["stuSelValue"] = stuSelValue;
                 ht["adminClassId"] = adminClassId;

@@ -33,14 +33,14 @@ namespace MineTec.TuitionManagePlugins.Server
             return ((JToken)json.Result).ToObject<T>();
         }
 
-        public Task<Json_StudentCharge_Result> SearchChargeStudentInfo(int type, string typeValue, string name, int number)
+        public Task<Json_StudentCharge_Result> SearchChargeStudentInfo(int type, string typeValue, string name, int pageNumber)
         {
             Hashtable ht = GetSubmitBaseParams();
             ht["type"] = type;
             ht["typeValue"] = typeValue;
             ht["name"] = name;
             // 界面的页码从1开始，服务端从0开始
-            ht["pageNumber"] = number - 1;
+            ht["pageNumber"] = pageNumber - 1;
             ht["pageSize"] = 20;
             return PostForResult<Json_StudentCharge_Result>("xfStufeeRecord/queryChargeStudent", ht, "查询收费学生");
         }
@@ -50,7 +50,7 @@ namespace MineTec.TuitionManagePlugins.Server
             return (await Post<Json_ChargeTerm>("xfThirdChargeCommonCtr/queryChargeTerm", GetSubmitBaseParams(), "查询收费学期"))?.Result;
         }
 
-        public async Task<IEnumerable<ChargeTermInfo>> SearchCommonTeams()
+        public async Task<IEnumerable<ChargeTermInfo>> SearchCommonTerms()
         {
             return (await Post<Json_ChargeTerm>("xfThirdChargeCommonCtr/queryUsableTerm", GetSubmitBaseParams(), "查询可用学期"))?.Result;
         }

@@ -20,7 +20,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
         /// All arguments are ignored, and the same single-student page comes back for any search.
         /// Without an await the method runs synchronously and returns an already-completed task.
         /// </summary>
-        public async Task<Json_StudentCharge_Result> SearchChargeStudentInfo(int type, string typeValue, string name, int number)
+        public async Task<Json_StudentCharge_Result> SearchChargeStudentInfo(int type, string typeValue, string name, int pageNumber)
         {
             // The paging fields describe one page holding one element, which matches the single
             // entry added below.
@@ -295,7 +295,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
         /// Resolution through the interface lands here, so the sample student is not returned to
         /// interface callers.
         /// </summary>
-        Task<Json_StudentCharge_Result> ITuitionService.SearchChargeStudentInfo(int type, string typeValue, string name, int number)
+        Task<Json_StudentCharge_Result> ITuitionService.SearchChargeStudentInfo(int type, string typeValue, string name, int pageNumber)
         {
             throw new System.NotImplementedException();
         }
@@ -363,7 +363,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
             throw new System.NotImplementedException();
         }
 
-        public Task<IEnumerable<ChargeTermInfo>> SearchCommonTeams()
+        public Task<IEnumerable<ChargeTermInfo>> SearchCommonTerms()
         {
             throw new System.NotImplementedException();
         }

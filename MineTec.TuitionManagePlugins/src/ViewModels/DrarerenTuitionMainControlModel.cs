@@ -313,7 +313,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 var Json_SearchUser = await billServer.SearchUser();
                 if (null != Json_SearchUser) CommonDataHelper.ClerkList = Json_SearchUser.Result;
                 else Log.SaveAs(GetType(), "【加载异常】教职工集合，接口获取为空！");
-                var result = await tuitionService.SearchCommonTeams();
+                var result = await tuitionService.SearchCommonTerms();
                 //学期集合
                 if (null != result)
                 {
