@@ -22,7 +22,7 @@ namespace MineTec.TuitionManagePlugins.Models.Model
         /// <summary>
         /// 该模板可选的票据本
         /// </summary>
-        public List<BillNumberInfoVOList> lits { get; set; }
+        public List<BillNumberInfoVOList> BillBooks { get; set; }
 
         private BillNumberInfoVOList selectedItem;
 

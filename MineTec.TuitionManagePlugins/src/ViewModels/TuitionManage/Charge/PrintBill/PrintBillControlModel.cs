@@ -765,7 +765,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     foreach (var item in result.Result)
                     {
                         var model = new BillNumberInfo();
-                        model.lits = item.BillNumberInfoVOList == null ? new List<BillNumberInfoVOList>() : item.BillNumberInfoVOList.ToList();
+                        model.BillBooks = item.BillNumberInfoVOList == null ? new List<BillNumberInfoVOList>() : item.BillNumberInfoVOList.ToList();
                         model.TemplateName = item.Name;
                         model.TemplateId = item.Id;
                         SetBillVModel.AllBillNumbers.Add(model);
@@ -793,13 +793,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     BillNumberInfoVOList lif;
                     if (searchObj != null)
                     {
-                        lif = item.lits.FirstOrDefault(M => M.NoteId.Equals(searchObj.BillTextID));
+                        lif = item.BillBooks.FirstOrDefault(M => M.NoteId.Equals(searchObj.BillTextID));
                         // If the remembered book is no longer offered, the first available book is
                         // used instead.
-                        item.SelectedItem = lif == null ? item.lits.FirstOrDefault() : lif;
+                        item.SelectedItem = lif == null ? item.BillBooks.FirstOrDefault() : lif;
                     }
                     else
-                        item.SelectedItem = item.lits.FirstOrDefault();
+                        item.SelectedItem = item.BillBooks.FirstOrDefault();
                     if (item.SelectedItem != null)
                     {
                         // Free numbers are expanded into a list and sorted ascending, so numbers

@@ -138,7 +138,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     {
                         continue;
                     }
-                    billInfoMod.lits = items.BillNumberInfoVOList == null ? new List<BillNumberInfoVOList>() : items.BillNumberInfoVOList.ToList();
+                    billInfoMod.BillBooks = items.BillNumberInfoVOList == null ? new List<BillNumberInfoVOList>() : items.BillNumberInfoVOList.ToList();
                     billInfoMod.TemplateName = items.Name;
                     billInfoMod.TemplateId = items.Id;
                     this.AllBillNumbers.Add(billInfoMod);
@@ -185,7 +185,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     items.BillNumberInfoVOList = new List<BillNumberInfoVOList>();
                 }
                 BillNumberInfo billInfoMod = new BillNumberInfo();
-                billInfoMod.lits = items.BillNumberInfoVOList.ToList();
+                billInfoMod.BillBooks = items.BillNumberInfoVOList.ToList();
                 billInfoMod.TemplateName = items.Name;
                 billInfoMod.TemplateId = items.Id;
                 
@@ -203,7 +203,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 // template, not the fullest one. For example, with 3 bills and books left with 2
                 // and 5 numbers, the 5 book is chosen. A non-numeric NotUseNumber makes int.Parse
                 // throw.
-                var billJsonInfo = billInfoMod.lits.FirstOrDefault(p=>int.Parse(p.NotUseNumber)>= billInfoMod.InvoiceNum);
+                var billJsonInfo = billInfoMod.BillBooks.FirstOrDefault(p=>int.Parse(p.NotUseNumber)>= billInfoMod.InvoiceNum);
                 
                 //判断此票据号是否符合本次打印的数量
                 if (null == billJsonInfo)
@@ -229,7 +229,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             {
                 // Always selects the first book. A template with no books left keeps no
                 // SelectedItem and is marked invalid, as in SearchBillNumbers2.
-                items.SelectedItem = items.lits.FirstOrDefault();
+                items.SelectedItem = items.BillBooks.FirstOrDefault();
                 if (null == items.SelectedItem) { items.IsValid = false; continue; }
                 // The book's numbers are expanded and sorted ascending, and NotNum is how many
                 // there are.
