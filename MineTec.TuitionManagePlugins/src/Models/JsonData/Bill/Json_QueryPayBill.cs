@@ -244,7 +244,7 @@ namespace MineTec.TuitionManagePlugins.Models.JsonData.Bill
         /// Changing a bill through either one changes both. Strings are shared, but they cannot
         /// change.
         /// </summary>
-        public PayItemContent Close()
+        public PayItemContent Clone()
         {
             return (PayItemContent)this.MemberwiseClone();
         }
