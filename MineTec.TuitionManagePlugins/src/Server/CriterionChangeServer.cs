@@ -22,7 +22,7 @@ namespace MineTec.TuitionManagePlugins.Server
         /// <returns></returns>
         public async Task<Json_ClassAndMajor> SearchClass()
         {
-            Json_ClassAndMajor json_Submit = new Json_ClassAndMajor();
+            Json_ClassAndMajor result = new Json_ClassAndMajor();
             Hashtable dataTable = base.GetSubmitBaseParams();
             string serverUrl = base.GetServerUrlPrefix();
             // The trailing "?" is part of the path that gets passed to HttpPost together with the
@@ -31,19 +31,19 @@ namespace MineTec.TuitionManagePlugins.Server
             try
             {
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
-                json_Submit = results.ToObject<Json_ClassAndMajor>();
+                result = results.ToObject<Json_ClassAndMajor>();
                 // A non-1 status is logged with the raw reply but still returned, so callers must
                 // check status themselves rather than rely on an exception.
-                if (json_Submit.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + results); }
+                if (result.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + results); }
             }
             catch (Exception ex)
             {
                 Log.SaveAs(GetType(), "【获取年级信息】异常!信息：" + ex.Message);
                 // On any exception the caller gets an empty object instead, so network or parse
                 // failures look like an empty grade list.
-                json_Submit = new Json_ClassAndMajor();
+                result = new Json_ClassAndMajor();
             }
-            return json_Submit;
+            return result;
         }
 
         /// <summary>
@@ -52,24 +52,24 @@ namespace MineTec.TuitionManagePlugins.Server
         /// <returns></returns>
         public async Task<Json_ClassAndMajor> SearchMajor()
         {
-            Json_ClassAndMajor json_Submit = new Json_ClassAndMajor();
+            Json_ClassAndMajor result = new Json_ClassAndMajor();
             Hashtable dataTable = base.GetSubmitBaseParams();
             string serverUrl = base.GetServerUrlPrefix();
             string url = "third/ynAssistant/xfThirdChargeCommonCtr/searchMajor.htm?";
             try
             {
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
-                json_Submit = results.ToObject<Json_ClassAndMajor>();
+                result = results.ToObject<Json_ClassAndMajor>();
                 // The log text here is shared with the grade query, so entries for both lookups
                 // read the same in the log.
-                if (json_Submit.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + results); }
+                if (result.status != 1) { Log.SaveAs(GetType(), "【获取年级信息】服务端返回异常,返回报文：" + results); }
             }
             catch (Exception ex)
             {
                 Log.SaveAs(GetType(), "【获取年级信息】异常!信息：" + ex.Message);
-                json_Submit = new Json_ClassAndMajor();
+                result = new Json_ClassAndMajor();
             }
-            return json_Submit;
+            return result;
         }
 
         /// <summary>
