@@ -10,7 +10,7 @@ namespace MineTec.TuitionManagePlugins.Helper
         /// <summary>
         /// Keyed by templateid + "_" + billnoid. Each entry is an ordered chain of number ranges.
         /// </summary>
-        private Dictionary<string, List<BillUnit>> _lstBillNo = new Dictionary<string, List<BillUnit>>();
+        private Dictionary<string, List<BillUnit>> _billNoChains = new Dictionary<string, List<BillUnit>>();
         #endregion
         public void SetBill()
         {
@@ -29,8 +29,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             var slst = new List<BillUnit>();
             foreach (var s in lst)
             {
-                var ub = new BillUnit(s,billnoid);
-                slst.Add(ub);
+                slst.Add(new BillUnit(s,billnoid));
             }
             for (var i =0;i<slst.Count;i++)
             {
@@ -40,13 +39,13 @@ namespace MineTec.TuitionManagePlugins.Helper
                   item.NextBillUnit = slst[i+1];
               }
             }
-            var tStr = templateid + "_" + billnoid;
-            if (!_lstBillNo.ContainsKey(tStr))
+            var key = templateid + "_" + billnoid;
+            if (!_billNoChains.ContainsKey(key))
             {
-                _lstBillNo.Add(templateid + "_" + billnoid, slst);
+                _billNoChains.Add(templateid + "_" + billnoid, slst);
             }else
             {
-                _lstBillNo[tStr] = slst;
+                _billNoChains[key] = slst;
             }
         }
 
@@ -56,26 +55,26 @@ namespace MineTec.TuitionManagePlugins.Helper
         public List<string> GetBillNo(string templateId, string billnoid, int count)
         {
             var savelst = new List<string>();
-            var headstr = templateId + "_" + billnoid;
-            if (_lstBillNo.ContainsKey(headstr))
+            var key = templateId + "_" + billnoid;
+            if (_billNoChains.ContainsKey(key))
             {
                 // Starts from the first range of the chain; each range goes on after its last Index,
                 // so a later call continues where the earlier one stopped.
-                savelst = _lstBillNo[headstr].FirstOrDefault().GetBillNo(count);
+                savelst = _billNoChains[key].FirstOrDefault().GetBillNo(count);
             }
             return savelst;
         }
 
         public long GetMaxBillNo(string templateId, string billnoid)
         {
-            var headstr = templateId + "_" + billnoid;
-            if (_lstBillNo.ContainsKey(headstr))
+            var key = templateId + "_" + billnoid;
+            if (_billNoChains.ContainsKey(key))
             {
-                var lsaw = _lstBillNo[headstr];
+                var chain = _billNoChains[key];
                 // The last range that has issued a number holds the highest one; before any number
                 // is issued this is the first range's Min - 1.
-                var un = lsaw.LastOrDefault(c => c.Index >= c.Min) ?? lsaw.First();
-                return un.Index;
+                var unit = chain.LastOrDefault(c => c.Index >= c.Min) ?? chain.First();
+                return unit.Index;
             }
             // -1 means no ranges are registered for the key.
             return -1;
@@ -92,7 +91,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             get { return _billId; }
             set { _billId = value; }
         }
-        int Num = 3;
+        int _padWidth = 3;
         public BillUnit(string sunit, string billid)
         {
             _billId = billid;
@@ -105,7 +104,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             Min = min;
             Max = max;
             // The zero-pad width is the length of the min text, e.g. "0010-0099" pads to 4 digits.
-            Num = a[0].Count();
+            _padWidth = a[0].Count();
             // Nothing issued yet, so the last number emitted is the one before Min.
             Index = min - 1;
         }
@@ -133,11 +132,11 @@ namespace MineTec.TuitionManagePlugins.Helper
         {
             var savelst = new List<string>();
             var count2 = count;
-            this.GetBillNo2(this, count,ref savelst ,ref count2);
+            this.FillBillNo(this, count,ref savelst ,ref count2);
             return savelst;
         }
 
-        void GetBillNo2(BillUnit uobj, long count, ref List<string> savelst,ref int maxcount)
+        void FillBillNo(BillUnit uobj, long count, ref List<string> savelst,ref int maxcount)
         {
             if(null == uobj) return;
             // Max - Index is how many numbers this range has left, e.g. 1-10 with 4 issued has 6.
@@ -147,7 +146,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             // Iteration starts after Index, the last number emitted.
             for (var i = uobj.Index + 1; i <= uobj.Max; i++)
             {
-                var istr = CombinBillNo(i, uobj.Num);
+                var istr = CombinBillNo(i, uobj._padWidth);
                 savelst.Add(istr);
                 uobj.Index = i;
                 // maxcount is the total requested across all ranges, so stopping is based on the
@@ -162,7 +161,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             {
                 if (null != uobj.NextBillUnit)
                 {
-                    GetBillNo2(uobj.NextBillUnit, othercount, ref  savelst, ref maxcount);
+                    FillBillNo(uobj.NextBillUnit, othercount, ref  savelst, ref maxcount);
                 }else
                 {
                     // Thrown when later ranges are needed and none remain. Numbers already added
@@ -174,9 +173,7 @@ namespace MineTec.TuitionManagePlugins.Helper
 
         static string CombinBillNo(long indx, int num)
         {
-            var sbStr = "";
-            sbStr = indx.ToString().PadLeft(num, '0');
-            return sbStr;
+            return indx.ToString().PadLeft(num, '0');
         }
     }
     #endregion

@@ -33,7 +33,7 @@ namespace MineTec.TuitionManagePlugins.Helper
         /// Shared lock that serialises printing, so only one receipt at a time fills a template,
         /// prints and waits on the printer status.
         /// </summary>
-        public static object islock = new object();
+        public static object PrintLock = new object();
 
         #region 得到模板类型
         /// <summary>
@@ -48,7 +48,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             {
                 return null;
             }
-            return GetModelByValue(ExcelToDS(bill.LocalFilePath.ToString()));
+            return GetModelByValue(ExcelToKeyValue(bill.LocalFilePath.ToString()));
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace MineTec.TuitionManagePlugins.Helper
         private static object GetModelByValue(Dictionary<string, string> keyValue)
         {
             object modelClass = null;
-            // Only the first value in the dictionary picks the model type; ExcelToDS adds at most
+            // Only the first value in the dictionary picks the model type; ExcelToKeyValue adds at most
             // one entry.
             string val = keyValue.Values.FirstOrDefault();
             if (val != null)
@@ -80,7 +80,7 @@ namespace MineTec.TuitionManagePlugins.Helper
         /// </summary>
         /// <param name="FileURl"></param>
         /// <returns></returns>
-        private static Dictionary<string, string> ExcelToDS(string FileURl)
+        private static Dictionary<string, string> ExcelToKeyValue(string FileURl)
         {
             Dictionary<string, string> keyValue = new Dictionary<string, string>();
             try
@@ -122,20 +122,19 @@ namespace MineTec.TuitionManagePlugins.Helper
         /// <returns></returns>
         public static bool GetPrintExcelByBillModel(PayItemContent model, BillInfoItem billItem, string ChargePersion, string HandlePersions, string PrintName, bool IsReplenish = false)
         {
-            bool printRut = false;
+            bool printed = false;
 
             // The lock is held for the whole print and the status polling, so a second print
             // request blocks until the printer is seen as free, stopped or offline.
-            lock (islock)
+            lock (PrintLock)
             {
                 try
                 {
                     Console.WriteLine("进入打印方法11111111111111111111");
-                    BillInfoItem item = billItem;
                     TemplateBase baseModel = AssemblyContent(model, ChargePersion, HandlePersions);
-                    AssemblyBillItem(item, ref baseModel);
+                    AssemblyBillItem(billItem, ref baseModel);
                     string fileurl = Path.Combine(GetFileUrl(), "CreateExcel");
-                    var ptatus = PrinterHelper.GetStatus(PrintName);
+                    var status = PrinterHelper.GetStatus(PrintName);
 
                     if (IsReplenish)
                     {
@@ -144,17 +143,17 @@ namespace MineTec.TuitionManagePlugins.Helper
                         // on the dispatcher and block the UI until they end.
                         Application.Current.Dispatcher.Invoke(delegate ()
                         {
-                            string imgUrl = GetReprintImages(item, baseModel);
+                            string imgUrl = GetReprintImages(billItem, baseModel);
 
                             #region 手动转换打印
-                            System.Windows.Controls.PrintDialog dig = new System.Windows.Controls.PrintDialog();
-                            LocalPrintServer PrintServer = new LocalPrintServer();
-                            PrintQueueCollection localPrintQueues = PrintServer.GetPrintQueues();
+                            System.Windows.Controls.PrintDialog printDialog = new System.Windows.Controls.PrintDialog();
+                            LocalPrintServer printServer = new LocalPrintServer();
+                            PrintQueueCollection localPrintQueues = printServer.GetPrintQueues();
 
                             // If no local queue has this name, pq is null and the dialog keeps its
                             // default queue.
                             PrintQueue pq = localPrintQueues.FirstOrDefault((p) => p.Name == PrintName);
-                            dig.PrintQueue = pq;
+                            printDialog.PrintQueue = pq;
                             Image im = new Image();
                             ImageBrush brush = new ImageBrush();
                             //读取图片使用image。Source   
@@ -166,12 +165,12 @@ namespace MineTec.TuitionManagePlugins.Helper
 
                             // The image size is laid out explicitly because an Image that is never
                             // added to a window would otherwise have no layout and print empty.
-                            Size sizes = new Size(double.Parse(width.ToString()), double.Parse(height.ToString()));
+                            Size sizes = new Size(width, height);
                             im.Measure(sizes);
                             im.Arrange(new Rect(new Point(0, 0), sizes));
 
-                            dig.PrintVisual(im, "票据补打");
-                            printRut = GetPrintState(PrintName);
+                            printDialog.PrintVisual(im, "票据补打");
+                            printed = GetPrintState(PrintName);
                             #endregion
                         });
                     }
@@ -180,7 +179,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                         // The direct path prints the filled workbook itself, with no background
                         // image. An empty path means the template was missing or filling failed,
                         // and then nothing is printed and false is returned.
-                        string path = ReplaceExcelValueAndSave(item, baseModel, ref fileurl);
+                        string path = ReplaceExcelValueAndSave(billItem, baseModel, ref fileurl);
                         //使用Aspose对象直接打印，只会打印第一页
                         if (!string.IsNullOrEmpty(path))
                         {
@@ -190,7 +189,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                             SheetRender sr = new SheetRender(sheet, imgOption);
                             // SheetRender sends the first worksheet only, using default options.
                             sr.ToPrinter(PrintName);
-                            printRut = GetPrintState(PrintName);
+                            printed = GetPrintState(PrintName);
                         }
                     }
                 }
@@ -202,7 +201,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                     throw (ex);
                 }
             }
-            return printRut;
+            return printed;
         }
 
         /// <summary>
@@ -289,8 +288,8 @@ namespace MineTec.TuitionManagePlugins.Helper
                 return;
 
             //处理缴费组合项目
-            var TollItemList = bitem.TollItemList.GroupBy(M => M.ItemCode);
-            foreach (var Item in TollItemList)
+            var itemGroups = bitem.TollItemList.GroupBy(M => M.ItemCode);
+            foreach (var Item in itemGroups)
             {
                 var ShouldFeeAmt = Item.ToList().Sum(M => decimal.Parse(M.ShouldFeeAmt.ToString(), CultureInfo.InvariantCulture));
                 var PayAmt = Item.ToList().Sum(M => decimal.Parse(M.PayAmt.ToString(), CultureInfo.InvariantCulture));
@@ -321,7 +320,6 @@ namespace MineTec.TuitionManagePlugins.Helper
                 item.ItemCode = Item.First().ItemCode.ToString();
                 lst.Add(item);
             }
-            var TollItemListCount = lst.Count;
             // Grouped rows fill Groups and their totals; the same items are then added again one
             // by one to CommonList and the prepaid and postpaid lists, so both layouts are
             // available to the template.
@@ -331,8 +329,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             List<TemplateModel.TemplateInfoItem> lstFZ = new List<TemplateModel.TemplateInfoItem>();
             foreach (var item in bitem.TollItemList)
             {
-                var decitem = GetBillItem(item);
-                lstFZ.Add(decitem);
+                lstFZ.Add(GetBillItem(item));
             }
             ValuationData(lstFZ, ref rutModel, false);
 
@@ -665,7 +662,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                 {
                     string[] strUnit = { "分", "角", "圆", "拾", "佰", "仟", "万", "拾", "佰", "仟", "亿", "拾", "佰", "仟", "兆", "拾", "佰", "仟" };
                     string[] strNumber = { "零", "壹", "贰", "叁", "肆", "伍", "陆", "柒", "捌", "玖" };
-                    bool flag = false;
+                    bool hasPoint = false;
                     // 总是两位小数，"100.5" 按 100.50 拆分
                     string str = Digital.ToString("0.00", CultureInfo.InvariantCulture);
                     if (str.IndexOf(".") != -1)
@@ -673,7 +670,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                         // With a point removed the last two characters are taken as jiao and fen,
                         // so unit index i-1 maps the last digit to fen.
                         str = str.Remove(str.IndexOf("."), 1);
-                        flag = true;
+                        hasPoint = true;
                     }
 
                     for (int i = str.Length; i > 0; i--)
@@ -683,19 +680,19 @@ namespace MineTec.TuitionManagePlugins.Helper
                         Int16 num = Convert.ToInt16(str[str.Length - i].ToString());
 
                         string v = strNumber[num];
-                        string str1 = "";
-                        if (flag)
+                        string unit = "";
+                        if (hasPoint)
                         {
                             // Example for 123.45m: str becomes "12345", and i runs 5..1 giving 佰,
                             // 拾, 圆, 角, 分 for the digits 1, 2, 3, 4, 5.
-                            str1 = strUnit[i - 1];
+                            unit = strUnit[i - 1];
                         }
                         else
                         {
                             // Without a point the last digit is the ones place, so the index skips
                             // fen and jiao by adding one. Example for 120m: i runs 3..1, giving 佰,
                             // 拾, 圆.
-                            str1 = strUnit[i + 1];
+                            unit = strUnit[i + 1];
                         }
                         // 万以上的位并入万位，如 123456.78 的万位为“12”
                         if (i - 1 > 6)
@@ -704,7 +701,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                             model.MillionDigit += num.ToString();
                             continue;
                         }
-                        switch (str1)
+                        switch (unit)
                         {
                             case "万":
                                 model.StrMillionDigit += v;
@@ -787,9 +784,9 @@ namespace MineTec.TuitionManagePlugins.Helper
                 if (bill.LocalFilePath == null || !File.Exists(bill.LocalFilePath.ToString()))
                 {
                     Log.SaveAs(typeof(ExcelHelper), "【ReplaceExcelValueAndSave方法异常】模板路径文件不存在，路径：" + bill.LocalFilePath.ToString(), null);
-                    var strInfo = new PromptMessageModel();
-                    strInfo.Message = "需要打印的模板文件不存在！";
-                    Messenger.Default.Send(strInfo, MessengerTokenEnum.ShowPromptMessage);
+                    var prompt = new PromptMessageModel();
+                    prompt.Message = "需要打印的模板文件不存在！";
+                    Messenger.Default.Send(prompt, MessengerTokenEnum.ShowPromptMessage);
                     return null;
                 }
 
@@ -960,10 +957,8 @@ namespace MineTec.TuitionManagePlugins.Helper
         /// <returns></returns>
         public static string GetReprintImages(BillInfoItem bitem,TemplateBase model)
         {
-            string ImgsPath;
             string FileUrl = Path.Combine(GetFileUrl(), "CreateExcel");
-            ImgsPath = CreateImages(ReplaceExcelValueAndSave(bitem, model, ref FileUrl));
-            return ImgsPath;
+            return CreateImages(ReplaceExcelValueAndSave(bitem, model, ref FileUrl));
         }
 
         /// <summary>
@@ -989,9 +984,9 @@ namespace MineTec.TuitionManagePlugins.Helper
                 //票据仅在区域里的内容打印。
                 imgOption.OnlyArea = true;
                 SheetRender sr = new SheetRender(sheet, imgOption);
-                string path1 = Path.Combine(ScratchImagesUrl(), Guid.NewGuid().ToString() + ".png");//透明图
-                string path2 = Path.Combine(ScratchImagesUrl(), Guid.NewGuid().ToString() + ".png");//背景
-                sr.ToImage(0, path1);
+                string textImagePath = Path.Combine(ScratchImagesUrl(), Guid.NewGuid().ToString() + ".png");//透明图
+                string backgroundPath = Path.Combine(ScratchImagesUrl(), Guid.NewGuid().ToString() + ".png");//背景
+                sr.ToImage(0, textImagePath);
                 // The receipt background is stored as the sheet background image, and a template
                 // without one cannot be reprinted.
                 byte[] image = sheet.BackgroundImage;
@@ -1001,7 +996,7 @@ namespace MineTec.TuitionManagePlugins.Helper
                 {
                     throw new Exception(path + ",票据模板不符合要求。");
                 }
-                using (FileStream fs = new FileStream(path2, FileMode.Create))
+                using (FileStream fs = new FileStream(backgroundPath, FileMode.Create))
                 {
                     fs.Write(image, 0, image.Count());
                     fs.Close();
@@ -1010,7 +1005,7 @@ namespace MineTec.TuitionManagePlugins.Helper
 
                 //对png透明背景进行处理
                 var newfilepath = Path.Combine(ScratchImagesUrl(), Guid.NewGuid().ToString() + ".png");
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(path1);
+                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(textImagePath);
                 // The white of the rendered sheet is made transparent so only the text shows when
                 // it is drawn over the background.
                 bitmap.MakeTransparent(System.Drawing.Color.White);
@@ -1019,7 +1014,7 @@ namespace MineTec.TuitionManagePlugins.Helper
 
                 // The background is the base image and the text layer is drawn on top at the
                 // origin, so both must share the same scale for the fields to line up.
-                filepath = CombinImage(path2, newfilepath);
+                filepath = CombinImage(backgroundPath, newfilepath);
             }
             catch (Exception ex)
             {
@@ -1039,19 +1034,19 @@ namespace MineTec.TuitionManagePlugins.Helper
         public static string CombinImage(string sourceImg, string destImg)
         {
             // FromFile keeps both files locked until the images are disposed below.
-            System.Drawing.Image img0 = System.Drawing.Image.FromFile(sourceImg);
-            System.Drawing.Image img1 = System.Drawing.Image.FromFile(destImg);
-            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(img0);
+            System.Drawing.Image background = System.Drawing.Image.FromFile(sourceImg);
+            System.Drawing.Image overlay = System.Drawing.Image.FromFile(destImg);
+            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(background);
             // The overlay is drawn at its own pixel size from the top left corner, not stretched
             // to the background.
-            g.DrawImage(img1, 0, 0, img1.Width, img1.Height);
+            graphics.DrawImage(overlay, 0, 0, overlay.Width, overlay.Height);
             GC.Collect();
             string guid = Guid.NewGuid().ToString();
             string path = Path.Combine(GetImagesSaveUrl(), guid + ".png");
-            img0.Save(path, ImageFormat.Png);
-            img0.Dispose();
-            img1.Dispose();
-            g.Dispose();
+            background.Save(path, ImageFormat.Png);
+            background.Dispose();
+            overlay.Dispose();
+            graphics.Dispose();
             return path;
         }
 
@@ -1071,7 +1066,7 @@ namespace MineTec.TuitionManagePlugins.Helper
             // All working folders hang off the plugin's bin folder under the application base
             // directory. These folders must exist before saving, because the save calls here do
             // not create them.
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory.ToString(),
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
                 $"Plugins\\MineTec.TuitionManagePlugins\\bin\\");
         }
 

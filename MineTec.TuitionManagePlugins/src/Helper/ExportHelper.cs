@@ -106,39 +106,39 @@ namespace MineTec.TuitionManagePlugins.Helper {
 
         /// <summary>
         /// Expands "start-end" entries into single numbers padded to the width of start. For
-        /// example, "0098-0101" gives 0098, 0099, 0100, 0101. Every entry needs a '-', or tostrs[1]
+        /// example, "0098-0101" gives 0098, 0099, 0100, 0101. Every entry needs a '-', or parts[1]
         /// throws. Non-numeric parts throw in Convert.ToInt64, and a start greater than end adds
         /// nothing. Duplicates across entries are kept.
         /// </summary>
-        public static List<string> ConvertBillNumbersByList(List<string> lts) {
-            List<string> ltstr = new List<string>();
-            foreach (string tostr in lts) {
-                string[] tostrs = tostr.Split('-');
-                string start = tostrs[0];
-                string end = tostrs[1];
+        public static List<string> ConvertBillNumbersByList(List<string> ranges) {
+            List<string> billNumbers = new List<string>();
+            foreach (string range in ranges) {
+                string[] parts = range.Split('-');
+                string start = parts[0];
+                string end = parts[1];
                 //计算号码长度                                  
-                int iNzero = start.Length;
+                int width = start.Length;
                 // Equal ends are added as written, without parsing.
                 if (start == end) {
-                    ltstr.Add(start);
+                    billNumbers.Add(start);
                 }
                 else {
                     long s1 = Convert.ToInt64(start);
                     long s2 = Convert.ToInt64(end);
                     // Builds a format such as "{0:0000}" when start has 4 characters.
-                    string str1 = "{0:";
-                    for (int i = 0; i < iNzero; i++) {
-                        str1 += "0";
+                    string format = "{0:";
+                    for (int i = 0; i < width; i++) {
+                        format += "0";
                     }
-                    str1 += "}";
+                    format += "}";
 
                     //输出s1到s2的号码,自动补零  
                     for (long n = s1; n <= s2; n++) {
-                        ltstr.Add(string.Format(str1, n));
+                        billNumbers.Add(string.Format(format, n));
                     }
                 }
             }
-            return ltstr;
+            return billNumbers;
         }
     }
 }

@@ -11,16 +11,16 @@ namespace MineTec.TuitionManagePlugins.Helper {
         /// Reads the printer's PrinterStatus through WMI. Any failure, including an unknown printer
         /// name, returns free.
         /// </summary>
-        public static PrinterSysStatus GetStatus(string printeName) {
+        public static PrinterSysStatus GetStatus(string printerName) {
             try {
                 // Backslashes and single quotes are escaped so names like \\server\printer fit
                 // inside the quoted key.
-                string escapedName = (printeName ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
-                string getStatus = "win32_printer.DeviceId='" + escapedName + "'";
-                using ManagementObject resetPrintJobs = new ManagementObject(getStatus);
-                resetPrintJobs.Get();
+                string escapedName = (printerName ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
+                string printerPath = "win32_printer.DeviceId='" + escapedName + "'";
+                using ManagementObject printer = new ManagementObject(printerPath);
+                printer.Get();
                  // Enum.Parse on a numeric string also accepts values the enum does not define.
-                 return (PrinterSysStatus)Enum.Parse(typeof(PrinterSysStatus), Convert.ToInt32(resetPrintJobs.Properties["PrinterStatus"].Value).ToString());
+                 return (PrinterSysStatus)Enum.Parse(typeof(PrinterSysStatus), Convert.ToInt32(printer.Properties["PrinterStatus"].Value).ToString());
 
                 
             }
