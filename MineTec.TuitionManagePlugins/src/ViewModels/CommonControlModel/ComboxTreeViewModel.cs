@@ -39,7 +39,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
 
         private TreeItem _selecTreeItem;
 
-        private ObservableCollection<TreeItem> _testTreeItems =
+        private ObservableCollection<TreeItem> _treeItems =
             new ObservableCollection<TreeItem>();
 
 
@@ -95,10 +95,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
         /// <summary>
         /// 处理后的TREE项目
         /// </summary>
-        public ObservableCollection<TreeItem> TestTreeItems
+        public ObservableCollection<TreeItem> TreeItems
         {
-            get { return _testTreeItems; }
-            set { Set("TestTreeItems", ref _testTreeItems, value); }
+            get { return _treeItems; }
+            set { Set("TreeItems", ref _treeItems, value); }
         }
 
         private bool _isDropDownPopup;
@@ -144,32 +144,32 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
                 // Only an empty OrgTreeDims triggers a fetch of the organisation dimensions.
                 if (CommonDataHelper.OrgTreeDims == null || CommonDataHelper.OrgTreeDims.Count <= 0)
                 {
-                    Json_QueryOrgTree result2 = await mTuitionService.QueryOrgDims();
-                    if (result2 != null && result2.Result != null)
+                    Json_QueryOrgTree orgDims = await mTuitionService.QueryOrgDims();
+                    if (orgDims != null && orgDims.Result != null)
                     {
-                        CommonDataHelper.OrgTreeDims = result2.Result.ToList();
+                        CommonDataHelper.OrgTreeDims = orgDims.Result.ToList();
                     }
                     else
                         Log.SaveAs(GetType(), "【数据异常】获取组织机构异常", null);
                 }
                 List<TreeItem> ltreeItem = new List<TreeItem>();
                 //添加“全部”按钮；
-                TreeItem quanbu = new TreeItem() { Code = "", Display = "全部", };
-                ltreeItem.Add(quanbu);
-                TestTreeItems.Add(quanbu);
+                TreeItem allItem = new TreeItem() { Code = "", Display = "全部", };
+                ltreeItem.Add(allItem);
+                TreeItems.Add(allItem);
 
                 // A null list gives an empty loop instead of an exception.
                 foreach (TreeInfo item in (_isAllDomain ?
                     CommonDataHelper.OrgTrees : CommonDataHelper.OrgTreeDims)?.ToList() ?? new List<TreeInfo>())
                 {
-                    TreeItem m = ConvertTreeItems(item);
-                    ltreeItem.Add(m);
-                    TestTreeItems.Add(m);
+                    TreeItem treeItem = ConvertTreeItems(item);
+                    ltreeItem.Add(treeItem);
+                    TreeItems.Add(treeItem);
                 }
                 //绑定机构树；
                 ViewTree.Add(new ViewTreeModel { TreeItem = new ObservableCollection<TreeItem>(ltreeItem) });
                 // The tree starts with "all" selected, which also closes the drop-down.
-                ItemSelected(quanbu);
+                ItemSelected(allItem);
             }
             catch (Exception ex)
             {
@@ -189,20 +189,19 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
         {
             // Children are converted recursively, so the whole subtree is copied into TreeItem
             // objects.
-            TreeItem tstreeInfo = new TreeItem();
-            tstreeInfo = ConvertItem(info);
+            TreeItem treeItem = ConvertItem(info);
             if (info.Children != null)
             {
                 foreach (TreeInfo item in info.Children)
                 {
-                    tstreeInfo.Children.Add(ConvertTreeItems(item));
+                    treeItem.Children.Add(ConvertTreeItems(item));
                 }
             }
-            return tstreeInfo;
+            return treeItem;
         }
         public TreeItem ConvertItem(TreeInfo info)
         {
-            TreeItem mtreeInfo = new TreeItem()
+            return new TreeItem()
             {
                 Code = info.Code,
                 Description = info.Description,
@@ -218,7 +217,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
                 Sequence = info.Sequence,
                 Version = info.Version
             };
-            return mtreeInfo;
         }
 
         /// <summary>
@@ -229,8 +227,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
         {
             if (obj != null)
             {
-                TreeItem TreeTemp = obj as TreeItem;
-                SelectedChange(TreeTemp, TreeTemp.IsChecked);
+                SelectedChange(obj, obj.IsChecked);
                 InitializeShowText();
             }
         }

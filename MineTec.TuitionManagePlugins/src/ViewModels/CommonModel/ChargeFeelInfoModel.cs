@@ -23,7 +23,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
         /// Shared by every instance, so reloading fee standards in one fee item blocks reloads in
         /// all others.
         /// </summary>
-        private static object islock1 = new object();
+        private static object feelStandardLock = new object();
         /// <summary>
         /// Starts at zero, so GetOrderDetailInfo returns null until an amount is charged.
         /// </summary>
@@ -41,12 +41,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
         /// Dormitory options are copied from the fee info once here; a null list leaves the
         /// collection empty.
         /// </summary>
-        public ChargeFeelInfoModel(Json_ChargeItems_Result_FeelInfo info, string termName, decimal ExemptAmt, string key)
+        public ChargeFeelInfoModel(Json_ChargeItems_Result_FeelInfo info, string termName, decimal exemptAmount, string key)
         {
             MesKey = key;
             _feelInfo = info;
             _termName = termName;
-            exemptAmt = ExemptAmt;
+            exemptAmt = exemptAmount;
             _dormitoryItems = new ObservableCollection<DormitoryVoInfoModel>();
             _feelStandardItems = new ObservableCollection<FeelStandardInfoModel>();
             if (info.DormitoryVoInfo != null)
@@ -123,8 +123,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
             {
                 // ShouldAmt and OweAmt derive from FeeAmt, so both are re-announced only when the
                 // value actually changes.
-                bool flag = Set(() => FeeAmt, ref _feeAmt, value);
-                if (flag)
+                if (Set(() => FeeAmt, ref _feeAmt, value))
                 {
                     RaisePropertyChanged("ShouldAmt");
                     RaisePropertyChanged("OweAmt");
@@ -231,7 +230,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
 
             if (_selectDormitory != null)
             {
-                lock (islock1)
+                lock (feelStandardLock)
                 {
                     LoadFeelStandard(_selectDormitory.DormitoryVoInfo.Id);
                 }
@@ -295,7 +294,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
             }
             SelectDormitory = curDormitory;
             id = curDormitory?.DormitoryVoInfo.Id;
-            lock (islock1)
+            lock (feelStandardLock)
             {
                 LoadFeelStandard(id);
             }
@@ -308,7 +307,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
             else
             {
 
-                bool bo = false;
+                bool found = false;
                 // Searches for the standard whose per-period amount times the term's periods
                 // equals the server fee, e.g. 150 per month times 10 months matching 1500, to
                 // restore the earlier choice.
@@ -331,12 +330,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
                     {
                         FeeAmt = _feelInfo.FeeAmt;
                         SelectFeelStandard = feel;
-                        bo = true;
+                        found = true;
                         break;
 
                     }
                 }
-                if (!bo)
+                if (!found)
                 {
                     // With no exact match, the default standard is chosen and its fee recomputed.
                     LoadDefaultStandard();
@@ -379,8 +378,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
                     break;
             }
             // Exemption type 2 exempts the whole fee; any other type keeps the server exemption.
-            int type = _feelInfo.ExemptType;
-            switch (type)
+            switch (_feelInfo.ExemptType)
             {
                 case 2:
                     ExemptAmt = FeeAmt;
@@ -409,23 +407,23 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
             {
                 if (_feelInfo.TermInfoVO.ItemsOfTerm == 1)
                 {
-                    var feelStandard = _feelStandardItems.FirstOrDefault(m => m.FeelStandardInfo.FeelType == Models.Enum.FeelType.Term);
-                    if (feelStandard != null)
+                    var termStandard = _feelStandardItems.FirstOrDefault(m => m.FeelStandardInfo.FeelType == Models.Enum.FeelType.Term);
+                    if (termStandard != null)
                     {
-                        SelectFeelStandard = feelStandard;
+                        SelectFeelStandard = termStandard;
                         return;
                     }
                 }
-                var feelStandard1 = _feelStandardItems.FirstOrDefault(m => m.FeelStandardInfo.FeelType == Models.Enum.FeelType.Year);
-                if (feelStandard1 != null)
+                var yearStandard = _feelStandardItems.FirstOrDefault(m => m.FeelStandardInfo.FeelType == Models.Enum.FeelType.Year);
+                if (yearStandard != null)
                 {
-                    SelectFeelStandard = feelStandard1;
+                    SelectFeelStandard = yearStandard;
                     return;
                 }
-                var feelStandard2 = _feelStandardItems.FirstOrDefault(m => m.FeelStandardInfo.FeelType == Models.Enum.FeelType.Month);
-                if (feelStandard2 != null)
+                var monthStandard = _feelStandardItems.FirstOrDefault(m => m.FeelStandardInfo.FeelType == Models.Enum.FeelType.Month);
+                if (monthStandard != null)
                 {
-                    SelectFeelStandard = feelStandard2;
+                    SelectFeelStandard = monthStandard;
                     return;
                 }
             }

@@ -44,7 +44,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
         this.code = value;
         // The string properties from Code onward raise PropertyChanged on every assignment, even
         // when the value is unchanged. The m-prefixed properties skip equal values instead.
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.Code));
+        this.RaisePropertyChanged<string>(() => this.Code);
       }
     }
 
@@ -225,9 +225,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       // Clones every ancestor up to the root, one new node per level. Each cloned ancestor's
       // Children list holds the original child nodes, not this copy, so the copy cannot be reached
       // from its own cloned parent.
-      treeItem.Parent = this.Parent == null ? (TreeItem) null : this.Parent.Clone();
+      treeItem.Parent = this.Parent == null ? null : this.Parent.Clone();
       if (this.Children != null)
-        treeItem.Children = new ObservableCollection<TreeItem>((IEnumerable<TreeItem>) this.Children);
+        treeItem.Children = new ObservableCollection<TreeItem>(this.Children);
       return treeItem;
     }
 
@@ -235,7 +235,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
     {
       // Created per instance, so the command always toggles the node it belongs to, clones
       // included.
-      this.OnItemClickCommand = (ICommand) new RelayCommand(new Action(this.ItemClick));
+      this.OnItemClickCommand = new RelayCommand(this.ItemClick);
     }
 
     private void ItemClick()
@@ -270,7 +270,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.name = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.Name));
+        this.RaisePropertyChanged<string>(() => this.Name);
       }
     }
 
@@ -283,7 +283,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.orgNo = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.OrgNo));
+        this.RaisePropertyChanged<string>(() => this.OrgNo);
       }
     }
 
@@ -296,7 +296,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.description = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.Description));
+        this.RaisePropertyChanged<string>(() => this.Description);
       }
     }
 
@@ -309,7 +309,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.sequence = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.Sequence));
+        this.RaisePropertyChanged<string>(() => this.Sequence);
       }
     }
 
@@ -322,7 +322,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.editTime = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.EditTime));
+        this.RaisePropertyChanged<string>(() => this.EditTime);
       }
     }
 
@@ -335,7 +335,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.dimensionId = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.DimensionId));
+        this.RaisePropertyChanged<string>(() => this.DimensionId);
       }
     }
 
@@ -348,7 +348,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.orgTypeId = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.OrgTypeId));
+        this.RaisePropertyChanged<string>(() => this.OrgTypeId);
       }
     }
 
@@ -361,7 +361,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.orgTypeName = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.OrgTypeName));
+        this.RaisePropertyChanged<string>(() => this.OrgTypeName);
       }
     }
 
@@ -374,7 +374,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.parentNo = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.ParentNo));
+        this.RaisePropertyChanged<string>(() => this.ParentNo);
       }
     }
 
@@ -387,7 +387,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.version = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.Version));
+        this.RaisePropertyChanged<string>(() => this.Version);
       }
     }
 
@@ -400,7 +400,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
       set
       {
         this.dimensionName = value;
-        this.RaisePropertyChanged<string>((Expression<Func<string>>) (() => this.DimensionName));
+        this.RaisePropertyChanged<string>(() => this.DimensionName);
       }
     }
     }
