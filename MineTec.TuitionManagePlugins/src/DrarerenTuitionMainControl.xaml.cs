@@ -8,7 +8,7 @@ namespace MineTec.TuitionManagePlugins
     /// </summary>
     public partial class DrarerenTuitionMainControl : UserControl
     {
-        private ViewModelLocator local;
+        private ViewModelLocator locator;
 
         public DrarerenTuitionMainControl()
         {
@@ -16,9 +16,9 @@ namespace MineTec.TuitionManagePlugins
 
             // Each instance creates its own ViewModelLocator and uses its main-control view model
             // as DataContext.
-            this.local = new ViewModelLocator();
+            this.locator = new ViewModelLocator();
 
-            this.DataContext = this.local.DrarerenTuitionMainControlModel;
+            this.DataContext = this.locator.DrarerenTuitionMainControlModel;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace MineTec.TuitionManagePlugins.Charge
         /// </summary>
         private void btnColumnVisilbe_Click(object sender, RoutedEventArgs e)
         {
-            gridVisibleMenu.PlacementTarget = (UIElement)btnColumnVisilbe;
+            gridVisibleMenu.PlacementTarget = btnColumnVisilbe;
             gridVisibleMenu.IsOpen = true;
         }
     }

@@ -31,14 +31,14 @@ namespace MineTec.TuitionManagePlugins.Converters
                 bool.TryParse(value.ToString(), out val);
             }
 
-            var isr = false;
+            var reverseParameter = false;
             if (parameter != null)
             {
-                bool.TryParse(parameter.ToString(), out isr);
+                bool.TryParse(parameter.ToString(), out reverseParameter);
             }
             // Either the IsReverse property or a "true" converter parameter inverts the result;
             // setting both still inverts only once.
-            if (IsReverse || isr)
+            if (IsReverse || reverseParameter)
             {
                 val = !val;
             }

@@ -40,11 +40,9 @@ namespace MineTec.TuitionManagePlugins.Converters
                     int valindex =0;
                     if (keys.Count > 0)
                     {
-                        var value = keys[0];
                         // New keys get highest plus one, e.g. 1,2,3 gives 4. Numbers are stable
                         // per key even if rows reorder, and gaps are never reused.
-                        value = value > 0 ? value + 1 : 1;
-                        valindex = value;
+                        valindex = keys[0] > 0 ? keys[0] + 1 : 1;
                     }
                     else
                     {
@@ -56,7 +54,7 @@ namespace MineTec.TuitionManagePlugins.Converters
                     return valindex.ToString();
                 }
                 Console.WriteLine(subval.Value.ToString());
-                return subvalue = subval.Value.ToString();
+                return subval.Value.ToString();
             }
             return subvalue;
         }

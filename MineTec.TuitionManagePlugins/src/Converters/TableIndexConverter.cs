@@ -10,8 +10,7 @@ namespace MineTec.TuitionManagePlugins.Converters
             var index = 0;
             // Converts a zero-based index to one-based. Unparsable input yields 0, and a null
             // value throws.
-            var istry = Int32.TryParse(value.ToString(),out index);
-            if (istry)
+            if (Int32.TryParse(value.ToString(),out index))
             {
                 return ++index;
             }

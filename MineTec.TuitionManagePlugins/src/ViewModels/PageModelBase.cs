@@ -117,8 +117,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels
         protected void GoToPage(string pageStr)
         {
             var pageInt = 0;
-            var b = int.TryParse(pageStr, out pageInt);
-            if (!b)
+            if (!int.TryParse(pageStr, out pageInt))
                 return;
             // Empty or non-numeric text and pages outside 1..TotalPages are ignored. For example,
             // with TotalPages 5 both "0" and "6" do nothing, and with TotalPages 0 every page is

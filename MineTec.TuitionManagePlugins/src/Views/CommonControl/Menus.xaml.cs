@@ -54,7 +54,7 @@ namespace MineTec.TuitionManagePlugins.Views.CommonControl
             }
         }
 
-        private ICommand asz;
+        private ICommand itemClose;
 
         /// <summary>
         /// Exposed for binding. It stays null until DataLoaded assigns it, which the constructor
@@ -62,8 +62,8 @@ namespace MineTec.TuitionManagePlugins.Views.CommonControl
         /// </summary>
         public ICommand ItemClose
         {
-            get { return asz; }
-            private set { asz = value; }
+            get { return itemClose; }
+            private set { itemClose = value; }
         }
 
 
@@ -73,7 +73,7 @@ namespace MineTec.TuitionManagePlugins.Views.CommonControl
         /// </summary>
         public void DataLoaded()
         {
-            asz = new GalaSoft.MvvmLight.Command.RelayCommand<object>(ItemCloseCommnad);
+            itemClose = new GalaSoft.MvvmLight.Command.RelayCommand<object>(ItemCloseCommnad);
 
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<KeyValueEntity>(this,
                 Models.Enum.MessageTokenType.TabNewAdd, x =>

@@ -35,8 +35,7 @@ namespace MineTec.TuitionManagePlugins.Views.CommonControl
         {
             // The source is this control. The mouse event is not marked handled, so children still
             // receive the click.
-            var t = new RoutedEventArgs(MyRoutedEvent, this);
-            this.RaiseEvent(t);
+            this.RaiseEvent(new RoutedEventArgs(MyRoutedEvent, this));
         }
     }
 }
