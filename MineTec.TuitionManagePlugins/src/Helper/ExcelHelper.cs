@@ -289,10 +289,10 @@ namespace MineTec.TuitionManagePlugins.Helper
 
             //处理缴费组合项目
             var itemGroups = bitem.TollItemList.GroupBy(M => M.ItemCode);
-            foreach (var Item in itemGroups)
+            foreach (var group in itemGroups)
             {
-                var ShouldFeeAmt = Item.ToList().Sum(M => decimal.Parse(M.ShouldFeeAmt.ToString(), CultureInfo.InvariantCulture));
-                var PayAmt = Item.ToList().Sum(M => decimal.Parse(M.PayAmt.ToString(), CultureInfo.InvariantCulture));
+                var ShouldFeeAmt = group.ToList().Sum(M => decimal.Parse(M.ShouldFeeAmt.ToString(), CultureInfo.InvariantCulture));
+                var PayAmt = group.ToList().Sum(M => decimal.Parse(M.PayAmt.ToString(), CultureInfo.InvariantCulture));
                 TemplateInfoItem item = new TemplateInfoItem();
                 item.PayAmtObj = ExcelHelper.GetCnString(PayAmt);
                 if (item.PayAmtObj != null)
@@ -308,16 +308,16 @@ namespace MineTec.TuitionManagePlugins.Helper
                     item.ShouldAmtObj.DoubleMoeny = ShouldFeeAmt.ToString();
                     item.ShouldAmtObj.StringMoeny = ExcelHelper.MoneyToUpper(ShouldFeeAmt);
                 }
-                item.Name = Item.First().Name.ToString();
-                item.ItemType = int.Parse((Item.First().ItemType.ToString()));
-                item.ItemTypeName = Item.First().ItemTypeName.ToString();
-                item.MajorName = Item.First().MajorName;
-                item.ItemName = Item.First().ItemName.ToString();
-                item.ItemId = Item.First().ItemId.ToString();
+                item.Name = group.First().Name.ToString();
+                item.ItemType = int.Parse(group.First().ItemType.ToString());
+                item.ItemTypeName = group.First().ItemTypeName.ToString();
+                item.MajorName = group.First().MajorName;
+                item.ItemName = group.First().ItemName.ToString();
+                item.ItemId = group.First().ItemId.ToString();
                 // The term ids of the group are joined into TermId.
-                item.TermId = string.Join(",", Item.Select(c => c.TermId).ToList());
-                item.TermName = string.Join(",", Item.Select(c => c.TermName).ToList());
-                item.ItemCode = Item.First().ItemCode.ToString();
+                item.TermId = string.Join(",", group.Select(c => c.TermId).ToList());
+                item.TermName = string.Join(",", group.Select(c => c.TermName).ToList());
+                item.ItemCode = group.First().ItemCode.ToString();
                 lst.Add(item);
             }
             // Grouped rows fill Groups and their totals; the same items are then added again one
