@@ -103,14 +103,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             }
         }
 
-        string _selsOrderTypesstr;
+        string _selOrderTypesText;
 
         public string SelOrderTypesText
         {
-            get { return _selsOrderTypesstr; }
+            get { return _selOrderTypesText; }
             set
             {
-                Set(ref _selsOrderTypesstr, value);
+                Set(ref _selOrderTypesText, value);
             }
         }
 
@@ -276,15 +276,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     // Only rows whose PermissionNote is "1" can be invoiced. If some selected rows
                     // fail this, the user is asked whether to go on with the rest; if none pass,
                     // nothing opens.
-                    var ispaySucc = (from item in requestContent where item.JsonItem.PermissionNote == "1" select item).ToList();
-                    if (ispaySucc.Count < requestContent.Count)
+                    var invoiceable = (from item in requestContent where item.JsonItem.PermissionNote == "1" select item).ToList();
+                    if (invoiceable.Count < requestContent.Count)
                     {
-                        var bb = ShowTipMessage("勾选记录中有订单已经开过票且票据都未作废，不能再开票！");
-                        if (!bb)
+                        var goOn = ShowTipMessage("勾选记录中有订单已经开过票且票据都未作废，不能再开票！");
+                        if (!goOn)
                             return;
                     }
-                    if (ispaySucc.Count == 0) return;
-                    vm.SetOrderSource(ispaySucc);
+                    if (invoiceable.Count == 0) return;
+                    vm.SetOrderSource(invoiceable);
                     // Send delivers to the registered window handler before returning, and the
                     // flag read next reflects what that window set. When IsRequirementEnable is
                     // false, the list reloads from page 1.
@@ -332,8 +332,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             request.isCreateBill = _reqModel.IsCreateBill;
             request.orderNumber = _reqModel.OrderNumber;
 
-            var allseltypes = OrderTypeConditions;
-            var types = allseltypes.Where(c => c.IsSelected).ToList();
+            var types = OrderTypeConditions.Where(c => c.IsSelected).ToList();
             if (types != null && types.Count > 0)
             {
                 request.orderType = string.Join(",", types.Select(type => type.Id));

@@ -27,7 +27,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         string _selPayTypeid;
         int _progressValue=0;
         System.Threading.Timer _timer;
-        ICommand ask;
+        ICommand _queryCommand;
 
         public string PayStartTime
         {
@@ -57,16 +57,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
         public ICommand QueryCommand
         {
-            get { return ask; }
-            set { ask = value; }
+            get { return _queryCommand; }
+            set { _queryCommand = value; }
         }
         protected override void Initialize()
         {
             base.Initialize();
             this.QueryCommand = new RelayCommand(Query);
             List<PayTypeVo> list = new List<PayTypeVo>();
-            var paytypes = CommonDataHelper.PayTypes;
-            foreach (var item in paytypes)
+            foreach (var item in CommonDataHelper.PayTypes)
             {
                 // Only channels whose names contain the WeChat or Alipay labels are offered; if
                 // none match, the list stays empty and no channel is preselected.

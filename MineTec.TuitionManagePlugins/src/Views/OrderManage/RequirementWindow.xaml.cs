@@ -11,12 +11,12 @@ namespace MineTec.TuitionManagePlugins.Views.OrderManage
     /// </summary>
     public partial class RequirementWindow : NormalWindow
     {
-        private ICommand atc;
+        private ICommand _openViewCommand;
 
         public ICommand OpenViewCommand
         {
-            get { return atc; }
-            set { atc = value;}
+            get { return _openViewCommand; }
+            set { _openViewCommand = value;}
         }
         /// <summary>
         /// Names of the sample Image elements. Each must match an x:Name in the XAML, or FindName
@@ -48,13 +48,13 @@ namespace MineTec.TuitionManagePlugins.Views.OrderManage
             { 
                 try
                 {
-                    var o = this.FindName(item);
-                    if (null != o)
+                    var element = this.FindName(item);
+                    if (null != element)
                     {
                         // A named element that is not an Image makes the cast yield null. The
                         // exception that follows is swallowed, so that element is left unchanged
                         // and the loop continues.
-                        var image = o as Image;
+                        var image = element as Image;
                         if (image.Name != img)
                         {
                             image.Visibility = System.Windows.Visibility.Collapsed;
