@@ -85,7 +85,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             InitializeData();
         }
 
-        private OpenSaveBillInfo md = new OpenSaveBillInfo();
+        private OpenSaveBillInfo _saveRequest = new OpenSaveBillInfo();
 
         public ObservableCollection<PrintBillModel2> DataSource
         {
@@ -131,7 +131,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         /// </summary>
         private void OpenSaveBillInfe()
         {
-            // CheckBillNo must run before the window opens, because it fills md with the save
+            // CheckBillNo must run before the window opens, because it fills _saveRequest with the save
             // request that the window's confirm command later sends.
             if (null == DataSource) return;
             CheckBillNo();
@@ -152,8 +152,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         {
             // Only the order ids are kept. Each row's other fields come back from the billing
             // query in RefreshModels.
-            List<string> obj = source.Select(c => c.JsonItem.Id).ToList();
-            _orderIds = obj;
+            _orderIds = source.Select(c => c.JsonItem.Id).ToList();
             RefreshModels();
         }
 
@@ -380,8 +379,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         private async void RefreshModels()
         {
             if (null == _orderIds) return;
-            var imp = SimpleIoc.Default.GetInstance<IPrintBillServer>();
-            var md = await imp.SearchBill(null
+            var server = SimpleIoc.Default.GetInstance<IPrintBillServer>();
+            var md = await server.SearchBill(null
                   , _orderIds.ToArray()
                     , null
                     , int.Parse(_requiredOne)
@@ -606,8 +605,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                             var val = value.Toll;
                             md.TemplateName = value.TemplateName;
                             var tmlt = val.Select(c => c.ItemName).ToList();
-                            string tmpnm = string.Join("\n", tmlt);
-                            md.BillName = tmpnm;
+                            md.BillName = string.Join("\n", tmlt);
                             var amount = val.Select(c => c.PayAmt).ToList();
 
                             md.PayAmt = ConvertToTotalDouble(amount) ;
@@ -685,8 +683,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                             var val = value.Toll;
                             md.TemplateName = value.TemplateName;
                             var tmlt = val.Select(c => c.ItemName).ToList();
-                            string tmpnm = string.Join("\n", tmlt);
-                            md.BillName = tmpnm;
+                            md.BillName = string.Join("\n", tmlt);
                             var amount = val.Select(c => c.PayAmt).ToList();
                             md.PayAmt = ConvertToTotalDouble(amount);
                             md.GroupKey = value.Key;
@@ -847,12 +844,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 this.ConfimEnabled = false;
                 return;
             }
-            var o = SimpleIoc.Default.GetInstance<IPrintBillServer>();
+            var server = SimpleIoc.Default.GetInstance<IPrintBillServer>();
             List<BillOrderVoItem> billOrderVOList = new List<BillOrderVoItem>();
 
             Dictionary<string, string> maxNos = new Dictionary<string, string>();
-            var tql = DataSource.GroupBy(p => p.TemplateId);
-            foreach (var item in tql)
+            var templateGroups = DataSource.GroupBy(p => p.TemplateId);
+            foreach (var item in templateGroups)
             {
                 // Numbers that do not parse count as 0. A template whose numbers are all 0 or
                 // unparseable gets no entry in maxNos.
@@ -860,11 +857,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
                 int maxNo = 0;
                 string maxstr = "0";
-                foreach (var _l in items)
+                foreach (var billText in items)
                 {
                     int i;
-                    int.TryParse(_l, out i);
-                    if (i > maxNo) { maxNo = i; maxstr = _l; }
+                    int.TryParse(billText, out i);
+                    if (i > maxNo) { maxNo = i; maxstr = billText; }
                 }
                 if (maxNo > 0)
                 {
@@ -874,7 +871,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             }
             // Every template group must have an entry. One unnumbered template blocks saving for
             // all rows.
-            if (maxNos.Count != tql.Count())
+            if (maxNos.Count != templateGroups.Count())
             {
                 this.ConfimEnabled = false;
                 return;
@@ -882,8 +879,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
             // Grouped by the row's OrderNo text. In the student modes this is the joined list of
             // the student's order numbers.
-            var odg = DataSource.GroupBy(c => c.OrderNo);
-            foreach (var item in odg)
+            var orderGroups = DataSource.GroupBy(c => c.OrderNo);
+            foreach (var item in orderGroups)
             {
                 var iList = item.ToList();
 
@@ -893,25 +890,24 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 bill.orderId = string.Join(",", iList.FirstOrDefault().OrderIds);
 
                 var templateAndBillNoteInfoVOLists = new List<templateAndBillNoteInfoVOItem>();
-                foreach (var tsl in iList)
+                foreach (var row in iList)
                 {
                     // Rows without number text are left out of the request. An order with no
                     // numbered rows is not sent at all.
-                    if (string.IsNullOrEmpty(tsl.BillText)) continue;
+                    if (string.IsNullOrEmpty(row.BillText)) continue;
                     // userId takes the BillInfo Id of the last numbered row in the group.
-                    bill.userId = tsl.BillInfo.Id;
+                    bill.userId = row.BillInfo.Id;
                     var templateBillObj = new templateAndBillNoteInfoVOItem();
-                    templateBillObj.billNoteId = tsl.BillId;
-                    templateBillObj.billNumber = tsl.BillText;
-                    templateBillObj.prefix = tsl.BillPrefix;
-                    if (maxNos.ContainsKey(tsl.TemplateId))
+                    templateBillObj.billNoteId = row.BillId;
+                    templateBillObj.billNumber = row.BillText;
+                    templateBillObj.prefix = row.BillPrefix;
+                    if (maxNos.ContainsKey(row.TemplateId))
                     {
-                        string maxno = maxNos[tsl.TemplateId];
-                        templateBillObj.maxNumber = maxno;
+                        templateBillObj.maxNumber = maxNos[row.TemplateId];
                     }
                     else { continue; }
                     // Ties the number to the fee detail rows it covers, joined with commas.
-                    templateBillObj.specialtyItemIds = string.Join(",", tsl.XfFeeOrderDetailIds);
+                    templateBillObj.specialtyItemIds = string.Join(",", row.XfFeeOrderDetailIds);
                     templateAndBillNoteInfoVOLists.Add(templateBillObj);
                 }
 
@@ -923,9 +919,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             }
 
             ///保存请求对象
-            md.billOrderVOList = billOrderVOList;
-            md.chargeId = SelectedChargePersion.Id;
-            md.handleId = SelectedHandlePersions.Id;
+            _saveRequest.billOrderVOList = billOrderVOList;
+            _saveRequest.chargeId = SelectedChargePersion.Id;
+            _saveRequest.handleId = SelectedHandlePersions.Id;
             // Every template is numbered, so confirm is enabled again, unless a save has already
             // succeeded.
             this.ConfimEnabled = _isRequirementEnable;
@@ -941,8 +937,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         private async void SaveBillInfos()
         {
             if (null == DataSource) return;
-            var o = SimpleIoc.Default.GetInstance<IPrintBillServer>();
-            var json = await o.SaveBillInfo(md);
+            var server = SimpleIoc.Default.GetInstance<IPrintBillServer>();
+            var json = await server.SaveBillInfo(_saveRequest);
 
 
             // Status 1 is the only success value checked. After it, saving is locked and preview

@@ -53,7 +53,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 Set(ref _dataSource, value);
 
                 // CheckBillNo runs only from this setter, so edits inside the collection after
-                // assignment do not rebuild md.
+                // assignment do not rebuild _saveRequest.
                 CheckBillNo();
             }
         }
@@ -63,7 +63,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         /// Request body sent by SaveBillInfos. Only CheckBillNo fills it, so it holds whatever the
         /// last complete pass assembled.
         /// </summary>
-        OpenSaveBillInfo md = new OpenSaveBillInfo();
+        OpenSaveBillInfo _saveRequest = new OpenSaveBillInfo();
 
         /// <summary>
         /// 票据保存成功
@@ -111,13 +111,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
             if (null == DataSource)
             {
-                // md is left unchanged here.
+                // _saveRequest is left unchanged here.
                 ConfimEnabled = false;
                 return;
             }
 
 
-            IPrintBillServer myconn = SimpleIoc.Default.GetInstance<IPrintBillServer>();
+            IPrintBillServer server = SimpleIoc.Default.GetInstance<IPrintBillServer>();
             List<BillOrderVoItem> BillOrderVOList = new List<BillOrderVoItem>();
 
 
@@ -125,8 +125,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             Dictionary<string, string> BillMaxNumbers = new Dictionary<string, string>();
 
             // 1.对模板进行分组，找出其最大号
-            var tepList = DataSource.GroupBy(p => p.TemplateId);
-            foreach (var item in tepList)
+            var templateGroups = DataSource.GroupBy(p => p.TemplateId);
+            foreach (var item in templateGroups)
             {
                 var billInfos = item.ToList().Select(c => c.BillText).ToList();
                 int maxNumber = 0;
@@ -147,9 +147,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 
             }
             // 表示有些模板没有填写票据号
-            if (BillMaxNumbers.Count != tepList.Count())
+            if (BillMaxNumbers.Count != templateGroups.Count())
             {
-                // Leaving early also skips rebuilding md, so it keeps earlier content.
+                // Leaving early also skips rebuilding _saveRequest, so it keeps earlier content.
                 ConfimEnabled = false;
                 return;
             }
@@ -181,8 +181,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     tempbll.prefix = data.BillPrefix;
                     if (BillMaxNumbers.ContainsKey(data.TemplateId))
                     {
-                        string maxnumber = BillMaxNumbers[data.TemplateId];
-                        tempbll.maxNumber = maxnumber;
+                        tempbll.maxNumber = BillMaxNumbers[data.TemplateId];
                     }
                     else
                     {
@@ -206,9 +205,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
 
             // 组装数据
-            md.billOrderVOList = BillOrderVOList;
-            md.chargeId = _chargeId;
-            md.handleId = _handlerId;
+            _saveRequest.billOrderVOList = BillOrderVOList;
+            _saveRequest.chargeId = _chargeId;
+            _saveRequest.handleId = _handlerId;
             // 数据有效，可以提交（之前无效的数据源曾禁用提交）
             ConfimEnabled = true;
 
@@ -223,10 +222,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             // With no DataSource nothing is sent and no message is shown.
             if (null != this.DataSource)
             {
-                IPrintBillServer myconn = SimpleIoc.Default.GetInstance<IPrintBillServer>();
+                IPrintBillServer server = SimpleIoc.Default.GetInstance<IPrintBillServer>();
 
                 // 现在保存票据相关信息
-                var mydata = await myconn.SaveBillInfo(md);
+                var mydata = await server.SaveBillInfo(_saveRequest);
                 // Only Status 1 counts as success; any other status, or a null response, is a
                 // failure.
                 if (null!=mydata && mydata.Status == 1)
@@ -237,8 +236,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     if (null != mySaveBill)
                     {
                         // 回传服务器销售id
-                        List<string> serverid = mydata.Result;
-                        mySaveBill(serverid);
+                        mySaveBill(mydata.Result);
                     }
                 }
                 else
