@@ -277,20 +277,20 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
             // list.
             List<BillTypeModel> res = new List<BillTypeModel>();
             res.AddRange(CommonDataHelper.BillTypes);
-            BillTypeModel all = new BillTypeModel() { DictCode = "", DictName = "全部", };
+            BillTypeModel allTypes = new BillTypeModel() { DictCode = "", DictName = "全部", };
 
             // The "全部" entry goes first and is selected, so SelectedBillType is never null after
             // Initialize, which Navigate needs when it reads DictCode.
-            res.Insert(0, all);
+            res.Insert(0, allTypes);
             BillTypeData = res;
             SelectedBillType = res.FirstOrDefault();
 
             List<BillTemplateModel> tmps = new List<BillTemplateModel>();
             tmps.AddRange(CommonDataHelper.BillTemplates);
-            BillTemplateModel all2 = new BillTemplateModel() { TemplateName = "全部", Id = "" };
+            BillTemplateModel allTemplates = new BillTemplateModel() { TemplateName = "全部", Id = "" };
             // No template is selected here; SelectedBillTemplateId keeps its empty initial value
             // until the user picks one.
-            tmps.Insert(0, all2);
+            tmps.Insert(0, allTemplates);
             BillTemplateData = tmps;
         }
 

@@ -13,20 +13,20 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
         /// <summary>
         /// 序号
         /// </summary>
-        bool _handVisble = false;
+        bool _indexVisible = false;
         /// <summary>
         /// Bound to the index column; setting it through Set raises change notification only when
         /// the value differs.
         /// </summary>
-        public bool HandVisble
+        public bool IndexVisible
         {
             get
             {
-                return _handVisble;
+                return _indexVisible;
             }
             set
             {
-                Set(ref _handVisble, value);
+                Set(ref _indexVisible, value);
             }
         }
 

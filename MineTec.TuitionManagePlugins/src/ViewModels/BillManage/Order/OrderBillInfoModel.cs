@@ -197,8 +197,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
                 if (num > 0)
                 {
                     //是否覆盖打印
-                    bool isYes = CommonModelBase.ShowTipMessage("该票据已经打印过，是否继续打印");
-                    if (!isYes) return;
+                    if (!CommonModelBase.ShowTipMessage("该票据已经打印过，是否继续打印")) return;
                 }
                 OpenPrintView(true);
             }
@@ -210,12 +209,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
                 // The bool picks cover print over repair print; repair print never asks about
                 // earlier prints.
                 BatchPrintViewModel viewModel = new BatchPrintViewModel(isCover, false);
-                int i = 1;
                 PayItemContent content = ConvertContent();
                 // Only one content is passed in, so First takes the single rendered file path; an
                 // empty result would throw and end in the print-failed message.
                 string filePath = ExcelHelper.AssemblyModelByObjOrSave(new List<PayItemContent>() { content },this.OrderBillInfo.ChargeName,this.OrderBillInfo.HandleName).First();
-                viewModel.AddPhoto(string.Empty, filePath, i++, content);
+                viewModel.AddPhoto(string.Empty, filePath, 1, content);
 
                 //这里发送票据打印命令
                 Messenger.Default.Send<BatchPrintViewModel>(viewModel, MessageTokenType.OpenBillBatchPrintWindow);

@@ -161,12 +161,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
                 // The warning lists at most two bill numbers. With five reprints among the
                 // selection it shows the first two followed by "...", so the text stays short
                 // however many rows are selected.
-                List<string> pirnitItemCodes = printList.Take(2).Select(item => item.OrderBillInfo.BillNo).ToList();
+                List<string> printedBillNos = printList.Take(2).Select(item => item.OrderBillInfo.BillNo).ToList();
                 if (printList.Count > 2)
                 {
-                    pirnitItemCodes.Add("...");
+                    printedBillNos.Add("...");
                 }
-                string viewMsg = string.Format("所选票据中票据号{0}已经打印过，是否继续打印？", string.Join(",", pirnitItemCodes));
+                string viewMsg = string.Format("所选票据中票据号{0}已经打印过，是否继续打印？", string.Join(",", printedBillNos));
                 // If the user declines, nothing is printed. This includes the checked rows that
                 // were never printed before.
                 if (!CommonModelBase.ShowTipMessage(viewMsg))
@@ -210,8 +210,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
                     {
                         try
                         {
-                            string imgPath = ExcelHelper.AssemblyModelByObjOrSave(new List<PayItemContent> { payItem }, item.OrderBillInfo.ChargeName, item.OrderBillInfo.HandleName).First();
-                            return imgPath;
+                            return ExcelHelper.AssemblyModelByObjOrSave(new List<PayItemContent> { payItem }, item.OrderBillInfo.ChargeName, item.OrderBillInfo.HandleName).First();
                         }
                         catch (Exception ex)
                         {
@@ -269,11 +268,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage.Order
             _dictSearch["isPrint"] = _selectPrintStatus?.Id;
             _dictSearch["chargeName"] = _chargeName;
             _dictSearch["handleName"] = _handleName;
-            var pageNumber = 1;
             // The pager is reset before page 1 is fetched, so a new search never starts on an old
             // page.
             InitPage();
-            Search(pageNumber);
+            Search(1);
         }
 
         /// <summary>
