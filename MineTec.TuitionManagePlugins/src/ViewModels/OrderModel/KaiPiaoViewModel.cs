@@ -218,8 +218,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
             // A new helper is created on each call, so number ranges registered by an earlier run
             // are never reused.
-            BillNoHelper noh = new BillNoHelper();
-            _billNoHelper = noh;
+            BillNoHelper billNoHelper = new BillNoHelper();
+            _billNoHelper = billNoHelper;
 
             foreach (var item in selectedNums)
             {
@@ -227,7 +227,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 // cannot hand out numbers.
                 if (item.NotNum > 0)
                 {
-                    noh.SetAllBillNo(item.TemplateId, item.SelectedItem.NoteId, item.SelectedItem.Number);
+                    billNoHelper.SetAllBillNo(item.TemplateId, item.SelectedItem.NoteId, item.SelectedItem.Number);
                 }
             }
 
@@ -248,7 +248,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     // results is indexed by the position of each row within its template below. It
                     // must therefore hold at least as many numbers as there are rows for that
                     // template.
-                    results = noh.GetBillNo(tid, selectTemplateNO.SelectedItem.NoteId, selectTemplateNO.InvoiceNum);
+                    results = billNoHelper.GetBillNo(tid, selectTemplateNO.SelectedItem.NoteId, selectTemplateNO.InvoiceNum);
 
                     if (results.Count < 1) continue;
                 }
@@ -504,7 +504,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                                 }
                                 else
                                 {
-                                    var ifd = new KaiPiaoModel12()
+                                    var receiptGroup = new KaiPiaoModel12()
                                     {
                                         TeamId = toll.TermId,
                                         Key = key,
@@ -516,7 +516,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                                         ,
                                         Toll = new List<TollItemList>() { toll },
                                     };
-                                    pairs.Add(key, ifd);
+                                    pairs.Add(key, receiptGroup);
                                 }
                             }
                         }
@@ -577,17 +577,17 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                                 }
                                 else
                                 {
-                                    var ifd = new KaiPiaoModel21()
+                                    var receiptGroup = new KaiPiaoModel21()
                                     {
                                         PayName = sub.PayName,
                                         TemplateId = toll.TemplateNameId,
                                         TemplateName = toll.TemplateName
                                     };
-                                    if (null == ifd.Toll)
+                                    if (null == receiptGroup.Toll)
                                     {
-                                        ifd.Toll = toll.TollItemList.ToList();
+                                        receiptGroup.Toll = toll.TollItemList.ToList();
                                     }
-                                    pairs.Add(key, ifd);
+                                    pairs.Add(key, receiptGroup);
                                 }
                             }
                         }
@@ -656,15 +656,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                                     }
                                     else
                                     {
-                                        var ifd = new KaiPiaoModel22()
+                                        var receiptGroup = new KaiPiaoModel22()
                                         {
                                             Key = key,
                                             TeamId = th.TermId,
                                             PayName = sub.PayName,
                                             TemplateName = toll.TemplateName,
                                             TemplateId = toll.TemplateNameId
-                                        }; ifd.Toll = new List<TollItemList>() { th };
-                                        pairs.Add(key, ifd);
+                                        }; receiptGroup.Toll = new List<TollItemList>() { th };
+                                        pairs.Add(key, receiptGroup);
                                     }
 
 
