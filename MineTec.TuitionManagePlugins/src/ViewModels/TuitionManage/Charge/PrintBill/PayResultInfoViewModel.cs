@@ -34,7 +34,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         {
             // The event is raised with no null check, so the view must subscribe before the
             // command can run.
-            OpenPrintView((object)val);
+            OpenPrintView(val);
         }
 
         public ICommand OpenViewCommand { get; private set; }

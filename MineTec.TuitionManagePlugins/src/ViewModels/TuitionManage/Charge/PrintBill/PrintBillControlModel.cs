@@ -33,7 +33,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         /// <summary>
         /// This grouping mode is passed to SearchBill. It is changed through GroupChanged.
         /// </summary>
-        private int IsTermGroup = 1; 
+        private int termGroup = 1; 
         private bool isEnabled = true; 
         List<string> resultIds = new List<string>(); 
         private decimal payMoney = decimal.Parse("0.00", CultureInfo.InvariantCulture); 
@@ -272,7 +272,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 HandelPersions.Add(new AutoCompleteEntry(M.NameAndUserNumber, M.Id));
             });
 
-            var initName = CommonConst.UserName;
             // The payee and the signer default to the logged-in user. They stay null if that user
             // is not in the clerk list.
             SelectedChargePersion = ChargePersions.FirstOrDefault(M => M.Id.Equals(CommonConst.UserId));
@@ -310,13 +309,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         private async void PrintBillCommand()
         {
 
-            PayItemContent comtent = null;
+            PayItemContent content = null;
             bool flag;
             try
             {
                 // Content[0] throws when the query returned nothing. The catch below reports that
                 // as a missing bill book.
-                comtent = this.RutLists.Result.Content[0];
+                content = this.RutLists.Result.Content[0];
 
                 flag = this.CheckDatasValid();
                 if (!flag)
@@ -342,7 +341,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             }
 
             #region 保存发票
-            if (null == comtent)
+            if (null == content)
                 return;
             // The save is awaited. It leaves IsEnabled false only when the bills were saved (or
             // were already saved); if IsEnabled is true here, the save was refused or failed, so
@@ -356,7 +355,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             SavePrinterSetup();
             // Items are grouped by template name so each template prints as one run on its own
             // printer.
-            var group = comtent.BillingItemVOList.GroupBy(M => M.TemplateName);
+            var group = content.BillingItemVOList.GroupBy(M => M.TemplateName);
             this.LoadText = "正在打印...";
             this.IsShowloadControl = true;
             // Printing runs off the UI thread. Each template group is handed to StartThreadPrint,
@@ -414,13 +413,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         /// <summary>
         /// 开启线程打印
         /// </summary>
-        private async void StartThreadPrint(PayItemContent comtent, List<BillInfoItem> billItems)
+        private async void StartThreadPrint(PayItemContent content, List<BillInfoItem> billItems)
         {
 
             try
             {
                 //保存发票
-                comtent.CreateTime = DateTime.Now.ToString("yyyy-MM-dd");
+                content.CreateTime = DateTime.Now.ToString("yyyy-MM-dd");
                 var param = new OpenSavePrintInfos();
                 param.orderAndBillList = new List<OpenSavePrintInfo>();
                 foreach (var item in billItems)
@@ -434,7 +433,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                         ShowMessage("请设置打印机");
                         break;
                     }
-                    var flag = ExcelHelper.GetPrintExcelByBillModel(comtent, item, SelectedChargePersion.DisplayName,
+                    var flag = ExcelHelper.GetPrintExcelByBillModel(content, item, SelectedChargePersion.DisplayName,
                             SelectedHandlePersions.DisplayName, printer.PrinterName, false);
 
                     // If one item fails to print, the rest of the group is abandoned. Items
@@ -519,14 +518,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     itemParam.billNumber = item.BillText;
                     // A null prefix is sent as an empty string rather than null.
                     itemParam.prefix = string.IsNullOrEmpty(item.BillTextPrefix) ? "" : item.BillTextPrefix;
-                    List<string> sepcIdList = new List<string>();
-                    foreach (var dgd in item.TollItemList)
+                    List<string> detailIds = new List<string>();
+                    foreach (var tollItem in item.TollItemList)
                     {
-                        sepcIdList.Add(dgd.XfFeeOrderDetailId);
+                        detailIds.Add(tollItem.XfFeeOrderDetailId);
                     }
                     // The detail ids travel as one comma-separated string. For example, ids "a"
                     // and "b" become "a,b".
-                    itemParam.specialtyItemIds = string.Join(",", sepcIdList);
+                    itemParam.specialtyItemIds = string.Join(",", detailIds);
 
                     billDetail.templateAndBillNoteInfoVOList.Add(itemParam);
                 }
@@ -538,7 +537,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 param.ids = new List<string>();
                 param.ids = this.resultIds;
                 var result = await mPrintBillServer.SaveBillInfo(param);
-                string userId = CommonConst.UserId;
                 if (result != null && result.Status == 1)
                 {
                     // The ids returned by the server are kept. Their presence blocks a repeat
@@ -569,8 +567,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             var item = obj as PrintBillModel;
             if (obj != null)
             {
-                var subMian = RutLists.Result.Content[0].BillingItemVOList;
-                var itemInfo = subMian.FirstOrDefault(M => M.Id == item.BillId);
+                var billingItems = RutLists.Result.Content[0].BillingItemVOList;
+                var itemInfo = billingItems.FirstOrDefault(M => M.Id == item.BillId);
                 itemInfo.SelectedItem = item.SelectedItem;
             }
         }
@@ -578,7 +576,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         private void GroupChangedCommand(object obj)
         {
 
-            IsTermGroup = int.Parse(obj.ToString());
+            termGroup = int.Parse(obj.ToString());
             Items.Clear();
             
             SearchInitializeData();
@@ -594,9 +592,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 try
                 {
                     Items.Clear();
-                    // The query takes only this order's id, and IsTermGroup selects the grouping
+                    // The query takes only this order's id, and termGroup selects the grouping
                     // mode.
-                    RutLists =await mPrintBillServer.SearchBill(null, new string[] {PayInfo.OrderId }, "1", 1, IsTermGroup, ViewPageInfo);
+                    RutLists =await mPrintBillServer.SearchBill(null, new string[] {PayInfo.OrderId }, "1", 1, termGroup, ViewPageInfo);
                     if (RutLists == null || RutLists.Status != 1)
                     {
                         ShowMessage("查询订单失败");
@@ -684,9 +682,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             {
                 foreach (var item in prints)
                 {
-                    if (AllPrinters.FirstOrDefault(M => M.Equals(item.ToString())) == null)
+                    if (AllPrinters.FirstOrDefault(M => M.Equals(item)) == null)
                     {
-                        AllPrinters.Add(item.ToString());
+                        AllPrinters.Add(item);
                     }
                 }
                 // The placeholder is inserted at index 0 after the installed printers have been
@@ -705,12 +703,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             var subModels = RutLists.Result.Content[0].BillingItemVOList.GroupBy(M=>M.TemplateNameId);
             foreach (var item in subModels)
             {
-                string pinterName = PrintInitName;
+                string printerName = PrintInitName;
                 var SetupObj = lst.FirstOrDefault(M => M.BillTemplateID.Equals(item.First().TemplateNameId.ToString()));
                 if (SetupObj != null)
                 {
                     if (AllPrinters.FirstOrDefault(M => M.Equals(SetupObj.PrinterName)) != null)
-                        pinterName = SetupObj.PrinterName;
+                        printerName = SetupObj.PrinterName;
                 }
 
                 Printers.Add(new PrinterItem()
@@ -718,7 +716,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     TemplateName = item.First().TemplateName.ToString(),
                     TemplateID = item.First().TemplateNameId.ToString()
                     ,
-                    PrinterName = pinterName
+                    PrinterName = printerName
                 });
             }
         }
@@ -732,8 +730,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             // is not checked again.
             if (model != null && !model.PrinterName.Equals(PrintInitName) && model.PrinterName != model.FormerlySetPrintName)
             {
-                var ck = Printers.FirstOrDefault(M => M.PrinterName.Equals(model.PrinterName) && M != model);
-                if (ck != null)
+                var duplicate = Printers.FirstOrDefault(M => M.PrinterName.Equals(model.PrinterName) && M != model);
+                if (duplicate != null)
                 {
                     model.PrinterName = PrintInitName;
                     ShowMessage("一个打印机只能对应一个打印模板，请重新选择!");
@@ -790,13 +788,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 foreach (var item in SetBillVModel.AllBillNumbers)
                 {
                     var searchObj = template.FirstOrDefault(M => M.TempLateID.Equals(item.TemplateId));
-                    BillNumberInfoVOList lif;
+                    BillNumberInfoVOList remembered;
                     if (searchObj != null)
                     {
-                        lif = item.lits.FirstOrDefault(M => M.NoteId.Equals(searchObj.BillTextID));
+                        remembered = item.lits.FirstOrDefault(M => M.NoteId.Equals(searchObj.BillTextID));
                         // If the remembered book is no longer offered, the first available book is
                         // used instead.
-                        item.SelectedItem = lif == null ? item.lits.FirstOrDefault() : lif;
+                        item.SelectedItem = remembered == null ? item.lits.FirstOrDefault() : remembered;
                     }
                     else
                         item.SelectedItem = item.lits.FirstOrDefault();
@@ -828,16 +826,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 {
                     // Each template takes the book currently selected for it. Its items get that
                     // book's id and prefix.
-                    var zjModel = SetBillVModel.AllBillNumbers.FirstOrDefault(M => M.TemplateId.Equals(items.First().TemplateNameId));
+                    var templateBooks = SetBillVModel.AllBillNumbers.FirstOrDefault(M => M.TemplateId.Equals(items.First().TemplateNameId));
 
-                    if (zjModel != null && zjModel.SelectedItem != null)
+                    if (templateBooks != null && templateBooks.SelectedItem != null)
                     {
-                        var currentRuler = new BillTextConfigModel() { BillTextID = zjModel.SelectedItem.NoteId, 
-                            BillTextName = zjModel.SelectedItem.NoteName };
-                        foreach (var dgd in items.ToList())
+                        var currentRuler = new BillTextConfigModel() { BillTextID = templateBooks.SelectedItem.NoteId, 
+                            BillTextName = templateBooks.SelectedItem.NoteName };
+                        foreach (var billItem in items.ToList())
                         {
-                            dgd.SelectedBillNumber = zjModel.SelectedItem.NoteId;
-                            dgd.BillTextPrefix = zjModel.SelectedItem.Prefix;
+                            billItem.SelectedBillNumber = templateBooks.SelectedItem.NoteId;
+                            billItem.BillTextPrefix = templateBooks.SelectedItem.Prefix;
                         }
                     }
                 }
@@ -876,10 +874,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                         if (items.Count() <= Numbers.Count)
                         {
                             int i = 0;
-                            foreach (var dgd in items.ToList())
+                            foreach (var billItem in items.ToList())
                             {
-                                dgd.BillText = Numbers[i];
-                                dgd.MaxBillNumber = Numbers[items.Count() - 1];
+                                billItem.BillText = Numbers[i];
+                                billItem.MaxBillNumber = Numbers[items.Count() - 1];
                                 i++;
                             }
                         }
