@@ -47,7 +47,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             }
             set {
                 this.studentInfo = value;
-                base.RaisePropertyChanged<StudentCriterionChange>((Expression<Func<StudentCriterionChange>>)(() => this.StudentInfo));
+                base.RaisePropertyChanged(() => this.StudentInfo);
             }
         }
         public Json_ChangeStuInfo ChangedStuInfo {
@@ -68,10 +68,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
                 // into ViewExemptSureAmt, which is the exemption value that SaveChangeCommand
                 // sends.
                 if (value != null)
-                    System.Linq.Enumerable.ToList<StudentCriterionChange>((IEnumerable<StudentCriterionChange>)value).ForEach((Action<StudentCriterionChange>)(M => {
+                    value.ToList().ForEach(M => {
                         M.ViewExemptSureAmt = M.ExemptSureAmt;
-                    }));
-                base.RaisePropertyChanged<ObservableCollection<StudentCriterionChange>>((Expression<Func<ObservableCollection<StudentCriterionChange>>>)(() => this.StudentInfos));
+                    });
+                base.RaisePropertyChanged(() => this.StudentInfos);
             }
         }
         public ObservableCollection<StudentCriterionChange> VerifyChangeLits {
@@ -80,7 +80,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             }
             set {
                 this.verifyChangeLits = value;
-                base.RaisePropertyChanged<ObservableCollection<StudentCriterionChange>>((Expression<Func<ObservableCollection<StudentCriterionChange>>>)(() => this.VerifyChangeLits));
+                base.RaisePropertyChanged(() => this.VerifyChangeLits);
             }
         }
 
@@ -115,7 +115,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             }
             set {
                 this.useName = value;
-                base.RaisePropertyChanged<string>((Expression<Func<string>>)(() => this.UseName));
+                base.RaisePropertyChanged(() => this.UseName);
             }
         }
         public string ChangeName {
@@ -124,14 +124,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             }
             set {
                 this.changeName = value;
-                base.RaisePropertyChanged<string>((Expression<Func<string>>)(() => this.ChangeName));
+                base.RaisePropertyChanged(() => this.ChangeName);
             }
         }
         /// <summary>
         /// Copies the two programme names from StudentInfo. StudentInfo must already be set, or
         /// this throws NullReferenceException.
         /// </summary>
-        private void InitCommand()
+        private void InitSpecialtyNames()
         {
             UseName = StudentInfo.IsUseName;
             ChangeName = StudentInfo.ChangeSpecialtyName;
@@ -139,14 +139,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
         protected override void RegisterEvent()
         {
             VerifyStudentChangeCommand = new RelayCommand(VerifyStudentChange);
-            SaveXFStuFeeSpecialtyChange = new RelayCommand(new System.Action(this.SaveChangeCommand));
+            SaveXFStuFeeSpecialtyChange = new RelayCommand(this.SaveChangeCommand);
         }
         private async void SaveChangeCommand()
         {
             // The save stops if any item in either list has an empty RealityAmt. StudentInfos must
             // not be null here.
-            if (this.StudentInfos.FirstOrDefault<StudentCriterionChange>((Func<StudentCriterionChange, bool>)(M => string.IsNullOrEmpty(M.RealityAmt))) != null
-                || this.VerifyChangeLits.FirstOrDefault<StudentCriterionChange>((Func<StudentCriterionChange, bool>)(M => string.IsNullOrEmpty(M.RealityAmt))) != null)
+            if (this.StudentInfos.FirstOrDefault(M => string.IsNullOrEmpty(M.RealityAmt)) != null
+                || this.VerifyChangeLits.FirstOrDefault(M => string.IsNullOrEmpty(M.RealityAmt)) != null)
             {
                 this.ShowMessage("变更前和变更后的专业下所有收费项目的实际消费金额不能为空!");
                 return;
@@ -154,37 +154,33 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             try
             {
                 OpenSaveXFStuFeeSpecialtyChange Params = new OpenSaveXFStuFeeSpecialtyChange();
-                List<StudentCriterionSpecialty> item_1 = new List<StudentCriterionSpecialty>();
+                List<StudentCriterionSpecialty> beginItems = new List<StudentCriterionSpecialty>();
                 Params.stuId = this.StudentInfo.info.StuBaseInfoId;
                 Params.beginFeeSpecialtyStandardId = this.StudentInfo.info.XfFeeSpecialtyStandardId;
                 Params.endFeeSpecialtyStandardId = this.StudentInfo.info.ChangeFeeSpecialtyStandardId;
-                foreach (StudentCriterionChange item_0 in (Collection<StudentCriterionChange>)this.StudentInfos)
+                foreach (StudentCriterionChange item in this.StudentInfos)
                 {
-                    // The item is copied into a local so the lambda below captures this
-                    // iteration's value.
-                    StudentCriterionChange item = item_0;
                     // Items are matched by ItemCode, and the first match wins. An item with no
                     // match is left out of beginChangeItemList.
-                    StudentCriterionSpecialty node = this.StudentInfo.info.StuFeeSpecialtyItemVOList.FirstOrDefault<StudentCriterionSpecialty>((Func<StudentCriterionSpecialty, bool>)(M => M.ItemCode.Equals((object)item.ItemCode)));
+                    StudentCriterionSpecialty node = this.StudentInfo.info.StuFeeSpecialtyItemVOList.FirstOrDefault(M => M.ItemCode.Equals(item.ItemCode));
                     if (node != null)
                     {
                         // The matched entries of StuFeeSpecialtyItemVOList are changed in place,
                         // so they keep these values even if the save fails.
                         node.ExemptAmt = item.ViewExemptSureAmt.ToString();
-                        node.RealityAmt = item.RealityAmt.ToString();
+                        node.RealityAmt = item.RealityAmt;
                         node.dormitoryAmt = item.ChargeMoney;
                         node.Id = item.id;
-                        item_1.Add(node);
+                        beginItems.Add(node);
                     }
                 }
-                Params.beginChangeItemList = item_1;
-                List<StudentCriterionSpecialty> item_2 = new List<StudentCriterionSpecialty>();
-                foreach (StudentCriterionChange item_0 in (Collection<StudentCriterionChange>)this.VerifyChangeLits)
+                Params.beginChangeItemList = beginItems;
+                List<StudentCriterionSpecialty> endItems = new List<StudentCriterionSpecialty>();
+                foreach (StudentCriterionChange item in this.VerifyChangeLits)
                 {
-                    StudentCriterionChange item = item_0;
                     // The new-programme items are built fresh rather than matched against existing
                     // entries.
-                    item_2.Add(new StudentCriterionSpecialty()
+                    endItems.Add(new StudentCriterionSpecialty()
                     {
                         ExemptAmt = item.ViewExemptSureAmt.ToString(),
                         RealityAmt = item.RealityAmt,
@@ -192,7 +188,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
                         Id = item.id
                     });
                 }
-                Params.endChangeItemList = item_2;
+                Params.endChangeItemList = endItems;
                 bool IsSuccess = await this.mChangeServer.SaveXFStuFeeSpecialtyChange(Params);
                 if (IsSuccess)
                 {
@@ -221,25 +217,23 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
             this.ChangedStuInfo = this.SearchList;
             if (this.SearchList != null)
             {
-                string guIDStr;
                 StudentCriterionChange item;
                 // Each call rebuilds VerifyChangeLits from SearchList. A null Result throws here.
                 VerifyChangeLits.Clear();
                 foreach (var Data in this.SearchList.Result)
                 {
                     // Every item gets its own GUID, so no two items share a GroupKey.
-                    guIDStr = System.Guid.NewGuid().ToString();
                     item = new StudentCriterionChange();
-                    item.ItemCode = Data.ItemCode == null ? "" : Data.ItemCode.ToString();
-                    item.GroupKey = guIDStr;
+                    item.ItemCode = Data.ItemCode == null ? "" : Data.ItemCode;
+                    item.GroupKey = System.Guid.NewGuid().ToString();
                     // decimal.Parse normalises the text, so "0500" becomes "500". Non-numeric text
                     // throws FormatException.
                     item.ChargeMoney = Data.FeeAmt != null ? decimal.Parse(Data.FeeAmt).ToString() : "";
                     item.ChargeName = Data.ItemName;
                     item.SysTermName = Data.TermName;
-                    item.ExemptAmt = Data.ExemptAmt == null ? "" : decimal.Parse(Data.ExemptAmt.ToString()).ToString();
+                    item.ExemptAmt = Data.ExemptAmt == null ? "" : decimal.Parse(Data.ExemptAmt).ToString();
                     // An item with no exemption ends up with ExemptAmt "" and ViewExemptSureAmt 0.
-                    item.ViewExemptSureAmt = string.IsNullOrEmpty(item.ExemptAmt) ? 0M : decimal.Parse(item.ExemptAmt.ToString());
+                    item.ViewExemptSureAmt = string.IsNullOrEmpty(item.ExemptAmt) ? 0M : decimal.Parse(item.ExemptAmt);
                     item.FeeDormitoryVOList = Data.FeeDormitoryVOList != null ? Data.FeeDormitoryVOList.ToList<FeeDormitoryVOList>() : null;
                     // The first dormitory option is selected by default. An empty or null list
                     // leaves the selection null.
@@ -252,7 +246,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
                 }
             }
             // This runs even when SearchList is null.
-            InitCommand();
+            InitSpecialtyNames();
 
         }
 

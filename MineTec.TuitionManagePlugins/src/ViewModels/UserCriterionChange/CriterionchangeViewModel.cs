@@ -476,7 +476,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
                 model = await mCriterionChangeServer.SearchStudentCriterionChange(searchCondition, PageInfo);
                 if (model != null && model.Result != null)
                 {
-                    var listReult = new List<StudentCriterionChange>();
+                    var rows = new List<StudentCriterionChange>();
                     var i = 0; //序号
                     model.Result.Content.ToList().ForEach(M =>
                     {
@@ -494,33 +494,33 @@ namespace MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange
                         // gives no row.
                         foreach (StudentCriterionSpecialty item in M.StuFeeSpecialtyItemVOList)
                         {
-                            var mod = new StudentCriterionChange()
+                            var row = new StudentCriterionChange()
                             {
                                 info = M,
-                                ItemCode = item.ItemCode != null && !string.IsNullOrEmpty(item.ItemCode.ToString()) ? item.ItemCode.ToString() : "",
+                                ItemCode = item.ItemCode != null && !string.IsNullOrEmpty(item.ItemCode) ? item.ItemCode : "",
                                 GroupKey = groupkey,
                                 ChargeMoney = !string.IsNullOrEmpty(item.FeeAmt) ? decimal.Parse(item.FeeAmt).ToString() : "",
                                 ChargeName = item.ItemName,
                                 ExemptAmt = !string.IsNullOrEmpty(item.ExemptAmt) ? decimal.Parse(item.ExemptAmt).ToString() : "",
                                 ExemptSureAmt = !string.IsNullOrEmpty(item.ExemptSureAmt) ? decimal.Parse(item.ExemptSureAmt) : decimal.Parse("0.00"),
-                                RealityAmt = item.RealityAmt != null && !string.IsNullOrEmpty(item.RealityAmt.ToString()) ? item.RealityAmt.ToString() : "",
+                                RealityAmt = item.RealityAmt != null && !string.IsNullOrEmpty(item.RealityAmt) ? item.RealityAmt : "",
                                 AdminClassName = M.AdminClassName,
                                 IsUseName = M.IsUseName,
                                 ChangeSpecialtyName = M.ChangeSpecialtyName,
-                                RealityCollectAmt = item.RealityCollectAmt != null && !string.IsNullOrEmpty(item.RealityCollectAmt.ToString()) ? decimal.Parse(item.RealityCollectAmt.ToString()).ToString() : "",                  //实缴金额
+                                RealityCollectAmt = item.RealityCollectAmt != null && !string.IsNullOrEmpty(item.RealityCollectAmt) ? decimal.Parse(item.RealityCollectAmt).ToString() : "",                  //实缴金额
                                 SysTermName = item.SysTermName,
-                                StuIsChange = M.CanChange != null && !string.IsNullOrEmpty(M.CanChange.ToString()) ? bool.Parse(M.CanChange.ToString()) : false,
+                                StuIsChange = M.CanChange != null && !string.IsNullOrEmpty(M.CanChange) ? bool.Parse(M.CanChange) : false,
                                 id = item.Id,
                                 Index = index,
                             };
-                            listReult.Add(mod);
+                            rows.Add(row);
 
                         }
 
                     });
                     // Rows are ordered by the per-student number, so a student's fee items stay
                     // together in the order the server returned the students.
-                    ViewStudentResult = new ObservableCollection<StudentCriterionChange>(listReult.OrderBy(M => M.Index));
+                    ViewStudentResult = new ObservableCollection<StudentCriterionChange>(rows.OrderBy(M => M.Index));
                     //分页 
                     LoadPageInfo(model.Result);
                 }
