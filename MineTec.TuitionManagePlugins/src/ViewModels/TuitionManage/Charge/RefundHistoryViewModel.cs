@@ -16,9 +16,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge
         /// The query starts here and is not awaited, so DataSource stays null until the service
         /// answers.
         /// </summary>
-        public RefundHistoryViewModel(StudentRefundInfo stuinfo,string teamid)
+        public RefundHistoryViewModel(StudentRefundInfo stuinfo,string termId)
         {
-            Query(teamid,stuinfo.Id);
+            Query(termId,stuinfo.Id);
         }
         #region 定义属性
 
@@ -30,11 +30,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge
         }
         #endregion
 
-        private async void Query(string teamid, string stuid)
+        private async void Query(string termId, string stuid)
         {
             var service = SimpleIoc.Default.GetInstance<IRefundServer>();
            
-            var result = await service.QueryStuXFStufeeRecordInfo(teamid, stuid);
+            var result = await service.QueryStuXFStufeeRecordInfo(termId, stuid);
 
             // Only a non-null result with a positive Status counts as success; anything else
             // leaves the existing rows untouched and shows the failure message.

@@ -189,13 +189,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             // This text format is what Commit parses back into a date.
             RefundDate = DateTime.Now.ToString("yyyy/MM/dd");
             List<PayTypeVo> source = new List<PayTypeVo>();
-            PayTypeVo vo2 = new PayTypeVo
+            PayTypeVo placeholder = new PayTypeVo
             {
                 Name = "请选择",
                 IsSelected = true,
                 Id = ""
             };
-            source.Add(vo2);
+            source.Add(placeholder);
 
             source.Add(new PayTypeVo
             {
@@ -539,8 +539,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             // Standards can change before a term or student is chosen. In that case nothing is
             // queried.
             if (null == _selectTerm || null == _student) return;
-            string xfid = _selXfStandardId;
-            var res = await _service.QueryRefundXFStufeeItemInfo(xfid, _selectTerm.Id, _student.Id);
+            var res = await _service.QueryRefundXFStufeeItemInfo(_selXfStandardId, _selectTerm.Id, _student.Id);
 
             if (null == res || res.Status < 1)
             {

@@ -319,8 +319,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.RunningAccountQu
             {
                 // The default term is the first one flagged IsLifeTerm. Without one, the "全部"
                 // entry at position 0 is chosen.
-                var vip = _chargeTermItems.FirstOrDefault(c => c.IsLifeTerm);
-                SelectChargeTerm = vip??_chargeTermItems.FirstOrDefault();
+                var lifeTerm = _chargeTermItems.FirstOrDefault(c => c.IsLifeTerm);
+                SelectChargeTerm = lifeTerm??_chargeTermItems.FirstOrDefault();
             }
             _searchTypeItems.Clear();
             CommonDataHelper.QueryTypeList.ForEach(_searchTypeItems.Add);
@@ -395,11 +395,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.RunningAccountQu
         {
             if (_adminClassItems.Count > 1)
             {
-                List<AdminclassVo> mctTypes = _adminClassItems.ToList();
-                mctTypes.RemoveRange(1,
+                List<AdminclassVo> kept = _adminClassItems.ToList();
+                kept.RemoveRange(1,
                     _adminClassItems.Count - 1);
                 _adminClassItems.Clear();
-                mctTypes.ForEach(_adminClassItems.Add);
+                kept.ForEach(_adminClassItems.Add);
                 SelectAdminClass = _adminClassItems.FirstOrDefault();
             }
         }

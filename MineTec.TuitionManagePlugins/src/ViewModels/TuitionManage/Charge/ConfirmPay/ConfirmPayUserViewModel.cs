@@ -240,11 +240,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
                     Console.WriteLine("####POS 支付 #1-1#####");
                     // POS always submits the amount due with zero change; SwipingCard is not sent.
                     isPaying = true;
-                    Json_PayOrder jsonPostype = await this.mITuitionServer.SubmitPay(SelectedPayType, PayRutInfo.PayMoney, 0.00M, CreditCardcNumbers, payRutInfo.OrderId);
+                    Json_PayOrder posResult = await this.mITuitionServer.SubmitPay(SelectedPayType, PayRutInfo.PayMoney, 0.00M, CreditCardcNumbers, payRutInfo.OrderId);
                     isPaying = false;
                     // A null response and any status other than 1 are both treated as failure, and
                     // the view stays on payment.
-                    if (jsonPostype == null || jsonPostype.Status != 1)
+                    if (posResult == null || posResult.Status != 1)
                     {
                         Messenger.Default.Send(new PromptMessageModel() { Message = "支付失败" }, MessengerTokenEnum.MessageBoxModel);
                         return;
@@ -272,9 +272,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
 
                     // Cash submits the tendered amount with the change computed in PaycashSum.
                     isPaying = true;
-                    Json_PayOrder _jsonPostype = await this.mITuitionServer.SubmitPay(this.SelectedPayType, this.PaycashSum, this.ChangeNum, "", payRutInfo.OrderId);
+                    Json_PayOrder cashResult = await this.mITuitionServer.SubmitPay(this.SelectedPayType, this.PaycashSum, this.ChangeNum, "", payRutInfo.OrderId);
                     isPaying = false;
-                    if (_jsonPostype == null || _jsonPostype.Status != 1)
+                    if (cashResult == null || cashResult.Status != 1)
                     {
                         Messenger.Default.Send(new PromptMessageModel() { Message = "支付失败..." }, MessengerTokenEnum.MessageBoxModel);
                         return;

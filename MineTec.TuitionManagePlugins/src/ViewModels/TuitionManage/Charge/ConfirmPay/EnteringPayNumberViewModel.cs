@@ -66,7 +66,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
                         if (rut != null && rut.status == 1)
                         {
                             //判断订单是否完成
-                            if (!bool.Parse(rut.result.isWaitPaying.ToString()))
+                            if (!bool.Parse(rut.result.isWaitPaying))
                             {
                                 // The order is already paid, so the charge workflow is told to
                                 // move on without polling.
@@ -89,7 +89,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
                         if (rut != null && rut.status == 1)
                         {
                             //判断订单是否完成
-                            if (!bool.Parse(rut.result.isWaitPaying.ToString()))
+                            if (!bool.Parse(rut.result.isWaitPaying))
                             {
                                 Messenger.Default.Send<object>(payRutInfo, MessageTokenType.ChargesCheduleChanger);
                             }

@@ -64,7 +64,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.GenerateO
             get { return _selectTerm; }
             set {
                 Set("SelectTerm", ref _selectTerm, value);
-                Set("SelectTerm", ref _selectTerm, value);
             }
         }
 
@@ -148,7 +147,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.GenerateO
 
         private void TermChanged()
         {
-            var value = this._selectTerm;
             // The lock only covers starting the search; the awaited part runs after the lock is
             // released, so it does not stop two searches from overlapping.
             lock (loadLock)
@@ -204,13 +202,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.GenerateO
             List<ChargeFeelInfoModel> viewItems = new List<ChargeFeelInfoModel>();
             if (items != null) {
                 if (items.Count > 0) {
-                    foreach (var iterm in items)
+                    foreach (var term in items)
                     {
-                        foreach (var feelItem in iterm.FeeInfoList)
+                        foreach (var feelItem in term.FeeInfoList)
                         {
                             // Builds one row for each fee entry of every term group, so two groups
                             // give rows for all their fees in a single flat list.
-                            ChargeFeelInfoModel model = new ChargeFeelInfoModel(feelItem,iterm.TermName,feelItem.ExemptAmt,this.VModelMesKey);
+                            ChargeFeelInfoModel model = new ChargeFeelInfoModel(feelItem,term.TermName,feelItem.ExemptAmt,this.VModelMesKey);
                             model.SetCurDormitory(this._studentInfo.RoomTypeId, this._selectTerm.ChargeTermInfo.Id,this._studentInfo.Id);
                             viewItems.Add(model);
                         }

@@ -153,7 +153,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.GenerateO
                 // Only the total is checked. For example, amounts of 50 and 0 give 50 and open
                 // payment. All zeros, or an empty list (its sum is 0), show the warning and send
                 // nothing.
-                if (json.PayAmt <= (decimal) 0.0)
+                if (json.PayAmt <= 0)
                 {
                     ShowMessage("至少要选择输入一个本次收费金额大于0的项目！");
                 }

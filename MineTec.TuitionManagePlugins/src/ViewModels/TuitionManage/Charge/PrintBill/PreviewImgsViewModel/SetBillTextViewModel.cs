@@ -163,19 +163,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             {
                 return;
             }
-            var billInfoModel = datasource.GroupBy(p => p.TemplateId);
+            var billsByTemplate = datasource.GroupBy(p => p.TemplateId);
            
             //查询票据
             Json_QueryBillInfo billJson = this.mPrintBillServer.SearchBillNumbers2();
-            var billInfos = billJson;
             // A Status below 1 counts as a failed query.
-            if (null == billInfos || billInfos.Status<1)
+            if (null == billJson || billJson.Status<1)
             {
                 this.ShowMessage("查询票据号失败，请确保有票据本并有足够的票据号。");
                 return;
             }
             this.AllBillNumbers.Clear();
-            foreach (var items in billInfos.Result)
+            foreach (var items in billJson.Result)
             {
                 //保存票据
                 if (null == items.BillNumberInfoVOList)
@@ -190,7 +189,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 billInfoMod.TemplateId = items.Id;
                 
                 //判断此票据是否被使用
-                var info = billInfoModel.FirstOrDefault(c => c.Key == items.Id);
+                var info = billsByTemplate.FirstOrDefault(c => c.Key == items.Id);
                 // Templates that no pending bill uses are left out of the list.
                 if (null == info) { continue; }
                 // The number of numbers needed is the number of bills that share this template.
