@@ -327,8 +327,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
 
             if(DateTime.TryParse(vdata,out temp))
             {
-                string carg = temp.ToString("yyyy-MM-dd");
-                return carg;
+                return temp.ToString("yyyy-MM-dd");
             }
             // Unparseable text is passed through unchanged, so the server receives whatever the
             // user typed.

@@ -150,9 +150,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             CheckUIVisiblity = System.Windows.Visibility.Collapsed;
             DateTime dtstart;
             DateTime dtend;
-            bool ds1 = DateTime.TryParse(this._starttime, out dtstart);
-            bool de1 = DateTime.TryParse(this._endtime, out dtend);
-            if (ds1 && de1)
+            bool startValid = DateTime.TryParse(this._starttime, out dtstart);
+            bool endValid = DateTime.TryParse(this._endtime, out dtend);
+            if (startValid && endValid)
             {
                 //此处做开始日期和终止日期的判断 2016-11-20  基础知识平台接口不能进行查询
                 TimeSpan ts = dtend - dtstart;
@@ -208,8 +208,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             DateTime dtstemp;
             if (DateTime.TryParse(vdata, out dtstemp))
             {
-                string rdata = dtstemp.ToString("yyyy-MM-dd");
-                return rdata;
+                return dtstemp.ToString("yyyy-MM-dd");
             }
             else
             {
@@ -446,8 +445,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             }
             else
             {
-                var texts = datas.Select(c => c.Name); 
-                SelStatusText = string.Join(",", texts);
+                SelStatusText = string.Join(",", datas.Select(c => c.Name));
             }
         }
         /// <summary>
@@ -458,41 +456,40 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             // The order is remembered here so the SelectedThirdPosInfo message can later attach
             // the chosen terminal records to it.
             _nowCheckModel = obj;
-            Json_QueryDetailForAutoRequest request1 = new Json_QueryDetailForAutoRequest();
-            request1.payWay = GetSelectPayTypeId();
-            request1.payStartTime = DateConveter(this._starttime);
-            request1.payEndTime = DateConveter(this._endtime);
+            Json_QueryDetailForAutoRequest request = new Json_QueryDetailForAutoRequest();
+            request.payWay = GetSelectPayTypeId();
+            request.payStartTime = DateConveter(this._starttime);
+            request.payEndTime = DateConveter(this._endtime);
             if (!string.IsNullOrEmpty(_differTime))
             {
                 // Only the trimmed value is sent. If DifferTime is empty, differTime is left unset
                 // on the request.
-                request1.differTime = _differTime.Trim();
+                request.differTime = _differTime.Trim();
             }
-            request1.type = _timetype;
-            request1.orderNumber = obj.OrderNo;
-            request1.payAccount = obj.PayAccount;
+            request.type = _timetype;
+            request.orderNumber = obj.OrderNo;
+            request.payAccount = obj.PayAccount;
 
-            request1.CreateUser = CreatePersion.Trim();
-            var result1 = await this._service.QueryThirdByAccount(request1);
-            if (result1 != null && result1.Status == 1)
+            request.CreateUser = CreatePersion.Trim();
+            var result = await this._service.QueryThirdByAccount(request);
+            if (result != null && result.Status == 1)
             {
-                List<HandThridReconciliationVO> tmp = new List<HandThridReconciliationVO>();
                 // Records already linked to this order are pre-ticked by matching SerialNumber.
                 // Matching is by serial number, not by Id, so a linked record with a null
                 // SerialNumber throws here.
                 if (obj.ThridReconciliationVOList != null)
                 {
-                    foreach (var itm in result1.Result)
+                    foreach (var itm in result.Result)
                     {
-                        var t = obj.ThridReconciliationVOList.FirstOrDefault(c => c.SerialNumber.Equals(itm.SerialNumber));
-                        if (null != t)
+                        var linked = obj.ThridReconciliationVOList.FirstOrDefault(c => c.SerialNumber.Equals(itm.SerialNumber));
+                        if (null != linked)
                         {
                             itm.IsSelected = true;
                         }
                     }
                 }
                 var vm = new SelectPosInfoViewModel();
-                vm.SetAllData(result1.Result);
+                vm.SetAllData(result.Result);
                 Messenger.Default.Send(vm, MessageTokenType.OpenSelectPosInfoView);
             }
             else
