@@ -42,11 +42,11 @@ namespace MineTec.TuitionManagePlugins.Views.TuitionManage.Charge.PrintBill
             {
                 try
                 {
-                    object tempAnimation = this.FindName(imgid);
+                    object element = this.FindName(imgid);
 
-                    if (null != tempAnimation)
+                    if (null != element)
                     {
-                        Image item = tempAnimation as Image;
+                        Image item = element as Image;
                         if (item.Name != img) item.Visibility= System.Windows.Visibility.Collapsed; 
                         else item.Visibility = System.Windows.Visibility.Visible;
                         
