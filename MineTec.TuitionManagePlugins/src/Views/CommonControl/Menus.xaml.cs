@@ -90,8 +90,8 @@ namespace MineTec.TuitionManagePlugins.Views.CommonControl
                                 new ViewModels.TuitionManage.Charge.ChargeControlModel();
                             break;
                         case Models.Enum.MessageTokenType.StuCriterionChange:
-                            content = new Views.UserCriterionchange.CriterionchangeControl();
-                            (content as Views.UserCriterionchange.CriterionchangeControl).DataContext =
+                            content = new Views.UserCriterionChange.CriterionchangeControl();
+                            (content as Views.UserCriterionChange.CriterionchangeControl).DataContext =
                                 new ViewModels.UserCriterionChange.CriterionchangeViewModel();
                             break;
                         case Models.Enum.MessageTokenType.TuiFeiControlView:

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using MineTec.TuitionManagePlugins.ViewModels.UserCriterionChange;
 using MineTec.TuitionManagePlugins.Helper;
 
-namespace MineTec.TuitionManagePlugins.Views.UserCriterionchange
+namespace MineTec.TuitionManagePlugins.Views.UserCriterionChange
 {
     /// <summary>
     /// CriterionchangeControl.xaml 的交互逻辑
