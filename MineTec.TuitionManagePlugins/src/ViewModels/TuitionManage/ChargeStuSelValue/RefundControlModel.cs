@@ -38,7 +38,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
         private string _selXfStandardId;
         private ObservableCollection<RefundDetailVo> _detaildatas = new ObservableCollection<RefundDetailVo>();
         private RefundDataGridClounmVisible _cloumnVisibleMD;
-        bool _resIsOk = true;     //防止重复提交
+        bool _canSubmit = true;     //防止重复提交
 
         public ObservableCollection<StudentRefundInfo> DataSource
         {
@@ -297,10 +297,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             // Guards against double submission. The flag is cleared before the first await and set
             // back in the finally block, so every early return inside the try also re-enables
             // submitting.
-            if (!_resIsOk) return;
+            if (!_canSubmit) return;
             // A second click while the save request is pending finds the flag false and returns
             // silently, without a message.
-            _resIsOk = false;
+            _canSubmit = false;
 
             try
             {
@@ -384,7 +384,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             }
             finally
             {
-                _resIsOk = true;
+                _canSubmit = true;
             }
         }
 
@@ -404,9 +404,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             // empty query cannot leave them to be submitted for this student.
             if (null != _xfStandard) _xfStandard.Clear();
             RefunDetaiDatas.Clear();
-            XFStandardVo v = new XFStandardVo();
-            v.TypeName = "全部";
-            v.TypeId = "";
+            XFStandardVo allEntry = new XFStandardVo();
+            allEntry.TypeName = "全部";
+            allEntry.TypeId = "";
             // Both lists are filled in place when they already exist, so existing bindings keep
             // the same collection instance.
             Json_GetXFFeeSpecialtyByTermAndStuId obj = await _service.GetXFFeeSpecialtyByTermAndStuId(termId, stuId, "", "", "");
@@ -445,7 +445,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
 
             // The "全部" entry (TypeId "") is inserted only after the default is chosen, so it is
             // never picked automatically.
-            XFStandardDatas.Insert(0, v);
+            XFStandardDatas.Insert(0, allEntry);
         }
 
         /// <summary>

@@ -883,7 +883,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                         }
                     }
                 }
-                var SearchRut = new List<PrintBillModel>();
+                var rows = new List<PrintBillModel>();
                 RutLists.Result.Content.ToList().ForEach(M =>
                 {
                     foreach (var item in M.BillingItemVOList)
@@ -897,7 +897,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                         }
                         foreach (var itemNotes in item.TollItemList)
                         {
-                            SearchRut.Add(new PrintBillModel()
+                            rows.Add(new PrintBillModel()
                             {
                                 BillId = item.Id,
                                 GroupKey = item.Id,
@@ -911,7 +911,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                     }
                 });
                 // Rows are ordered by BillId so that rows of the same billing item stay together.
-                Items = new ObservableCollection<PrintBillModel>(SearchRut.OrderBy(M => M.BillId).ToList());
+                Items = new ObservableCollection<PrintBillModel>(rows.OrderBy(M => M.BillId).ToList());
             }
             catch (Exception ex)
             {
