@@ -20,7 +20,7 @@ namespace MineTec.Tests.Tuition
             var tuition = new TuitionService();
             var bills = new BillMangeServer();
 
-            Assert.Equal("2026-2027学年第一学期", (await tuition.SearchChargeRermInfo()).Single(t => t.IsCurryTerm).Name);
+            Assert.Equal("2026-2027学年第一学期", (await tuition.SearchChargeTermInfo()).Single(t => t.IsCurryTerm).Name);
             Assert.Equal("T2026-1", (await tuition.SearchCommonTerms()).Single(t => t.IsLifeTerm).Id);
             Assert.Equal(8, (await new RefundServer().QueryPayType()).Result.Count);
             Assert.Equal(2, (await new RefundServer().QueryAdminClass()).Result.Count);

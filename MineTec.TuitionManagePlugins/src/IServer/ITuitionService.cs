@@ -36,7 +36,7 @@ namespace MineTec.TuitionManagePlugins.IServer
         /// 学年字典下拉数据
         /// </summary>
         /// <returns></returns>
-        Task<IEnumerable<ChargeTermInfo>> SearchChargeRermInfo();
+        Task<IEnumerable<ChargeTermInfo>> SearchChargeTermInfo();
 
         /// <summary>
         /// 缴费组字典下拉数据

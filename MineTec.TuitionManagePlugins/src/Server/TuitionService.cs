@@ -45,7 +45,7 @@ namespace MineTec.TuitionManagePlugins.Server
             return PostForResult<Json_StudentCharge_Result>("xfStufeeRecord/queryChargeStudent", ht, "查询收费学生");
         }
 
-        public async Task<IEnumerable<ChargeTermInfo>> SearchChargeRermInfo()
+        public async Task<IEnumerable<ChargeTermInfo>> SearchChargeTermInfo()
         {
             return (await Post<Json_ChargeTerm>("xfThirdChargeCommonCtr/queryChargeTerm", GetSubmitBaseParams(), "查询收费学期"))?.Result;
         }

@@ -59,14 +59,14 @@ namespace MineTec.TuitionManagePlugins.ServerTest
             return json;
         }
 
-        public async Task<IEnumerable<ChargeTermInfo>> SearchChargeRermInfo()
+        public async Task<IEnumerable<ChargeTermInfo>> SearchChargeTermInfo()
         {
             // The iterator is lazy, so every enumeration of the result builds new term objects,
             // and reference equality between enumerations never holds.
-            return GetTestChargeRermInfo();
+            return GetTestChargeTermInfo();
         }
 
-        private IEnumerable<ChargeTermInfo> GetTestChargeRermInfo()
+        private IEnumerable<ChargeTermInfo> GetTestChargeTermInfo()
         {
             // Only the second term has IsCurryTerm set, so any code that picks the current term
             // gets exactly one match.
@@ -304,7 +304,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
         /// As with the student search, interface callers land here instead of on the sample term
         /// list.
         /// </summary>
-        Task<IEnumerable<ChargeTermInfo>> ITuitionService.SearchChargeRermInfo()
+        Task<IEnumerable<ChargeTermInfo>> ITuitionService.SearchChargeTermInfo()
         {
             throw new System.NotImplementedException();
         }

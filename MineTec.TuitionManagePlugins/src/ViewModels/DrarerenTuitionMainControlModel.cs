@@ -265,7 +265,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 else Log.SaveAs(GetType(), "【加载异常】收费项目与票据模板对应项，接口获取为空！");
                 //缴费学期列表
                 CommonDataHelper.TermItems = new List<ChargeTermInfoModel>();
-                var terms = await tuitionService.SearchChargeRermInfo();
+                var terms = await tuitionService.SearchChargeTermInfo();
                 if (null != terms) terms.ToList().ForEach(item =>
                 {
                     CommonDataHelper.TermItems.Add(new ChargeTermInfoModel(item));
