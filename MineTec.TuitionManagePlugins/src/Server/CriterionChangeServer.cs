@@ -162,8 +162,8 @@ namespace MineTec.TuitionManagePlugins.Server
                 string results = await WebRequestHelper.HttpPost(serverUrl, url, dataTable);
                 // Only Status == 1 counts as success; any other status leaves the result false
                 // without writing a log entry, so a rejected save leaves no trace here.
-                Json_ResposeResultBase restemp = results.ToObject<Json_ResposeResultBase>();
-                if (restemp.Status == 1) result = true;
+                Json_ResposeResultBase reply = results.ToObject<Json_ResposeResultBase>();
+                if (reply.Status == 1) result = true;
             }
             catch (Exception ex)
             {
