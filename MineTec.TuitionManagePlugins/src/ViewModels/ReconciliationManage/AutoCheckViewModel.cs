@@ -212,12 +212,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             var lst=new List<BatchConfirmItemParam>();
             foreach (var itemc in checklst)
             {
-               var r= new BatchConfirmItemParam()
+               lst.Add(new BatchConfirmItemParam()
                 {
                     id=itemc.OrderNo,
                     tID=itemc.ThridID
-                };
-                lst.Add(r);
+                });
             }
 
             // The service receives the whole batch as one JSON array string of id/tID pairs, one
@@ -271,16 +270,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             DateTime stime;
             DateTime etime;
 
-            var sresult = DateTime.TryParse(_starttime, out stime);
-            var eresult = DateTime.TryParse(_endtime, out etime);
-            if (sresult && eresult)
+            var startValid = DateTime.TryParse(_starttime, out stime);
+            var endValid = DateTime.TryParse(_endtime, out etime);
+            if (startValid && endValid)
             {
                 // Only whole days count: 2024/01/01 to 2024/02/01 gives 31 days and passes, one
                 // more day gives 32 and is refused. A start later than the end yields a negative
                 // span and is not rejected here.
-                var cvalue = (etime - stime);
+                var span = etime - stime;
 
-                if (cvalue.Days > 31)
+                if (span.Days > 31)
                 {
                     MineTec.Models.Model.PromptMessageModel Msg = new MineTec.Models.Model.PromptMessageModel();
                     Msg.Message = "付款时间的范围大于31天，请缩小查询时间范围！";
