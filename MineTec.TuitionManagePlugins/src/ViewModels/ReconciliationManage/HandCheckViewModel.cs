@@ -316,7 +316,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
             // exactly 1.
             if (data != null && data.Status >= 1)
             {
-                List<HandCheckUIModel> hdata = new List<HandCheckUIModel>();
+                List<HandCheckUIModel> rows = new List<HandCheckUIModel>();
                 foreach (var item in data.Result)
                 {
                     decimal orderamt = new decimal(0);
@@ -337,9 +337,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
                     // compares against CheckStautsName, and the sort uses ReconciliationStatus.
                     itm.ReconciliationStatus = item.ReconciliationStatus;
                     itm.ThridReconciliationVOList = item.ThridReconciliationVOList;
-                    hdata.Add(itm);
+                    rows.Add(itm);
                 }
-                _allhandDatas = hdata;
+                _allhandDatas = rows;
                 // A null order number means the list is filtered by the ticked statuses only.
                 QueryByOrderNo(null);
             }
@@ -512,34 +512,34 @@ namespace MineTec.TuitionManagePlugins.ViewModels.ReconciliationManage
 
             }
             string param = null;
-            var datap = new List<BatchConfirmItemParam>();
+            var confirmItems = new List<BatchConfirmItemParam>();
             foreach (var item in datas)
             {
                 // An order is sent only if it has at least one linked terminal record. A selected
                 // order with no links is silently left out of the JSON, so the payload can be "[]"
                 // even though the count check passed.
-                var b = new BatchConfirmItemParam() { id = item.Id };
+                var confirmItem = new BatchConfirmItemParam() { id = item.Id };
                 if (item.ThridReconciliationVOList != null && item.ThridReconciliationVOList.Count > 0)
                 {
-                    b.thirdID = item.ThridReconciliationVOList.Select(c => c.Id).ToList();
-                    datap.Add(b);
+                    confirmItem.thirdID = item.ThridReconciliationVOList.Select(c => c.Id).ToList();
+                    confirmItems.Add(confirmItem);
                 }
 
             }
-            param = Json.ToJson(datap);
-            var rdata = new PromptMessageModel();
+            param = Json.ToJson(confirmItems);
+            var prompt = new PromptMessageModel();
             var result = await this._service.BatchConfirmForManual(param);
             if (result == null || result.Status < 1)
             {
-                rdata.Message = "批量确认对账操作失败。";
+                prompt.Message = "批量确认对账操作失败。";
             }
             else
             {
-                rdata.Message = "批量确认对账成功。";
+                prompt.Message = "批量确认对账成功。";
                 //重新执行查询操作
                 StartAutoCheck();
             }
-            Messenger.Default.Send(rdata, MineTec.Models.Enum.MessengerTokenEnum.ShowSuccessMessageBox);
+            Messenger.Default.Send(prompt, MineTec.Models.Enum.MessengerTokenEnum.ShowSuccessMessageBox);
 
         }
 
