@@ -15,7 +15,7 @@ namespace MineTec.TuitionManagePlugins.Views.ReconciliationManage
         }
         private void btnExport_Click(object sender, RoutedEventArgs e)
         {
-            // Passes the grid's TableView (tbView), not the GridControl grid3.
+            // Passes the grid's TableView (tbView), not the GridControl grid.
             new Helper.ExportHelper(tbView).ExportToXlsx();
         }
     }
