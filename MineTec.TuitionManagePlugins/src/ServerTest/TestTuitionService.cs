@@ -116,7 +116,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
                         PayAmt = 0,
                         PayDormitory = false,
                         ShouldAmt = 1000,
-                        DormitoryVoInfo = new List<DormitoryVoInfo>()
+                        DormitoryList = new List<DormitoryVoInfo>()
                     },
                     new Json_ChargeItems_Result_FeelInfo
                     {
@@ -131,7 +131,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
                         PayAmt = 0,
                         PayDormitory = false,
                         ShouldAmt = 1000,
-                        DormitoryVoInfo = new List<DormitoryVoInfo>
+                        DormitoryList = new List<DormitoryVoInfo>
                         {
                             new DormitoryVoInfo
                             {
@@ -174,7 +174,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
                         PayAmt = 0,
                         PayDormitory = false,
                         ShouldAmt = 1000,
-                        DormitoryVoInfo = new List<DormitoryVoInfo>()
+                        DormitoryList = new List<DormitoryVoInfo>()
                     }
                 }
             };
@@ -198,7 +198,7 @@ namespace MineTec.TuitionManagePlugins.ServerTest
                         PayAmt = 0,
                         PayDormitory = false,
                         ShouldAmt = 1000,
-                        DormitoryVoInfo = new List<DormitoryVoInfo>
+                        DormitoryList = new List<DormitoryVoInfo>
                         {
                             new DormitoryVoInfo
                             {

@@ -49,9 +49,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonModel
             exemptAmt = exemptAmount;
             _dormitoryItems = new ObservableCollection<DormitoryVoInfoModel>();
             _feelStandardItems = new ObservableCollection<FeelStandardInfoModel>();
-            if (info.DormitoryVoInfo != null)
+            if (info.DormitoryList != null)
             {
-                foreach (DormitoryVoInfo child in info.DormitoryVoInfo)
+                foreach (DormitoryVoInfo child in info.DormitoryList)
                 {
                     _dormitoryItems.Add(new DormitoryVoInfoModel(child));
                 }

@@ -72,7 +72,7 @@ namespace MineTec.TuitionManagePlugins.Models.JsonData.TuitionManage
         /// property.
         /// </summary>
         [JsonProperty("dormitoryVOList")]
-        public List<DormitoryVoInfo> DormitoryVoInfo { get; set; }
+        public List<DormitoryVoInfo> DormitoryList { get; set; }
         [JsonProperty("dormitoryIsConfirm")]
         public bool IsConfirmDormitory { get; set; }
         /// <summary>
