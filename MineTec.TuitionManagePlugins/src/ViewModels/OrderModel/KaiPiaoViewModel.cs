@@ -267,12 +267,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 foreach (var item in data)
                 {
                     item.BillId = selectTemplateNO.SelectedItem.NoteId;
-                    string _billtext = results[idx];
-                    item.BillNumber = string.Format(prefix, _billtext);
+                    string billText = results[idx];
+                    item.BillNumber = string.Format(prefix, billText);
                     item.BillTemplateName = selectTemplateNO.SelectedItem.NoteName;
                     // BillText holds the number without the prefix. CheckBillNo parses it as an
                     // integer, and it is saved separately from BillPrefix.
-                    item.BillText = _billtext;
+                    item.BillText = billText;
                     item.BillPrefix = selectTemplateNO.SelectedItem.Prefix;
                     idx++;
                 }
@@ -380,7 +380,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         {
             if (null == _orderIds) return;
             var server = SimpleIoc.Default.GetInstance<IPrintBillServer>();
-            var md = await server.SearchBill(null
+            var reply = await server.SearchBill(null
                   , _orderIds.ToArray()
                     , null
                     , int.Parse(_requiredOne)
@@ -389,14 +389,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
             // A Status below 1 counts as failure. In that case the earlier query result and
             // DataSource are left as they were.
-            if (null == md || md.Status < 1)
+            if (null == reply || reply.Status < 1)
             {
                 ShowMessage("获取开票信息失败！queryBillingList");
                 return;
             }
-            _jsonQueryData = md;
+            _jsonQueryData = reply;
 
-            var items = md.Result.Content;
+            var items = reply.Result.Content;
             items.ToList();
             // 合并数据
             CombinDataSources();
@@ -443,7 +443,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                                 break;
                             }
 
-                            IEnumerable<string> tmp = sub.TollItemList?.Select(c => c.ItemName);
+                            IEnumerable<string> itemNames = sub.TollItemList?.Select(c => c.ItemName);
 
                             PrintBillModel2 md = new PrintBillModel2
                             {
@@ -461,7 +461,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                             }
                             md.Bills = sub.BillList.ToList();
 
-                            md.BillName = string.Join("\n", tmp);
+                            md.BillName = string.Join("\n", itemNames);
                             md.OrderIds = new List<string>() { item.OrderId };
                             List<string> amount = sub.TollItemList.Select(c => c.PayAmt).ToList();
 
@@ -528,8 +528,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                             md.OrderNo = value.OrderNumber;
                             md.PayName = value.PayName;
                             md.TemplateName = value.TemplateName;
-                            IEnumerable<string> tmp = value.Toll.Select(c => c.ItemName);
-                            md.BillName = String.Join("\n", tmp);
+                            IEnumerable<string> itemNames = value.Toll.Select(c => c.ItemName);
+                            md.BillName = String.Join("\n", itemNames);
                             List<string> amount = value.Toll.Select(c => c.PayAmt).ToList();
                             md.PayAmt = ConvertToTotalDouble(amount).ToString();
                             md.HandleName = selectedHandlePersions.DisplayName;
@@ -556,15 +556,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 {
                     #region
                     // 学号
-                    var names = items.GroupBy(c => c.StuNumber);
+                    var students = items.GroupBy(c => c.StuNumber);
                     // Each group holds every fetched order of one student number. Its receipts can
                     // therefore cover several orders.
-                    foreach (var name in names)
+                    foreach (var student in students)
                     {
-                        var tmplst = name.ToList();
+                        var orders = student.ToList();
 
                         Dictionary<string, KaiPiaoModel21> pairs = new Dictionary<string, KaiPiaoModel21>();
-                        foreach (var sub in tmplst)
+                        foreach (var sub in orders)
                         {
                             foreach (var toll in sub.BillingItemVOList)
                             {
@@ -597,15 +597,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                             // The row's order number lists all of the student's order numbers, for
                             // example "D1001,D1002". CheckBillNo later groups the save request by
                             // this joined text.
-                            IEnumerable<string> tmp = tmplst.Select(c => c.OrderNumber);
-                            md.OrderNo = string.Join(",", tmp);
+                            IEnumerable<string> orderNumbers = orders.Select(c => c.OrderNumber);
+                            md.OrderNo = string.Join(",", orderNumbers);
                             var value = pair.Value;
                             md.PayName = value.PayName;
-                            md.GroupKey  = name.Key + "_" + value.TemplateId;
+                            md.GroupKey  = student.Key + "_" + value.TemplateId;
                             var val = value.Toll;
                             md.TemplateName = value.TemplateName;
-                            var tmlt = val.Select(c => c.ItemName).ToList();
-                            md.BillName = string.Join("\n", tmlt);
+                            var itemNames = val.Select(c => c.ItemName).ToList();
+                            md.BillName = string.Join("\n", itemNames);
                             var amount = val.Select(c => c.PayAmt).ToList();
 
                             md.PayAmt = ConvertToTotalDouble(amount) ;
@@ -614,7 +614,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                             md.TemplateId = value.TemplateId;
                             // The student details are taken from the first order of the group.
                             // Each order id is still listed in OrderIds.
-                            md.BillInfo = tmplst.FirstOrDefault();
+                            md.BillInfo = orders.FirstOrDefault();
 
                             BillInfoItem binfo = new BillInfoItem();
                             binfo.TemplateNameId = value.TemplateId;
@@ -622,7 +622,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
                             binfo.TollItemList = value.Toll;
 
-                            md.OrderIds = tmplst.Select(c => c.OrderId).ToList();
+                            md.OrderIds = orders.Select(c => c.OrderId).ToList();
                             md.XfFeeOrderDetailIds = value.Toll.Select(p => p.XfFeeOrderDetailId).ToList();
                             md.TollItems = value.Toll;
                             tmpModelData.Add(md);
@@ -634,13 +634,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 {
                     #region
                     // 学号+学期+TemplateNameId
-                    var names = items.GroupBy(c => c.StuNumber);
-                    foreach (var name in names)
+                    var students = items.GroupBy(c => c.StuNumber);
+                    foreach (var student in students)
                     {
-                        var tmplst = name.ToList();
+                        var orders = student.ToList();
 
                         Dictionary<string, KaiPiaoModel22> pairs = new Dictionary<string, KaiPiaoModel22>();
-                        foreach (var sub in tmplst)
+                        foreach (var sub in orders)
                         {
                             foreach (var toll in sub.BillingItemVOList)
                             {
@@ -649,7 +649,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                                     // For example, student "S01", term "2" and template "T7" give
                                     // "S01_2_T7". Orders of the same student in the same term
                                     // share one receipt.
-                                    string key = name.Key + "_" + th.TermId + "_" + toll.TemplateNameId;
+                                    string key = student.Key + "_" + th.TermId + "_" + toll.TemplateNameId;
                                     if (pairs.ContainsKey(key))
                                     {
                                         pairs[key].Toll.Add(th);
@@ -674,23 +674,23 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                         foreach (var pair in pairs)
                         {
                             PrintBillModel2 md = new PrintBillModel2();
-                            IEnumerable<string> tmp = tmplst.Select(c => c.OrderNumber);
-                            md.OrderNo = string.Join(",", tmp);
+                            IEnumerable<string> orderNumbers = orders.Select(c => c.OrderNumber);
+                            md.OrderNo = string.Join(",", orderNumbers);
 
                             var value = pair.Value;
                             md.PayName = value.PayName;
 
                             var val = value.Toll;
                             md.TemplateName = value.TemplateName;
-                            var tmlt = val.Select(c => c.ItemName).ToList();
-                            md.BillName = string.Join("\n", tmlt);
+                            var itemNames = val.Select(c => c.ItemName).ToList();
+                            md.BillName = string.Join("\n", itemNames);
                             var amount = val.Select(c => c.PayAmt).ToList();
                             md.PayAmt = ConvertToTotalDouble(amount);
                             md.GroupKey = value.Key;
                             md.TemplateId = value.TemplateId;
                             md.HandleName = selectedHandlePersions.DisplayName;
                             md.ChargeName = selectedChargePersion.DisplayName;
-                            md.BillInfo = tmplst.FirstOrDefault();
+                            md.BillInfo = orders.FirstOrDefault();
 
                             BillInfoItem binfo = new BillInfoItem();
                             binfo.TemplateNameId = value.TemplateId;
@@ -698,7 +698,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
 
                             binfo.TollItemList = value.Toll;
                             md.TollItems = value.Toll;
-                            md.OrderIds = tmplst.Select(c => c.OrderId).ToList();
+                            md.OrderIds = orders.Select(c => c.OrderId).ToList();
                             md.XfFeeOrderDetailIds = value.Toll.Select(p => p.XfFeeOrderDetailId).ToList();
 
                             tmpModelData.Add(md);
@@ -712,9 +712,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 DataSource = new ObservableCollection<PrintBillModel2>(tmpModelData);
                 SetBillSelectedBillText();
             }
-            catch (Exception _e)
+            catch (Exception ex)
             {
-                Log.SaveAs("#开票数据有异常#" + _e.ToString());
+                Log.SaveAs("#开票数据有异常#" + ex.ToString());
             }
         }
 
@@ -777,9 +777,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     results.Add(json);
                 }
             }
-            catch (Exception _e)
+            catch (Exception ex)
             {
-                Log.SaveAs(this.GetType(), "【方法异常】方法名称：CombinDataSourceToJson" + _e);
+                Log.SaveAs(this.GetType(), "【方法异常】方法名称：CombinDataSourceToJson" + ex);
 
             }
             return results;
@@ -800,20 +800,20 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     ShowMessage("请先保存票据信息！");
                     return;
                 }
-                var vmd = new BatchPrintViewModel(true, true);
+                var printViewModel = new BatchPrintViewModel(true, true);
 
                 // 预览票据-支持多个
                 int idx = 1;
-                var tmplst = CombinDataSourceToJson();
+                var receipts = CombinDataSourceToJson();
                 // One preview file is made per receipt row, and the pages are numbered from 1 in
                 // DataSource order.
-                foreach (var item in tmplst)
+                foreach (var item in receipts)
                 {
                     string file = ExcelHelper.AssemblyModelByObjOrSave(new List<PayItemContent>() { item }
                         , this.SelectedChargePersion.DisplayName, this.SelectedHandlePersions.DisplayName).First();
-                    vmd.AddPhoto("", file, idx++, item);
+                    printViewModel.AddPhoto("", file, idx++, item);
                 }
-                Messenger.Default.Send(vmd, MessageTokenType.OpenBillBatchPrintWindow);
+                Messenger.Default.Send(printViewModel, MessageTokenType.OpenBillBatchPrintWindow);
             }
             catch (Exception e)
             {
@@ -853,11 +853,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             {
                 // Numbers that do not parse count as 0. A template whose numbers are all 0 or
                 // unparseable gets no entry in maxNos.
-                var items = item.ToList().Select(c => c.BillText).ToList();
+                var billTexts = item.ToList().Select(c => c.BillText).ToList();
 
                 int maxNo = 0;
                 string maxstr = "0";
-                foreach (var billText in items)
+                foreach (var billText in billTexts)
                 {
                     int i;
                     int.TryParse(billText, out i);
@@ -882,15 +882,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             var orderGroups = DataSource.GroupBy(c => c.OrderNo);
             foreach (var item in orderGroups)
             {
-                var iList = item.ToList();
+                var rows = item.ToList();
 
 
                 var bill = new BillOrderVoItem();
                 // The order id comes from the first row's OrderIds, joined with commas.
-                bill.orderId = string.Join(",", iList.FirstOrDefault().OrderIds);
+                bill.orderId = string.Join(",", rows.FirstOrDefault().OrderIds);
 
                 var templateAndBillNoteInfoVOLists = new List<templateAndBillNoteInfoVOItem>();
-                foreach (var row in iList)
+                foreach (var row in rows)
                 {
                     // Rows without number text are left out of the request. An order with no
                     // numbered rows is not sent at all.
