@@ -128,21 +128,21 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             var templateGroups = DataSource.GroupBy(p => p.TemplateId);
             foreach (var item in templateGroups)
             {
-                var billInfos = item.ToList().Select(c => c.BillText).ToList();
+                var billTexts = item.ToList().Select(c => c.BillText).ToList();
                 int maxNumber = 0;
-                string maxBillInfo = "0";
+                string maxBillText = "0";
                 int theNumber = 0;
-                foreach (var billinfo in billInfos)
+                foreach (var billText in billTexts)
                 {
-                    int.TryParse(billinfo, out theNumber);
-                    if (theNumber > maxNumber) { maxNumber = theNumber; maxBillInfo = billinfo; }
+                    int.TryParse(billText, out theNumber);
+                    if (theNumber > maxNumber) { maxNumber = theNumber; maxBillText = billText; }
 
                 }
                 if (maxNumber > 0)
                 {
                     // TemplateId must not be null, because Dictionary.Add throws on a null key.
                     // Keys are otherwise unique because they come from GroupBy.
-                    BillMaxNumbers.Add(item.Key, maxBillInfo);
+                    BillMaxNumbers.Add(item.Key, maxBillText);
                 }
                 
             }
@@ -173,15 +173,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     }
                     // Overwritten for each row, so the last row with a bill text sets userId.
                     orderbillmodel.userId = data.BillInfo.Id;
-                    templateAndBillNoteInfoVOItem tempbll = new templateAndBillNoteInfoVOItem();
+                    templateAndBillNoteInfoVOItem templateBill = new templateAndBillNoteInfoVOItem();
                     // 考虑到可以编辑
-                    tempbll.billNoteId = data.BillId;
-                    tempbll.billNumber = data.BillText;
+                    templateBill.billNoteId = data.BillId;
+                    templateBill.billNumber = data.BillText;
                     // 待录入票据：票据前缀
-                    tempbll.prefix = data.BillPrefix;
+                    templateBill.prefix = data.BillPrefix;
                     if (BillMaxNumbers.ContainsKey(data.TemplateId))
                     {
-                        tempbll.maxNumber = BillMaxNumbers[data.TemplateId];
+                        templateBill.maxNumber = BillMaxNumbers[data.TemplateId];
                     }
                     else
                     {
@@ -189,8 +189,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     }
 
                     // Fee detail ids are joined the same way, e.g. ["d1","d2"] gives "d1,d2".
-                    tempbll.specialtyItemIds = string.Join(",", data.XfFeeOrderDetailIds);
-                    templateAndBillNoteInfoVOList.Add(tempbll);
+                    templateBill.specialtyItemIds = string.Join(",", data.XfFeeOrderDetailIds);
+                    templateAndBillNoteInfoVOList.Add(templateBill);
 
                 }
 
@@ -225,10 +225,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 IPrintBillServer server = SimpleIoc.Default.GetInstance<IPrintBillServer>();
 
                 // 现在保存票据相关信息
-                var mydata = await server.SaveBillInfo(_saveRequest);
+                var reply = await server.SaveBillInfo(_saveRequest);
                 // Only Status 1 counts as success; any other status, or a null response, is a
                 // failure.
-                if (null!=mydata && mydata.Status == 1)
+                if (null!=reply && reply.Status == 1)
                 {
                     // After a successful save the confirm button stays disabled.
                     ConfimEnabled = false;
@@ -236,16 +236,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                     if (null != mySaveBill)
                     {
                         // 回传服务器销售id
-                        mySaveBill(mydata.Result);
+                        mySaveBill(reply.Result);
                     }
                 }
                 else
                 {
                     ShowMessage("保存票据失败！");
                     // A null response shows the message but writes no log entry.
-                    if (null != mydata)
+                    if (null != reply)
                     {
-                        Log.SaveAs("#84#保存票据失败！ msg=" + mydata.Message + " , result=" + mydata.Result);
+                        Log.SaveAs("#84#保存票据失败！ msg=" + reply.Message + " , result=" + reply.Result);
                     }
                 }
             }
