@@ -218,12 +218,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
         /// Sets every row's IsSelected to the header checkbox state. Does nothing if no query has
         /// loaded data yet.
         /// </summary>
-        private void AllCheckChanged(bool obj)
+        private void AllCheckChanged(bool isChecked)
         {
             if(null==DataSource)return;
             foreach (var m in _datasource)
             {
-                m.IsSelected = obj;
+                m.IsSelected = isChecked;
             }
         }
 
@@ -251,8 +251,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             }
             else
             {
-                var selitemsname = selitems.Select(c => c.Name);
-                SelOrderTypesText = string.Join(",", selitemsname);
+                SelOrderTypesText = string.Join(",", selitems.Select(c => c.Name));
             }
         }
 
@@ -297,24 +296,24 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
             }
         }
 
-        private void OpenTuiFeiWin(QueryContentUIModel obj)
+        private void OpenTuiFeiWin(QueryContentUIModel row)
         {
             TuiFeiUIModel tuifeiModel = new TuiFeiUIModel();
-            tuifeiModel.Content = obj;
+            tuifeiModel.Content = row;
             Messenger.Default.Send(tuifeiModel, MessageTokenType.OpenOrderTuiFeiWindow);
 
             // The refund window is expected to change tuifeiModel while Send runs. When it is no
             // longer valid afterward, the row is marked refunded locally without a re-query.
             if (!tuifeiModel.IsValid())
             {
-                obj.OrderStatus = "退款成功";
-                obj.CanTuiFei = false;
+                row.OrderStatus = "退款成功";
+                row.CanTuiFei = false;
             }
         }
 
-        private void ShowOrderInfo(QueryContentUIModel obj)
+        private void ShowOrderInfo(QueryContentUIModel row)
         {
-            Messenger.Default.Send(obj, MessageTokenType.OpenOrderItemInfoWindow);
+            Messenger.Default.Send(row, MessageTokenType.OpenOrderItemInfoWindow);
         }
 
         async protected override void Navigate(int number)
@@ -375,16 +374,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                 return;
             }
             LoadPageInfo(result.Result);
-            var Records = result.Result.Content;
+            var records = result.Result.Content;
             // When no records come back, DataSource stays the empty collection cleared above, so
             // the previous page's rows are not shown.
-            if (null != Records && Records.Count > 0)
+            if (null != records && records.Count > 0)
             {
                 var newList = new List<QueryContentUIModel>();
                 int i = 1;
-                foreach (var r in Records)
+                foreach (var r in records)
                 {
-                    QueryContentUIModel M = new QueryContentUIModel()
+                    QueryContentUIModel row = new QueryContentUIModel()
                     {
                         JsonItem = r,
                         SingleRefund = r.SingleRefund,
@@ -393,11 +392,11 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel
                         Index = i++,
 
                     };
-                    newList.Add(M);
+                    newList.Add(row);
                 }
                 // Index is assigned in the order the server returns records, before this sort by
                 // OrderNumber. After sorting, Index numbers can appear out of sequence.
-                newList = newList.OrderByDescending(M => M.JsonItem.OrderNumber).ToList();
+                newList = newList.OrderByDescending(row => row.JsonItem.OrderNumber).ToList();
                 DataSource = new ObservableCollection<QueryContentUIModel>(newList);
             }
             IsShowloadControl = false;

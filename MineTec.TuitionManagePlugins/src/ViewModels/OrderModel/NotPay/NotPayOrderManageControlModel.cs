@@ -80,12 +80,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel.NotPay
 
             // One message token carries two shapes: an OpenPayResultInfo moves forward a step,
             // anything else is treated as a key and resets to the first tab.
-            Messenger.Default.Register<object>(this, MessageTokenType.ChargesCheduleChanger, M =>
+            Messenger.Default.Register<object>(this, MessageTokenType.ChargesCheduleChanger, message =>
             {
                 Console.WriteLine("#####收费进度发生变化#####" + this.GetType().ToString());
-                if (M is OpenPayResultInfo)
+                if (message is OpenPayResultInfo)
                 {
-                    OpenPayResultInfo obj = M as OpenPayResultInfo;
+                    OpenPayResultInfo obj = message as OpenPayResultInfo;
 
                     if (obj.Key != _key) return;
                     switch (obj.OpenViewType)
@@ -118,7 +118,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.OrderModel.NotPay
                 {
                     // Comparing by the message's text means a plain string equal to the key
                     // triggers the reset.
-                    if (M.ToString() != _key) return;
+                    if (message.ToString() != _key) return;
                     TabSelectedIndex = 0;
 
                     PrintModel.ClearData();
