@@ -352,7 +352,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
             List<Json_QueryBillNotUsedVo> list = res.Result.Content;
 
             //更新数据源。
-            ObservableCollection<BillUnuseUIModel> _newdata = new ObservableCollection<BillUnuseUIModel>();
+            ObservableCollection<BillUnuseUIModel> rows = new ObservableCollection<BillUnuseUIModel>();
 
             foreach (Json_QueryBillNotUsedVo vo in list)
             {
@@ -369,12 +369,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
                     TotalBillNumber = vo.TotalBillNumber, // 总张数。
                 };
 
-                _newdata.Add(item);
+                rows.Add(item);
             }
 
             // A new collection replaces the old one, so the grid rows are new objects. Books
             // selected on earlier pages stay in SelectedUnuseBill but are no longer in DataSource.
-            DataSource = _newdata;
+            DataSource = rows;
         }
 
         /// <summary>
