@@ -46,10 +46,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
             var list = CommonDataHelper.BillTemplates.ToList<BillTemplateModel>();
             // Placeholder entry with an empty Id sits at index 0 so the picker starts on "请选择"
             // rather than a real template.
-            var temp = new BillTemplateModel();
-            temp.TemplateName = "请选择";
-            temp.Id = "";
-            list.Insert(0, temp);
+            var placeholder = new BillTemplateModel();
+            placeholder.TemplateName = "请选择";
+            placeholder.Id = "";
+            list.Insert(0, placeholder);
             BillTemplateData = list;
             BatchSetTemplateCommand = new RelayCommand<BillTemplateModel>(BatchSetTemplate);
 
