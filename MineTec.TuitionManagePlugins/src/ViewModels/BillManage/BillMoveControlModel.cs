@@ -111,13 +111,13 @@ namespace MineTec.TuitionManagePlugins.ViewModels.BillManage
             // culture, and text that is no date is reported.
             if (!String.IsNullOrEmpty(_backtime))
             {//  格式 2016/10/18
-                DateTime temp;
-                if (!DateTime.TryParse(_backtime, out temp))
+                DateTime parsedTime;
+                if (!DateTime.TryParse(_backtime, out parsedTime))
                 {
                     ShowMessage("退回时间格式不正确！");
                     return;
                 }
-                backtime = temp.ToString("yyyy-MM-dd");
+                backtime = parsedTime.ToString("yyyy-MM-dd");
             }
             if (_dataGrid.Count < 1)
             {
