@@ -139,11 +139,11 @@ namespace CommonHelper
                 }
                 else
                 {
-                    var result = resultModel.result.xfThirdChargeAssisPlusVOS.ToList();
+                    var plugins = resultModel.result.xfThirdChargeAssisPlusVOS.ToList();
                     // An empty plugin list leaves the previously stored CommonConst.Plugins
                     // unchanged.
-                    if (result.Count > 0)
-                        CommonConst.Plugins = result;
+                    if (plugins.Count > 0)
+                        CommonConst.Plugins = plugins;
                     CommonConst.SchoolName = resultModel.result.schoolName;
                     // A missing userNum is stored as an empty string, not null.
                     CommonConst.UserNum = resultModel.result.userNum == null ? string.Empty : resultModel.result.userNum.ToString();

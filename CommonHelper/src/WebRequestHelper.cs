@@ -277,8 +277,8 @@ namespace CommonHelper
                 {
                     SbParams.Append("&");
                 }
-                string tempStr = Pars[key] == null ? string.Empty : Pars[key].ToString();
-                SbParams.Append(HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(tempStr));
+                string value = Pars[key] == null ? string.Empty : Pars[key].ToString();
+                SbParams.Append(HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(value));
             }
             return SbParams.ToString();
         }
