@@ -56,10 +56,8 @@ namespace UpdateDepend
                     return configInfo;
                 }
                 configInfo = new UpdateConfigInfo();
-                Type type = typeof(UpdateConfigInfo);
                 IniHelper ini = new IniHelper(configFile);
-                var pros = type.GetProperties();
-                foreach (PropertyInfo p in pros)
+                foreach (PropertyInfo p in typeof(UpdateConfigInfo).GetProperties())
                 {
                     string value = ReadIniValue(ini, p.Name);
                     p.SetValue(configInfo, value, null);

@@ -161,8 +161,8 @@ namespace UpdateDepend
                    case UpdateDepend.Models.FileUpdate.FileUpdateStatus.Success:
                        UpdateConfig.Instance.SaveConfig(downloadArg.ProVersionCode, downloadArg.DependProVersionCode);
                        string message = string.Empty;
-                       bool flag = AppOpenClose.Run(downloadArg.StartName, out message);
-                       if (!flag)
+                       bool started = AppOpenClose.Run(downloadArg.StartName, out message);
+                       if (!started)
                        {
                            this.ShowMessage(message, "错误", MessageBoxButton.OK);
                        }

@@ -173,7 +173,7 @@ namespace UpdateDepend.Common.Download
                         buffer = new byte[onceSize];
 
                         // Read may return fewer bytes than requested. Only the bytes actually
-                        // returned are copied and written.
+                        // returned are written.
                         bytesDownloaded = stream.Read(buffer, 0, (int)onceSize);
 
                         // A 0 from Read before fileSize is reached means the stream ended early.
@@ -182,10 +182,6 @@ namespace UpdateDepend.Common.Download
                             OnDownloadCompleted(DownloadStatus.Fail);
                             return;
                         }
-                        var received = new Byte[bytesDownloaded];
-
-                        Array.Copy(buffer, 0, received, 0, (int)bytesDownloaded);
-
                         // The file is created only once the first data arrives. FileMode.Create
                         // truncates any existing file. fileName becomes the full path, which
                         // DownloadCompleted then reports.
@@ -203,7 +199,7 @@ namespace UpdateDepend.Common.Download
                                 return;
                             }
                         }
-                        fs.Write(received, 0, (int)bytesDownloaded);
+                        fs.Write(buffer, 0, (int)bytesDownloaded);
                         System.Threading.Thread.Sleep(1);
                     }
                     catch (Exception ex)
