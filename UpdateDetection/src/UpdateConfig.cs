@@ -94,10 +94,8 @@ namespace UpdateDetection
                 }
 
                 this.configInfo = new UpdateConfigInfo();
-                Type type = typeof(UpdateConfigInfo);
                 IniHelper ini = new IniHelper(configFile);
-                PropertyInfo[] infos = type.GetProperties();
-                foreach (PropertyInfo info in infos)
+                foreach (PropertyInfo info in typeof(UpdateConfigInfo).GetProperties())
                 {
                     string value =  ReadIniValue(ini, info.Name);
                     info.SetValue(this.configInfo, value, null);

@@ -177,11 +177,11 @@ namespace UpdateDetection
                 parameterStr = parameterStr.Replace("\"", "!~&$#");
                 parameterStr = parameterStr.Replace(" ", "*^&%");
 
-                string upexe = string.Format("{0}\\{1}", Directory.GetCurrentDirectory(), "Update.exe");
+                string updateExe = string.Format("{0}\\{1}", Directory.GetCurrentDirectory(), "Update.exe");
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.UseShellExecute = true;
                 info.WorkingDirectory = Directory.GetCurrentDirectory(); ;
-                info.FileName = upexe;
+                info.FileName = updateExe;
                 info.Verb = "runas";
                 info.Arguments = parameterStr;
                 Process.Start(info);
@@ -220,8 +220,7 @@ namespace UpdateDetection
         {
             get
             {
-                string version = UpdateConfig.Instance.Config.ProVersionCode;
-                return CommonHelper.GetShowVersion(version);
+                return CommonHelper.GetShowVersion(UpdateConfig.Instance.Config.ProVersionCode);
             }
         }
 
@@ -334,8 +333,8 @@ namespace UpdateDetection
             }
             if (!isSuccess)
             {
-                bool islog = this.CheckIsLogin(UpdateConfig.Instance.Config.DependProVersionCode, version);
-                if (islog)
+                bool canLogin = this.CheckIsLogin(UpdateConfig.Instance.Config.DependProVersionCode, version);
+                if (canLogin)
                 {
                     this.OnUpdateDetectionCompleted(UpdateStatus.GetUpdateErrorLogin);
                 }
