@@ -90,7 +90,7 @@ namespace V8PKTool.Services
                     root.AppendChild(serviceRoot);
                 }
 
-                XmlNode service = null;
+                XmlElement service = null;
                 foreach (XmlElement node in serviceRoot.SelectNodes("ServiceInfo"))
                 {
                     // A null url is matched as an empty string, so saving null twice still finds
@@ -104,19 +104,17 @@ namespace V8PKTool.Services
                 if (service == null)
                 {
                     service = doc.CreateElement("ServiceInfo");
-                    var element = (XmlElement)service;
-                    element.SetAttribute("Inturl", url);
+                    service.SetAttribute("Inturl", url);
                     // CreateTime is saved in the same sortable format that the history search
                     // parses back for newest-first order.
-                    element.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                    service.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                     serviceRoot.AppendChild(service);
                 }
                 else
                 {
-                    var element = (XmlElement)service;
                     // Saving a known address only refreshes its timestamp, moving it to the top of
                     // the history without duplicating it.
-                    element.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                    service.SetAttribute("CreateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 }
                 doc.Save(_configFileName);
                 return true;
