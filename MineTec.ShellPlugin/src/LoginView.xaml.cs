@@ -26,8 +26,8 @@ namespace MineTec.ShellPlugin
             // closes this login view. The registration is made when the view loads.
             Messenger.Default.Register<bool>(this, Models.Enum.MessengerTokenEnum.MainWindow, (M) =>
             {
-                MainWindow mainWindows = new MainWindow();
-                mainWindows.Show();
+                MainWindow mainWindow = new MainWindow();
+                mainWindow.Show();
                 this.Close();
             });
             var viewModel = (LoginViewModel)DataContext;

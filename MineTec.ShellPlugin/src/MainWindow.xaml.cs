@@ -180,10 +180,10 @@ namespace MineTec.ShellPlugin
                         {
                             // Any active EmptyWindowControl leads here, but the bubble is always
                             // looked up in this window.
-                            BubbleControl2 bb = this.GetVisualChild<BubbleControl2>(this, v => v.Name == "bubble");
-                            if (bb != null)
+                            BubbleControl2 bubbleControl = this.GetVisualChild<BubbleControl2>(this, v => v.Name == "bubble");
+                            if (bubbleControl != null)
                             {
-                                bb.ShowBubbleText(model.Message);
+                                bubbleControl.ShowBubbleText(model.Message);
                             }
                         }
                         break;

@@ -72,7 +72,7 @@ namespace MineTec.ShellPlugin.Converters
             {
                 // Hidden maps back to true; only Collapsed gives false, and the same reversal as in
                 // Convert applies. Input that is not a Visibility name returns null.
-                return (visibility == Visibility.Collapsed ? false : true) != (IsReverse || objReverse);
+                return (visibility != Visibility.Collapsed) != (IsReverse || objReverse);
             }
             return null;
         }
