@@ -234,8 +234,7 @@ namespace V8PKTool.Services
                 var user = doc.SelectSingleNode("//UserInfo");
                 if (user != null)
                 {
-                    var element = (XmlElement)user;
-                    element.SetAttribute("IsAutoLogin", "False");
+                    ((XmlElement)user).SetAttribute("IsAutoLogin", "False");
                 }
                 doc.Save(_configFileName);
                 return true;
