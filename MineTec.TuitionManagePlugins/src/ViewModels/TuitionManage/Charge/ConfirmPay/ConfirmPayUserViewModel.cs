@@ -204,9 +204,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
         {
             // The view passes 1 for cash, 2 for POS, and anything else hides both modules. A
             // non-numeric parameter makes int.Parse throw.
-            int t = int.Parse(obj.ToString());
-            switch (t) { case 1: SetIsShowPosPayModule = false; SetIsShowCashPayModule = true; break; case 2: SetIsShowCashPayModule = false; SetIsShowPosPayModule = true; break; default: SetIsShowCashPayModule = false; SetIsShowPosPayModule = false; break; }
-            SelectedPayType = t;
+            int payType = int.Parse(obj.ToString());
+            switch (payType) { case 1: SetIsShowPosPayModule = false; SetIsShowCashPayModule = true; break; case 2: SetIsShowCashPayModule = false; SetIsShowPosPayModule = true; break; default: SetIsShowCashPayModule = false; SetIsShowPosPayModule = false; break; }
+            SelectedPayType = payType;
         }
          
 
@@ -284,8 +284,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
                     break;
                 // Code payments are not submitted here. The order, with its type, is handed to the
                 // code-entry view through a separate token.
-                case 3:
-                case 4:
+                case (int)PayWayType.AliInteraction:
+                case (int)PayWayType.WeChatInteraction:
                     //扫码支付
                     PayRutInfo.PayType = this.SelectedPayType;
                     Messenger.Default.Send(PayRutInfo, MessageTokenType.OpenEnteringPayNumberView);

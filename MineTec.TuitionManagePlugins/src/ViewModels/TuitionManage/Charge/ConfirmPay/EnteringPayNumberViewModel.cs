@@ -40,7 +40,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.ConfirmPa
             // With a null info, Title stays unset and a later RequestThirdpartyPay throws on
             // payRutInfo.
             if (payRutInfo != null)
-                Title = payRutInfo.PayType == 3 ? "支付宝" : "微信";
+                Title = payRutInfo.PayType == (int)PayWayType.AliInteraction ? "支付宝" : "微信";
             RegisterEvent();
         }
 
