@@ -18,7 +18,6 @@ using MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill.Pre
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -36,7 +35,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
         private int termGroup = 1; 
         private bool isEnabled = true; 
         List<string> resultIds = new List<string>(); 
-        private decimal payMoney = decimal.Parse("0.00", CultureInfo.InvariantCulture); 
+        private decimal payMoney = 0.00M; 
         private bool isShowPrintView = false; 
         private bool isShowPayResult = true; 
         private bool isShowPayListInfo = false; 
@@ -391,18 +390,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 return false;
 
             var payitem = RutLists.Result.Content[0];
-            var subMains = payitem.BillingItemVOList.Select(c => c.BillText);
+            var billNumbers = payitem.BillingItemVOList.Select(c => c.BillText);
        
-            if (subMains == null || subMains.Count() < 1)
+            if (billNumbers == null || billNumbers.Count() < 1)
             {
                 ShowMessage("请设置票据本。");
                 return false;
             }
-            foreach (var sub in subMains)
+            foreach (var billNumber in billNumbers)
             {
                 // Every billing item needs a bill number. A single empty one fails the whole
                 // check.
-                if (string.IsNullOrEmpty(sub))
+                if (string.IsNullOrEmpty(billNumber))
                 {
                     ShowMessage("请选择可用的票据本。");
                     return false;
@@ -700,15 +699,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             Printers.Clear();
             // There is one printer row per template id. A saved printer is reused only if it is
             // still installed. Otherwise the row starts on the placeholder.
-            var subModels = RutLists.Result.Content[0].BillingItemVOList.GroupBy(M=>M.TemplateNameId);
-            foreach (var item in subModels)
+            var templateGroups = RutLists.Result.Content[0].BillingItemVOList.GroupBy(M=>M.TemplateNameId);
+            foreach (var item in templateGroups)
             {
                 string printerName = PrintInitName;
-                var SetupObj = lst.FirstOrDefault(M => M.BillTemplateID.Equals(item.First().TemplateNameId.ToString()));
-                if (SetupObj != null)
+                var savedSetup = lst.FirstOrDefault(M => M.BillTemplateID.Equals(item.First().TemplateNameId.ToString()));
+                if (savedSetup != null)
                 {
-                    if (AllPrinters.FirstOrDefault(M => M.Equals(SetupObj.PrinterName)) != null)
-                        printerName = SetupObj.PrinterName;
+                    if (AllPrinters.FirstOrDefault(M => M.Equals(savedSetup.PrinterName)) != null)
+                        printerName = savedSetup.PrinterName;
                 }
 
                 Printers.Add(new PrinterItem()
@@ -821,8 +820,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
             try
             {
                 var content = RutLists.Result.Content[0];
-                var result = content.BillingItemVOList.GroupBy(M => M.TemplateNameId);
-                foreach (var items in result)
+                var groups = content.BillingItemVOList.GroupBy(M => M.TemplateNameId);
+                foreach (var items in groups)
                 {
                     // Each template takes the book currently selected for it. Its items get that
                     // book's id and prefix.
@@ -830,8 +829,6 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
 
                     if (templateBooks != null && templateBooks.SelectedItem != null)
                     {
-                        var currentRuler = new BillTextConfigModel() { BillTextID = templateBooks.SelectedItem.NoteId, 
-                            BillTextName = templateBooks.SelectedItem.NoteName };
                         foreach (var billItem in items.ToList())
                         {
                             billItem.SelectedBillNumber = templateBooks.SelectedItem.NoteId;
@@ -859,9 +856,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
 
                 // Items are grouped by the chosen bill book, so items that share a book draw
                 // distinct numbers from it.
-                result = content.BillingItemVOList.GroupBy(M=>M.SelectedBillNumber);
+                groups = content.BillingItemVOList.GroupBy(M=>M.SelectedBillNumber);
 
-                foreach (var items in result)
+                foreach (var items in groups)
                 {
                     var search = SetBillVModel.AllBillNumbers.FirstOrDefault(M => M.SelectedItem != null && M.SelectedItem.NoteId.Equals(items.First().SelectedBillNumber));
                     if (search != null)

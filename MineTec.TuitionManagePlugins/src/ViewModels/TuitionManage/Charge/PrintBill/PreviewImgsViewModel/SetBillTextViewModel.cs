@@ -127,8 +127,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 this.AllBillNumbers.Clear();
                 //查询票据
                 Json_QueryBillInfo billJson = await this.mPrintBillServer.SeaechBillNumbers();
-                var billInfos = billJson.Result;
-                foreach (var items in billInfos)
+                foreach (var items in billJson.Result)
                 {
                     BillNumberInfo billInfoMod = new BillNumberInfo();
                     // Counts the billing items that use this template; templates with no items are
