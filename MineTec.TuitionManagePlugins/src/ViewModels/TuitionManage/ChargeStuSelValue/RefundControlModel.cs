@@ -26,7 +26,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
         private ObservableCollection<AdminclassVo> _adminclasslst;
         private IRefundServer _service;
         private StudentRefundInfo _student;
-        private string _because;
+        private string _reason;
         private string _remark;
         private string _date;
         private string _way;
@@ -80,10 +80,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             get { return _selAdminClass; }
             set { Set(ref _selAdminClass, value); }
         }
-        public string Because
+        public string Reason
         {
-            get { return _because; }
-            set { Set(ref _because, value); }
+            get { return _reason; }
+            set { Set(ref _reason, value); }
         }
         public string Remark
         {
@@ -283,7 +283,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
                 return;
             }
 
-            if (string.IsNullOrEmpty(_because))
+            if (string.IsNullOrEmpty(_reason))
             {
                 base.ShowMessage("请输入退费原因。");
                 return;
@@ -308,7 +308,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
                 item.xfCollectStufeeRecordVO = new Json_XfCollectStufeeRecordVO();
                 item.xfCollectStufeeRecordVO.stuId = _student.Id;
                 item.xfCollectStufeeRecordVO.StuName = _student.Name;
-                item.xfCollectStufeeRecordVO.Reason = _because;
+                item.xfCollectStufeeRecordVO.Reason = _reason;
                 item.xfCollectStufeeRecordVO.StuNumber = _student.StuNmuber;
                 item.xfCollectStufeeRecordVO.RegNumber = _student.RegNumber;
                 item.xfCollectStufeeRecordVO.CredentialNumber = _student.CredentialNumber;
