@@ -498,9 +498,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             }
             if (null != DataSource)
             {
-                foreach (var v in data.Result.Content)
+                foreach (var student in data.Result.Content)
                 {
-                    DataSource.Add(v);
+                    DataSource.Add(student);
                 }
             }
             else
@@ -549,15 +549,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             if (null != RefunDetaiDatas)
             {
                 RefunDetaiDatas.Clear();
-                foreach (var a in res.Result)
+                foreach (var detail in res.Result)
                 {
                     //排空
-                    a.FeeAmt = a.FeeAmt == null ? "0" : a.FeeAmt;
-                    a.ExemptAmt = a.ExemptAmt == null ? "0" : a.ExemptAmt;
-                    a.ShouldAmt = a.ShouldAmt == null ? "0" : a.ShouldAmt;
-                    a.PayAmt = a.PayAmt == null ? "0" : a.PayAmt;
-                    a.CurrentPayAmt = a.CurrentPayAmt == null ? "0" : a.CurrentPayAmt;
-                    RefunDetaiDatas.Add(a);
+                    detail.FeeAmt = detail.FeeAmt == null ? "0" : detail.FeeAmt;
+                    detail.ExemptAmt = detail.ExemptAmt == null ? "0" : detail.ExemptAmt;
+                    detail.ShouldAmt = detail.ShouldAmt == null ? "0" : detail.ShouldAmt;
+                    detail.PayAmt = detail.PayAmt == null ? "0" : detail.PayAmt;
+                    detail.CurrentPayAmt = detail.CurrentPayAmt == null ? "0" : detail.CurrentPayAmt;
+                    RefunDetaiDatas.Add(detail);
                 }
             }
             else

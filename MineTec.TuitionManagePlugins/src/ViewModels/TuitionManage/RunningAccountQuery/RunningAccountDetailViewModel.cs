@@ -98,9 +98,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.RunningAccountQu
             _detailVoItems.Clear();
             if (query != null && query.DetailVoList!=null)
             {
-                foreach (var i in query.DetailVoList)
+                foreach (var detail in query.DetailVoList)
                 {
-                    _detailVoItems.Add(i);
+                    _detailVoItems.Add(detail);
                 }
             }
         }

@@ -213,9 +213,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 else
                 {
                     billInfoMod.SelectedItem = billJsonInfo;
-                    int length = 0;
-                    int.TryParse(billJsonInfo.NotUseNumber, out length);
-                    billInfoMod.NotNum = length;
+                    int unusedCount = 0;
+                    int.TryParse(billJsonInfo.NotUseNumber, out unusedCount);
+                    billInfoMod.NotNum = unusedCount;
                 }
                 //将票据添加给界面显示
                 this.AllBillNumbers.Add(billInfoMod);
