@@ -26,7 +26,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
         private ObservableCollection<AdminclassVo> _adminclasslst;
         private IRefundServer _service;
         private StudentRefundInfo _student;
-        private string _because;
+        private string _reason;
         private string _remark;
         private string _date;
         private string _way;
@@ -80,10 +80,10 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             get { return _selAdminClass; }
             set { Set(ref _selAdminClass, value); }
         }
-        public string Because
+        public string Reason
         {
-            get { return _because; }
-            set { Set(ref _because, value); }
+            get { return _reason; }
+            set { Set(ref _reason, value); }
         }
         public string Remark
         {
@@ -283,7 +283,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
                 return;
             }
 
-            if (string.IsNullOrEmpty(_because))
+            if (string.IsNullOrEmpty(_reason))
             {
                 base.ShowMessage("请输入退费原因。");
                 return;
@@ -308,7 +308,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
                 item.xfCollectStufeeRecordVO = new Json_XfCollectStufeeRecordVO();
                 item.xfCollectStufeeRecordVO.stuId = _student.Id;
                 item.xfCollectStufeeRecordVO.StuName = _student.Name;
-                item.xfCollectStufeeRecordVO.Reason = _because;
+                item.xfCollectStufeeRecordVO.Reason = _reason;
                 item.xfCollectStufeeRecordVO.StuNumber = _student.StuNmuber;
                 item.xfCollectStufeeRecordVO.RegNumber = _student.RegNumber;
                 item.xfCollectStufeeRecordVO.CredentialNumber = _student.CredentialNumber;
@@ -498,9 +498,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             }
             if (null != DataSource)
             {
-                foreach (var v in data.Result.Content)
+                foreach (var student in data.Result.Content)
                 {
-                    DataSource.Add(v);
+                    DataSource.Add(student);
                 }
             }
             else
@@ -549,15 +549,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.ChargeStuSelValu
             if (null != RefunDetaiDatas)
             {
                 RefunDetaiDatas.Clear();
-                foreach (var a in res.Result)
+                foreach (var detail in res.Result)
                 {
                     //排空
-                    a.FeeAmt = a.FeeAmt == null ? "0" : a.FeeAmt;
-                    a.ExemptAmt = a.ExemptAmt == null ? "0" : a.ExemptAmt;
-                    a.ShouldAmt = a.ShouldAmt == null ? "0" : a.ShouldAmt;
-                    a.PayAmt = a.PayAmt == null ? "0" : a.PayAmt;
-                    a.CurrentPayAmt = a.CurrentPayAmt == null ? "0" : a.CurrentPayAmt;
-                    RefunDetaiDatas.Add(a);
+                    detail.FeeAmt = detail.FeeAmt == null ? "0" : detail.FeeAmt;
+                    detail.ExemptAmt = detail.ExemptAmt == null ? "0" : detail.ExemptAmt;
+                    detail.ShouldAmt = detail.ShouldAmt == null ? "0" : detail.ShouldAmt;
+                    detail.PayAmt = detail.PayAmt == null ? "0" : detail.PayAmt;
+                    detail.CurrentPayAmt = detail.CurrentPayAmt == null ? "0" : detail.CurrentPayAmt;
+                    RefunDetaiDatas.Add(detail);
                 }
             }
             else

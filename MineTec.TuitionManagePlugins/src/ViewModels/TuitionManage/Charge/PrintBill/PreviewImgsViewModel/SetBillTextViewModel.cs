@@ -127,8 +127,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 this.AllBillNumbers.Clear();
                 //查询票据
                 Json_QueryBillInfo billJson = await this.mPrintBillServer.SeaechBillNumbers();
-                var billInfos = billJson.Result;
-                foreach (var items in billInfos)
+                foreach (var items in billJson.Result)
                 {
                     BillNumberInfo billInfoMod = new BillNumberInfo();
                     // Counts the billing items that use this template; templates with no items are
@@ -214,9 +213,9 @@ namespace MineTec.TuitionManagePlugins.ViewModels.TuitionManage.Charge.PrintBill
                 else
                 {
                     billInfoMod.SelectedItem = billJsonInfo;
-                    int length = 0;
-                    int.TryParse(billJsonInfo.NotUseNumber, out length);
-                    billInfoMod.NotNum = length;
+                    int unusedCount = 0;
+                    int.TryParse(billJsonInfo.NotUseNumber, out unusedCount);
+                    billInfoMod.NotNum = unusedCount;
                 }
                 //将票据添加给界面显示
                 this.AllBillNumbers.Add(billInfoMod);
