@@ -42,7 +42,7 @@ namespace MineTec.TuitionManagePlugins.ViewModels
         private ReconciliationMainModel _reconciliationMainModel;
         private OrderManageControlModel _orderManageControlModel;
         public ICommand TabSelecteCommand { get; private set; }
-        public ICommand ResultMain { get; private set; }
+        public ICommand ReturnMain { get; private set; }
         public DrarerenTuitionMainControlModel()
         {
             LoadText = "加载基础数据";
@@ -167,17 +167,16 @@ namespace MineTec.TuitionManagePlugins.ViewModels
         {
             // The commands are created during construction, before any view binds to them.
             TabSelecteCommand = new RelayCommand(TabItemSelectedCommand);
-            ResultMain = new RelayCommand(ResultMainCommand);
+            ReturnMain = new RelayCommand(ReturnMainCommand);
         }
         /// <summary>
         /// 收费主界面
         /// </summary>
-        private void ResultMainCommand()
+        private void ReturnMainCommand()
         {
             // Confirmation is required because returning home closes every window of the current
             // fee business.
-            MessageBoxResult messgaeRes = ShowMessage("返回主页前，会关闭当前收费业务下的所有窗口。是否确定返回？", MessageBoxButton.YesNo);
-            if (messgaeRes == MessageBoxResult.Yes)
+            if (ShowMessage("返回主页前，会关闭当前收费业务下的所有窗口。是否确定返回？", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
                 // The order matters. The shell is told to go back first, then this view model is
                 // removed from SimpleIoc so the next request builds a fresh instance, and finally
@@ -250,18 +249,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 IRefundServer refundServer = SimpleIoc.Default.GetInstance<IRefundServer>();
                 ICriterionChangeServer changeServer = SimpleIoc.Default.GetInstance<ICriterionChangeServer>();
                 //获取票据类型
-                var Json_QueryDictionaryByKey = await billServer.QueryDictionaryByKey();
+                var billTypes = await billServer.QueryDictionaryByKey();
                 // If the response is null, BillTypes keeps its previous value and the failure is
                 // only written to the log. The same pattern holds for the calls below unless
                 // noted.
-                if (null != Json_QueryDictionaryByKey) CommonDataHelper.BillTypes = Json_QueryDictionaryByKey.Result;
+                if (null != billTypes) CommonDataHelper.BillTypes = billTypes.Result;
                 else Log.SaveAs(GetType(), "【加载异常】票据类型，接口获取为空！");
-                var Json_QueryTemples = await billServer.QueryListForTemples();
-                if (null != Json_QueryTemples) CommonDataHelper.BillTemplates = Json_QueryTemples.Result;
+                var templates = await billServer.QueryListForTemples();
+                if (null != templates) CommonDataHelper.BillTemplates = templates.Result;
                 else Log.SaveAs(GetType(), "【加载异常】票据模板，接口获取为空！");
                 //收费项目与票据模板对应项
-                var Json_QueryItemList = await billServer.QueryItemList();
-                if (null != Json_QueryItemList) CommonDataHelper.BillTemplateAndCharges = Json_QueryItemList.Result;
+                var templateCharges = await billServer.QueryItemList();
+                if (null != templateCharges) CommonDataHelper.BillTemplateAndCharges = templateCharges.Result;
                 else Log.SaveAs(GetType(), "【加载异常】收费项目与票据模板对应项，接口获取为空！");
                 //缴费学期列表
                 CommonDataHelper.TermItems = new List<ChargeTermInfoModel>();
@@ -272,8 +271,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 });
                 else Log.SaveAs(GetType(), "【加载异常】缴费学期列表，接口获取为空！");
                 //付款方式
-                var Json_QueryPayType = await refundServer.QueryPayType();
-                if (null != Json_QueryPayType) CommonDataHelper.PayTypes = Json_QueryPayType.Result;
+                var payTypes = await refundServer.QueryPayType();
+                if (null != payTypes) CommonDataHelper.PayTypes = payTypes.Result;
                 else
                 {
                     Log.SaveAs(GetType(), "【加载异常】付款方式，接口获取为空！");
@@ -286,8 +285,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                     CommonDataHelper.PayTypes = new List<Models.JsonData.PayTypeVo>();
                 }
                 //行政班
-                var Json_QueryAdminClass = await refundServer.QueryAdminClass();
-                if (null != Json_QueryAdminClass) CommonDataHelper.AdminClass = Json_QueryAdminClass.Result;
+                var adminClasses = await refundServer.QueryAdminClass();
+                if (null != adminClasses) CommonDataHelper.AdminClass = adminClasses.Result;
                 else Log.SaveAs(GetType(), "【加载异常】行政班，接口获取为空！");
                 // The query types are fixed locally with ids "1" to "4" rather than loaded from a
                 // service.
@@ -297,12 +296,12 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 CommonDataHelper.QueryTypeList.Add(new Json_NameBase() { Id = "3", Name = "证件号" });
                 CommonDataHelper.QueryTypeList.Add(new Json_NameBase() { Id = "4", Name = "报名号" });
                 //年级
-                var Json_ClassAndMajor = await changeServer.SearchClass();
-                if (null != Json_ClassAndMajor) CommonDataHelper.StudentClass = Json_ClassAndMajor.result;
+                var classAndMajor = await changeServer.SearchClass();
+                if (null != classAndMajor) CommonDataHelper.StudentClass = classAndMajor.result;
                 else Log.SaveAs(GetType(), "【加载异常】年级，接口获取为空！");
                 //专业
-                Json_ClassAndMajor = await changeServer.SearchMajor();
-                if (null != Json_ClassAndMajor) CommonDataHelper.StudentMajor = Json_ClassAndMajor.result;
+                classAndMajor = await changeServer.SearchMajor();
+                if (null != classAndMajor) CommonDataHelper.StudentMajor = classAndMajor.result;
                 else
                 {
                     // Unlike most lists here, StudentMajor is reset to an empty list when the call
@@ -310,8 +309,8 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                     CommonDataHelper.StudentMajor = new List<StudentClassAndMajor>();
                     Log.SaveAs(GetType(), "【加载异常】专业，接口获取为空！");
                 }
-                var Json_SearchUser = await billServer.SearchUser();
-                if (null != Json_SearchUser) CommonDataHelper.ClerkList = Json_SearchUser.Result;
+                var clerks = await billServer.SearchUser();
+                if (null != clerks) CommonDataHelper.ClerkList = clerks.Result;
                 else Log.SaveAs(GetType(), "【加载异常】教职工集合，接口获取为空！");
                 var result = await tuitionService.SearchCommonTerms();
                 //学期集合
@@ -328,19 +327,18 @@ namespace MineTec.TuitionManagePlugins.ViewModels
                 {
                     billServer.DownloadBillTemplateFiles(item);
                 }
-                var template = CommonDataHelper.BillTemplates;
                 // The whole template list is serialised to JSON and saved through AppConfig,
                 // giving a local copy of what was downloaded.
-                var resultStr = CommonHelper.Json.Json.ToJson(template);
+                var resultStr = CommonHelper.Json.Json.ToJson(CommonDataHelper.BillTemplates);
                 AppConfig.Instance.SaveTemplate(resultStr);
                 //管理机构
-                var Json_QueryOrgTree = await tuitionService.QueryOrgTree();
+                var orgTree = await tuitionService.QueryOrgTree();
                 // Result is converted to a list only when the response itself is non-null.
-                if (null != Json_QueryOrgTree) CommonDataHelper.OrgTrees = Json_QueryOrgTree.Result.ToList();
+                if (null != orgTree) CommonDataHelper.OrgTrees = orgTree.Result.ToList();
                 else Log.SaveAs(GetType(), "【数据异常】获取组织机构异常");
                 //管理域
-                Json_QueryOrgTree = await tuitionService.QueryOrgDims();
-                if (null != Json_QueryOrgTree) CommonDataHelper.OrgTreeDims = Json_QueryOrgTree.Result.ToList();
+                orgTree = await tuitionService.QueryOrgDims();
+                if (null != orgTree) CommonDataHelper.OrgTreeDims = orgTree.Result.ToList();
                 else Log.SaveAs(GetType(), "【数据异常】获取管理域组织机构异常");
                 LoadText = "准备界面";
                 // IsInitLoad and IsOpenRep mark this entry as the automatic start-up tab, as
