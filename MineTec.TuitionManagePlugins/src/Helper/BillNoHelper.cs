@@ -96,15 +96,15 @@ namespace MineTec.TuitionManagePlugins.Helper
         {
             _billId = billid;
             _strunit = sunit;
-            var a = sunit.Split('-').ToList();
+            var parts = sunit.Split('-').ToList();
             long min, max;
-            // Parse failures leave 0. A string without '-' throws on a[1].
-            long.TryParse(a[0], out min);
-            long.TryParse(a[1], out max);
+            // Parse failures leave 0. A string without '-' throws on parts[1].
+            long.TryParse(parts[0], out min);
+            long.TryParse(parts[1], out max);
             Min = min;
             Max = max;
             // The zero-pad width is the length of the min text, e.g. "0010-0099" pads to 4 digits.
-            _padWidth = a[0].Count();
+            _padWidth = parts[0].Count();
             // Nothing issued yet, so the last number emitted is the one before Min.
             Index = min - 1;
         }
@@ -116,7 +116,7 @@ namespace MineTec.TuitionManagePlugins.Helper
         public long Max { get; set; }
         public long Index { get; set; }
         public BillUnit NextBillUnit { get; set; }
-        public bool HasInvlid
+        public bool HasRemaining
         {
             get
             {
