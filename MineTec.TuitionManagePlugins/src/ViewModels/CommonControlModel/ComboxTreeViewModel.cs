@@ -236,15 +236,15 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
         /// 初始化树节点
         /// </summary>
         /// <param name="model"></param>
-        /// <param name="isSlt"></param>
-        public void SelectedChange(TreeItem model, bool isSlt)
+        /// <param name="isChecked"></param>
+        public void SelectedChange(TreeItem model, bool isChecked)
         {
             // Checking a node checks or unchecks its whole subtree and updates SelectedItems to
             // match.
-            model.IsChecked = isSlt;
-            if (isSlt && !SelectedItems.Contains(model))
+            model.IsChecked = isChecked;
+            if (isChecked && !SelectedItems.Contains(model))
                 SelectedItems.Add(model);
-            else if (!isSlt)
+            else if (!isChecked)
                 SelectedItems.Remove(model);
             if (model.Children != null)
             {
@@ -252,14 +252,14 @@ namespace MineTec.TuitionManagePlugins.ViewModels.CommonControlModel
                 {
                     // A child is handled here and again by the recursive call; the Contains check
                     // keeps a single copy of it in SelectedItems.
-                    if (isSlt && !SelectedItems.Contains(item))
+                    if (isChecked && !SelectedItems.Contains(item))
                         SelectedItems.Add(item);
-                    else if (!isSlt)
+                    else if (!isChecked)
                         SelectedItems.Remove(item);
-                    item.IsChecked = isSlt;
+                    item.IsChecked = isChecked;
                     if (item.Children != null)
                     {
-                        SelectedChange(item, isSlt);
+                        SelectedChange(item, isChecked);
                     }
                 }
             }
