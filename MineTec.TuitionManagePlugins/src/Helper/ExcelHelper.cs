@@ -526,34 +526,34 @@ namespace MineTec.TuitionManagePlugins.Helper
                         lst.Add(FXZFList[i]);
                     }
 
-                    var PayAmtXZFTotal = lst.Sum(M => decimal.Parse(M.PayAmtObj.DoubleMoeny));
-                    rut.ExtendModel.FXZFTotalPayAmtObj = ExcelHelper.GetCnString(PayAmtXZFTotal);
+                    var PayAmtFXZFTotal = lst.Sum(M => decimal.Parse(M.PayAmtObj.DoubleMoeny));
+                    rut.ExtendModel.FXZFTotalPayAmtObj = ExcelHelper.GetCnString(PayAmtFXZFTotal);
                     if (rut.ExtendModel.FXZFTotalPayAmtObj != null)
                     {
-                        rut.ExtendModel.FXZFTotalPayAmtObj.StringMoeny = MoneyToUpper(PayAmtXZFTotal);
-                        rut.ExtendModel.FXZFTotalPayAmtObj.DoubleMoeny = PayAmtXZFTotal < 0 ? "" : PayAmtXZFTotal.ToString();
+                        rut.ExtendModel.FXZFTotalPayAmtObj.StringMoeny = MoneyToUpper(PayAmtFXZFTotal);
+                        rut.ExtendModel.FXZFTotalPayAmtObj.DoubleMoeny = PayAmtFXZFTotal < 0 ? "" : PayAmtFXZFTotal.ToString();
                     }
-                    var PayAmtXZFAllTotal = rut.ExtendModel.FXZFList.Sum(M => decimal.Parse(M.PayAmtObj.DoubleMoeny));
-                    rut.ExtendModel.FXZFAllTotalPayAmtObj = ExcelHelper.GetCnString(PayAmtXZFAllTotal);
+                    var PayAmtFXZFAllTotal = rut.ExtendModel.FXZFList.Sum(M => decimal.Parse(M.PayAmtObj.DoubleMoeny));
+                    rut.ExtendModel.FXZFAllTotalPayAmtObj = ExcelHelper.GetCnString(PayAmtFXZFAllTotal);
                     if (rut.ExtendModel.FXZFAllTotalPayAmtObj != null)
                     {
-                        rut.ExtendModel.FXZFAllTotalPayAmtObj.StringMoeny = MoneyToUpper(PayAmtXZFAllTotal);
-                        rut.ExtendModel.FXZFAllTotalPayAmtObj.DoubleMoeny = PayAmtXZFAllTotal < 0 ? "" : PayAmtXZFAllTotal.ToString();
+                        rut.ExtendModel.FXZFAllTotalPayAmtObj.StringMoeny = MoneyToUpper(PayAmtFXZFAllTotal);
+                        rut.ExtendModel.FXZFAllTotalPayAmtObj.DoubleMoeny = PayAmtFXZFAllTotal < 0 ? "" : PayAmtFXZFAllTotal.ToString();
                     }
 
-                    var ShouldAmtXZFTotal = lst.Sum(M => decimal.Parse(M.ShouldAmtObj.DoubleMoeny));
-                    rut.ExtendModel.FXZFTotalShouldAmtObj = ExcelHelper.GetCnString(ShouldAmtXZFTotal);
+                    var ShouldAmtFXZFTotal = lst.Sum(M => decimal.Parse(M.ShouldAmtObj.DoubleMoeny));
+                    rut.ExtendModel.FXZFTotalShouldAmtObj = ExcelHelper.GetCnString(ShouldAmtFXZFTotal);
                     if (rut.ExtendModel.FXZFTotalShouldAmtObj != null)
                     {
-                        rut.ExtendModel.FXZFTotalShouldAmtObj.StringMoeny = MoneyToUpper(ShouldAmtXZFTotal);
-                        rut.ExtendModel.FXZFTotalShouldAmtObj.DoubleMoeny = ShouldAmtXZFTotal < 0 ? "" : ShouldAmtXZFTotal.ToString();
+                        rut.ExtendModel.FXZFTotalShouldAmtObj.StringMoeny = MoneyToUpper(ShouldAmtFXZFTotal);
+                        rut.ExtendModel.FXZFTotalShouldAmtObj.DoubleMoeny = ShouldAmtFXZFTotal < 0 ? "" : ShouldAmtFXZFTotal.ToString();
                     }
-                    var ShouldXZFAllTotal = rut.ExtendModel.FXZFList.Sum(M => decimal.Parse(M.ShouldAmtObj.DoubleMoeny));
-                    rut.ExtendModel.FXZFAllTotalShouldAmtObj = ExcelHelper.GetCnString(ShouldXZFAllTotal);
+                    var ShouldFXZFAllTotal = rut.ExtendModel.FXZFList.Sum(M => decimal.Parse(M.ShouldAmtObj.DoubleMoeny));
+                    rut.ExtendModel.FXZFAllTotalShouldAmtObj = ExcelHelper.GetCnString(ShouldFXZFAllTotal);
                     if (rut.ExtendModel.FXZFAllTotalShouldAmtObj != null)
                     {
-                        rut.ExtendModel.FXZFAllTotalShouldAmtObj.StringMoeny = MoneyToUpper(ShouldXZFAllTotal);
-                        rut.ExtendModel.FXZFAllTotalShouldAmtObj.DoubleMoeny = ShouldXZFAllTotal < 0 ? "" : ShouldXZFAllTotal.ToString();
+                        rut.ExtendModel.FXZFAllTotalShouldAmtObj.StringMoeny = MoneyToUpper(ShouldFXZFAllTotal);
+                        rut.ExtendModel.FXZFAllTotalShouldAmtObj.DoubleMoeny = ShouldFXZFAllTotal < 0 ? "" : ShouldFXZFAllTotal.ToString();
                     }
                 }
 
