@@ -37,9 +37,7 @@ namespace MineTec.TuitionManagePlugins.Helper {
             // Never null. On error it holds whatever was read before the failure.
             List<string> result = new List<string>();
             try {
-                PrinterSettings.StringCollection stringCollection = PrinterSettings.InstalledPrinters;
-
-                foreach (string printName in stringCollection) {
+                foreach (string printName in PrinterSettings.InstalledPrinters) {
                     // Drops repeated names and keeps the first-seen order.
                     if (!result.Contains(printName)) {
                         result.Add(printName);
